@@ -1,0 +1,23 @@
+namespace NorteNor.Modules.PhotoAlbums
+{
+    public partial class Manager_Skin_Options
+    {
+        protected global::System.Web.UI.WebControls.Label lblEffectName;
+
+        protected global::System.Web.UI.WebControls.Label lblEffectDescription;
+
+        protected global::System.Web.UI.WebControls.DropDownList ddlThemeName;
+
+        protected global::System.Web.UI.WebControls.Image imgThemeThumbnails;
+
+        protected global::System.Web.UI.WebControls.HiddenField hfThemeThumbnails;
+
+        protected global::System.Web.UI.HtmlControls.HtmlGenericControl divOptions;
+
+        protected global::System.Web.UI.WebControls.Repeater RepeaterGroup;
+
+        protected global::System.Web.UI.WebControls.Button cmdUpdate;
+
+        protected global::System.Web.UI.WebControls.Button cmdCancel;
+    }
+}
