@@ -1,0 +1,135 @@
+<%@ Page Language="C#" AutoEventWireup="true" %>
+<%@ Import Namespace="System.IO" %>
+<%@ Import Namespace="System.Linq" %>
+<%@ Import Namespace="System.Xml.Linq" %>
+<%@ Import Namespace="DotNetNuke.Common" %>
+<%@ Import Namespace="DotNetNuke.Entities.Modules" %>
+<%@ Import Namespace="DotNetNuke.Entities.Portals" %>
+<%@ Import Namespace="DotNetNuke.Entities.Tabs" %>
+<%@ Import Namespace="DotNetNuke.Entities.Users" %>
+<%@ Import Namespace="DotNetNuke.Security" %>
+<%--
+  The example host's one page: it does DotNetNuke's part for the module. It reads tabid, mid and ctl
+  from the query string, sets the portal, tab, module and current user, and loads the control that the
+  module's manifest names for that module and key. Choosing a user (?signin=name) is the sign-in
+  stand-in: no passwords.
+--%>
+<script runat="server">
+    int tabId;
+    ModuleSettingsBase settingsControl;
+
+    /// <summary>controlSrc of the manifest in the module's folder for its definition and the key.</summary>
+    string ControlSrc(ModuleInfo module, string key)
+    {
+        DesktopModuleInfo desktop = new DesktopModuleController().GetDesktopModuleByModuleName(module.ModuleName);
+        foreach (string manifest in Directory.GetFiles(Server.MapPath("~/DesktopModules/" + desktop.FolderName), "*.dnn"))
+        {
+            var control = XDocument.Load(manifest).Descendants("desktopModule")
+                .Where(d => (string)d.Element("moduleName") == module.ModuleName)
+                .Descendants("moduleDefinition").Where(d => (string)d.Element("friendlyName") == module.ModuleDefinition)
+                .Descendants("moduleControl").FirstOrDefault(c => ((string)c.Element("controlKey") ?? "") == key);
+            if (control != null) return "~/" + (string)control.Element("controlSrc");
+        }
+        return null;
+    }
+
+    protected override void OnInit(EventArgs e)
+    {
+        base.OnInit(e);
+        string signin = Request.QueryString["signin"];
+        if (signin != null)
+        {
+            Response.Cookies.Add(new HttpCookie("signin", signin));
+            Response.Redirect(Request.Url.AbsolutePath + "?" + string.Join("&", Request.QueryString.AllKeys.Where(k => k != "signin").Select(k => k + "=" + Server.UrlEncode(Request.QueryString[k]))));
+        }
+        HttpCookie cookie = Request.Cookies["signin"];
+        UserInfo user = UserController.GetUsers(0).Cast<UserInfo>().FirstOrDefault(u => cookie != null && u.Username == cookie.Value) ?? new UserInfo();
+        Context.Items["UserInfo"] = user;
+
+        ArrayList tabs = new TabController().GetTabs(0);
+        if (!int.TryParse(Request.QueryString["tabid"], out tabId)) tabId = ((TabInfo)tabs[0]).TabID;
+        PortalSettings portal = new PortalSettings(tabId, new PortalAliasInfo { PortalID = 0, HTTPAlias = Request.Url.Authority });
+        Context.Items["PortalSettings"] = portal;
+        Title = portal.PortalName + (portal.ActiveTab != null ? " > " + portal.ActiveTab.TabName : "");
+
+        foreach (TabInfo tab in tabs)
+            phMenu.Controls.Add(new LiteralControl(string.Format("<a href=\"{0}\"{1}>{2}</a> ", Globals.NavigateURL(tab.TabID), tab.TabID == tabId ? " class=\"active\"" : "", Server.HtmlEncode(tab.TabName))));
+        litUser.Text = Server.HtmlEncode(user.UserID > 0 ? user.DisplayName : "Anonymous");
+        foreach (UserInfo u in UserController.GetUsers(0))
+            phUsers.Controls.Add(new LiteralControl(string.Format("<a href=\"?tabid={0}&signin={1}\">{2}</a> | ", tabId, u.Username, Server.HtmlEncode(u.Username))));
+        phUsers.Controls.Add(new LiteralControl(string.Format("<a href=\"?tabid={0}&signin=\">anonymous</a>", tabId)));
+
+        string key = Request.QueryString["ctl"] ?? "";
+        int mid;
+        int.TryParse(Request.QueryString["mid"], out mid);
+        foreach (ModuleInfo module in new ModuleController().GetTabModules(tabId).Values)
+        {
+            if (module.IsDeleted || (key != "" && module.ModuleID != mid)) continue;
+            bool editable = PortalSecurity.IsInRoles(module.AuthorizedEditRoles);
+            PlaceHolder container = new PlaceHolder();
+            phPane.Controls.Add(new LiteralControl(string.Format("<div class=\"module\" id=\"module{0}\"><h2>{1}</h2>", module.ModuleID, Server.HtmlEncode(module.ModuleTitle))));
+            if (editable && key == "" && ControlSrc(module, "Settings") != null)
+                phPane.Controls.Add(new LiteralControl(string.Format("<a class=\"action\" href=\"{0}\">Settings</a>", Globals.NavigateURL(tabId, "Settings", "mid=" + module.ModuleID))));
+            phPane.Controls.Add(container);
+            phPane.Controls.Add(new LiteralControl("</div>"));
+            string src = ControlSrc(module, key);
+            if (src == null || (key != "" && !editable))
+            {
+                container.Controls.Add(new LiteralControl(src == null ? "<p>No such control.</p>" : "<p>Access denied: you may not edit this module.</p>"));
+                continue;
+            }
+            try
+            {
+                PortalModuleBase control = (PortalModuleBase)LoadControl(src);
+                control.ID = "ctr" + module.ModuleID;
+                control.ModuleConfiguration = module;
+                container.Controls.Add(control);
+                settingsControl = control as ModuleSettingsBase;
+            }
+            catch (Exception exc)
+            {
+                container.Controls.Add(new LiteralControl("<p class=\"error\">The module could not be loaded: " + Server.HtmlEncode(exc.Message) + "</p>"));
+            }
+        }
+        pnlUpdate.Visible = settingsControl != null;
+    }
+
+    protected void Page_Load(object sender, EventArgs e)
+    {
+        if (settingsControl != null) settingsControl.LoadSettings();
+    }
+
+    protected void cmdUpdate_Click(object sender, EventArgs e)
+    {
+        settingsControl.UpdateSettings();
+        Response.Redirect(Globals.NavigateURL(tabId), false);
+    }
+</script>
+<!DOCTYPE html>
+<html>
+<head runat="server">
+    <meta charset="utf-8" />
+    <style>
+        body { font-family: sans-serif; margin: 0; }
+        #top { background: #234; color: #fff; padding: 8px 16px; }
+        #top a { color: #9cf; margin-right: 8px; } #top a.active { color: #fff; font-weight: bold; }
+        #pane { padding: 16px; } .module { border: 1px solid #ccc; margin-bottom: 16px; padding: 8px; }
+        .dnnFormItem label { display: inline-block; min-width: 200px; }
+    </style>
+</head>
+<body>
+    <form id="Form" runat="server">
+        <div id="top">
+            <asp:PlaceHolder ID="phMenu" runat="server" />
+            <span style="float:right">Signed in as <asp:Literal ID="litUser" runat="server" />. Sign in as: <asp:PlaceHolder ID="phUsers" runat="server" /></span>
+        </div>
+        <div id="pane">
+            <asp:PlaceHolder ID="phPane" runat="server" />
+            <asp:Panel ID="pnlUpdate" runat="server" Visible="false">
+                <asp:LinkButton ID="cmdUpdate" runat="server" Text="Update" OnClick="cmdUpdate_Click" CssClass="dnnPrimaryAction" />
+                <a href="<%= Globals.NavigateURL(tabId) %>">Cancel</a>
+            </asp:Panel>
+        </div>
+    </form>
+</body>
+</html>

@@ -1,0 +1,48 @@
+#!/bin/bash
+# Builds the module and serves the example host on 127.0.0.1: fastcgi-mono-server4 behind nginx.
+set -e
+cd "$(dirname "$0")"
+HOST=$PWD
+PORT=${PORT:-8080}
+dotnet build ../src/NorteNor.Modules.PhotoAlbums.csproj -nologo -v q
+mkdir -p DesktopModules App_Data/Mail App_Data/nginx Portals/0
+ln -sfn ../../src DesktopModules/NorteNor_PhotoAlbums
+sed -i "s#pickupDirectoryLocation=\"[^\"]*\"#pickupDirectoryLocation=\"$HOST/App_Data/Mail\"#" web.config
+cat > App_Data/nginx/nginx.conf <<CONF
+user root;
+worker_processes 1;
+pid $HOST/App_Data/nginx/nginx.pid;
+error_log $HOST/App_Data/nginx/error.log;
+events { worker_connections 64; }
+http {
+    access_log off;
+    client_max_body_size 64m;
+    client_body_temp_path $HOST/App_Data/nginx/body;
+    fastcgi_temp_path $HOST/App_Data/nginx/fastcgi;
+    proxy_temp_path $HOST/App_Data/nginx/proxy;
+    uwsgi_temp_path $HOST/App_Data/nginx/uwsgi;
+    scgi_temp_path $HOST/App_Data/nginx/scgi;
+    server {
+        listen 127.0.0.1:$PORT;
+        root $HOST;
+        location / {
+            index Default.aspx;
+            include /etc/nginx/fastcgi_params;
+            fastcgi_index Default.aspx;
+            fastcgi_param SCRIPT_FILENAME \$document_root\$fastcgi_script_name;
+            fastcgi_param PATH_INFO "";
+            fastcgi_pass 127.0.0.1:$((PORT + 1));
+        }
+    }
+}
+CONF
+# stop what an earlier start left running
+[ -f App_Data/nginx/nginx.pid ] && kill "$(cat App_Data/nginx/nginx.pid)" 2>/dev/null || true
+[ -f App_Data/fastcgi.pid ] && kill "$(cat App_Data/fastcgi.pid)" 2>/dev/null || true
+sleep 1
+MONO_IOMAP=all nohup fastcgi-mono-server4 /applications=/:"$HOST/" /socket=tcp:127.0.0.1:$((PORT + 1)) \
+    > App_Data/fastcgi.log 2>&1 &
+echo $! > App_Data/fastcgi.pid
+nginx -c "$HOST/App_Data/nginx/nginx.conf"
+for i in $(seq 60); do curl -s -o /dev/null "http://127.0.0.1:$PORT/Default.aspx" && break; sleep 1; done
+echo "http://127.0.0.1:$PORT/Default.aspx"
