@@ -37,12 +37,11 @@ http {
 }
 CONF
 # stop what an earlier start left running
-[ -f App_Data/nginx/nginx.pid ] && kill "$(cat App_Data/nginx/nginx.pid)" 2>/dev/null || true
-[ -f App_Data/fastcgi.pid ] && kill "$(cat App_Data/fastcgi.pid)" 2>/dev/null || true
+pkill -f "nginx -c $HOST/App_Data/nginx/nginx.conf" || true
+pkill -f "fastcgi-mono-server4.exe /applications=/:$HOST/" || true
 sleep 1
 MONO_IOMAP=all nohup fastcgi-mono-server4 /applications=/:"$HOST/" /socket=tcp:127.0.0.1:$((PORT + 1)) \
     > App_Data/fastcgi.log 2>&1 &
-echo $! > App_Data/fastcgi.pid
 nginx -c "$HOST/App_Data/nginx/nginx.conf"
-for i in $(seq 60); do curl -s -o /dev/null "http://127.0.0.1:$PORT/Default.aspx" && break; sleep 1; done
+for i in $(seq 60); do curl -sf -o /dev/null "http://127.0.0.1:$PORT/Default.aspx" && break; sleep 1; done
 echo "http://127.0.0.1:$PORT/Default.aspx"

@@ -3,7 +3,9 @@
  * carrying its display label. Where a member has an explicit value, that number, not its position,
  * is what casts and stored integers map to. A member without one takes the previous value plus
  * one. CustDropDownList.EnumType can bind any of these lists. Its placeholder item also has value
- * "0", the same value as members such as Hide, No, Album or Draft.
+ * "0", the same value as members such as Hide, No, Album or Draft. A member without a TextAttribute
+ * is left out of the lists (see EnumHelper): an alias of another member's value, or a value that
+ * only filters.
  */
 using NorteNor.Modules.PhotoAlbums;
 namespace NorteNor.Modules.PhotoAlbums
@@ -73,12 +75,15 @@ namespace NorteNor.Modules.PhotoAlbums
 
 	/// <summary>
 	/// Five states numbered 0 to 4. The member Lock carries the label "Locked", so name and label
-	/// differ for value 3.
+	/// differ for value 3. Drafts is an alias of Draft, and AllArticle (-1) is no state but the
+	/// album list's filter for all of them; neither has a label, so neither is listed.
 	/// </summary>
 	public enum EnumAlbumStatus
 	{
+		AllArticle = -1,
 		[TextAttribute("Draft")]
 		Draft = 0,
+		Drafts = 0,
 		[TextAttribute("Published")]
 		Published = 1,
         [TextAttribute("Pending")]

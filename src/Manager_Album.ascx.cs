@@ -183,7 +183,7 @@ namespace NorteNor.Modules.PhotoAlbums
             {
                 NorteNor_PhotoAlbums_Album Album = NorteNor_PhotoAlbums_Album.FindByKeyForEdit(AlbumID);
 
-                Album.Status = (int)EnumAlbumStatus.Deleted;
+                Album.Status = (int)EnumAlbumStatus.RecycleBin;
                 if (Album != null && Album.ID > 0 && Album.Update() > 0)
                 {
                     mTips.LoadMessage("DeleteAlbumSuccess", EnumTips.Success, this, Album.Title);
@@ -342,7 +342,7 @@ namespace NorteNor.Modules.PhotoAlbums
                 WebHelper.SelectedListByValue(ddlAlbumStatus, Album.Status);
             }else if(ddlStatusByUser.Visible)
             {
-                WebHelper.SelectedListByValue(ddlStatusByUser, Album.ID > 0 && Album.Status == (int)EnumAlbumStatus.Draft ? (int)EnumAlbumStatusByUser.Draft : (int)EnumAlbumStatusByUser.PublishImmediately);
+                WebHelper.SelectedListByValue(ddlStatusByUser, Album.ID > 0 && Album.Status == (int)EnumAlbumStatus.Draft ? (int)EnumAlbumStatusByUser.Draft : (int)EnumAlbumStatusByUser.Published);
             }
 
             //时间
@@ -415,7 +415,7 @@ namespace NorteNor.Modules.PhotoAlbums
                     else
                     {
                         bool AlbumCheck = PhotoAlbums_Settings["PhotoAlbums_AlbumCheck"] != null && !string.IsNullOrEmpty(PhotoAlbums_Settings["PhotoAlbums_AlbumCheck"].ToString()) ? Convert.ToBoolean(PhotoAlbums_Settings["PhotoAlbums_AlbumCheck"]) : true;
-                        Album.Status = AlbumCheck ? (int)EnumAlbumStatus.Request : (int)EnumAlbumStatus.Publish;
+                        Album.Status = AlbumCheck ? (int)EnumAlbumStatus.Pending : (int)EnumAlbumStatus.Published;
                     }
                 }
                 

@@ -24,7 +24,7 @@ namespace NorteNor.Modules.PhotoAlbums
             int dlType = Convert.ToInt32( this.rblDataListType.Items[ this.rblDataListType.SelectedIndex ].Value );
 
             this.txtDisplaySize.Text       = Settings[ "PhotoAlbums_DashBoard_DisplaySize" ] != null ? Convert.ToString( Settings[ "PhotoAlbums_DashBoard_DisplaySize" ] ) : "0";
-            if( dlType == (int)EnumDataListType.AlbumsListView ){
+            if( dlType == (int)EnumDataListType.Album ){
               
                 WebHelper.BindList( this.rblSequence, typeof( EnumAlbumSequence ) );
                 WebHelper.SelectedListByValue( this.rblSequence, Settings[ "PhotoAlbums_DashBoard_AlbumSequence" ] != null ? Convert.ToInt32( Settings[ "PhotoAlbums_DashBoard_AlbumSequence" ] ) : 0 );
@@ -51,7 +51,7 @@ namespace NorteNor.Modules.PhotoAlbums
                 
                 this.divChooseCategories.Visible = true;
             }
-            else if( dlType == (int)EnumDataListType.AlbumPhotosListView ) {
+            else if( dlType == (int)EnumDataListType.Photo ) {
 
                 WebHelper.BindList < NorteNor_PhotoAlbums_Album > ( this.lboxChooseAlbum, NorteNor_PhotoAlbums_Album.FindAllByModuleID( this.Settings_ModuleID, 1 ), "Title", "ID" );
 

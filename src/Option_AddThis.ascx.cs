@@ -109,7 +109,7 @@ namespace NorteNor.Modules.PhotoAlbums
             for (int i = 0; (i < SharingTool.Count); i++)
             {
                 EnumSharingTool gType = (EnumSharingTool)SharingTool[i].Value;
-                if (gType != EnumSharingTool.Blank)
+                if (gType != EnumSharingTool.CustomButton)
                 {
                     SharingTool[i].Text = string.Format("<img src=\"{0}Resource/images/addthis/{1}.png\" alt='{1}' />", ModulePath, SharingTool[i].Text);
                 }

@@ -92,14 +92,14 @@ namespace NorteNor.Modules.PhotoAlbums
             txtSitemapSize.Text = !(Settings["PhotoAlbums_SitemapSize"] == null || string.IsNullOrEmpty(Settings["PhotoAlbums_SitemapSize"].ToString())) ? Convert.ToString(Settings["PhotoAlbums_SitemapSize"]) : "3000";
             txtSitemapPriority.Text = !(Settings["PhotoAlbums_SitemapPriority"] == null || string.IsNullOrEmpty(Settings["PhotoAlbums_SitemapPriority"].ToString())) ? Convert.ToString(Settings["PhotoAlbums_SitemapPriority"]) : "0.5";
 
-            WebHelper.SelectedListByValue(rblFeedExcerpt, !(Settings["PhotoAlbums_FeedExcerpt"] == null || string.IsNullOrEmpty(Settings["PhotoAlbums_FeedExcerpt"].ToString())) ? Convert.ToInt32(Settings["PhotoAlbums_FeedExcerpt"]) : (int)EnumFeedArticle.Excerpt);
-            WebHelper.SelectedListByValue(rblAvatarRating, !(Settings["PhotoAlbums_AvatarRating"] == null || string.IsNullOrEmpty(Settings["PhotoAlbums_AvatarRating"].ToString())) ? Convert.ToInt32(Settings["PhotoAlbums_AvatarRating"]) : (int)EnumAvatarRating.g);
-            WebHelper.SelectedListByValue(rblDefaultAvatar, !(Settings["PhotoAlbums_DefaultAvatar"] == null || string.IsNullOrEmpty(Settings["PhotoAlbums_DefaultAvatar"].ToString())) ? Convert.ToInt32(Settings["PhotoAlbums_DefaultAvatar"]) : (int)EnumDefaultAvatar.Default);
+            WebHelper.SelectedListByValue(rblFeedExcerpt, !(Settings["PhotoAlbums_FeedExcerpt"] == null || string.IsNullOrEmpty(Settings["PhotoAlbums_FeedExcerpt"].ToString())) ? Convert.ToInt32(Settings["PhotoAlbums_FeedExcerpt"]) : (int)EnumFeedArticle.Summary);
+            WebHelper.SelectedListByValue(rblAvatarRating, !(Settings["PhotoAlbums_AvatarRating"] == null || string.IsNullOrEmpty(Settings["PhotoAlbums_AvatarRating"].ToString())) ? Convert.ToInt32(Settings["PhotoAlbums_AvatarRating"]) : (int)EnumAvatarRating.G);
+            WebHelper.SelectedListByValue(rblDefaultAvatar, !(Settings["PhotoAlbums_DefaultAvatar"] == null || string.IsNullOrEmpty(Settings["PhotoAlbums_DefaultAvatar"].ToString())) ? Convert.ToInt32(Settings["PhotoAlbums_DefaultAvatar"]) : (int)EnumDefaultAvatar.mm);
             WebHelper.SelectedListByValue(rblDisplayAuthor, Settings["PhotoAlbums_DisplayAuthor"] != null ? Convert.ToInt32(Settings["PhotoAlbums_DisplayAuthor"]) : (int)EnumYesNo.Yes);
 
             WebHelper.SelectedListByText(ddlSitemapChangefreq, Settings["PhotoAlbums_SitemapChangefreq"] != null && !(string.IsNullOrEmpty(Settings["PhotoAlbums_SitemapChangefreq"].ToString())) ? Convert.ToString(Settings["PhotoAlbums_SitemapChangefreq"]) : "daily");
 
-            WebHelper.SelectedListByValue(ddlSortby, Settings["PhotoAlbums_Sortby"] != null && !(string.IsNullOrEmpty(Settings["PhotoAlbums_Sortby"].ToString())) ? Convert.ToInt32(Settings["PhotoAlbums_Sortby"]) : (int)EnumSortby.Creation);
+            WebHelper.SelectedListByValue(ddlSortby, Settings["PhotoAlbums_Sortby"] != null && !(string.IsNullOrEmpty(Settings["PhotoAlbums_Sortby"].ToString())) ? Convert.ToInt32(Settings["PhotoAlbums_Sortby"]) : (int)EnumSortby.Default);
 
             cbArticleCheck.Checked = !(Settings["PhotoAlbums_ArticleCheck"] == null || string.IsNullOrEmpty(Settings["PhotoAlbums_ArticleCheck"].ToString())) ? Convert.ToBoolean(Settings["PhotoAlbums_ArticleCheck"]) : true;
 

@@ -169,7 +169,7 @@ namespace NorteNor.Modules.PhotoAlbums
             md.FileMeta = FileSystemUtils.GetContentType(Path.GetExtension(md.FileName).Replace(".", ""));
             md.FileSuffix = Path.GetExtension(md.FileName).Replace(".", "");
             md.Name = Path.GetFileName(md.FileName).Replace(Path.GetExtension(md.FileName), "");
-            md.Status = (int)EnumStatus.Approved;
+            md.Status = (int)EnumFileStatus.Approved;
 
             //EXIF解析
             try

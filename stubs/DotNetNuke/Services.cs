@@ -15,6 +15,12 @@ namespace DotNetNuke.Common
 {
     public static class Globals
     {
+        /// <summary>The current tab's URL with a control key and parameters.</summary>
+        public static string NavigateURL(string controlKey, params string[] additionalParameters)
+        {
+            return NavigateURL(Entities.Portals.PortalController.GetCurrentPortalSettings().ActiveTab.TabID, controlKey, additionalParameters);
+        }
+
         public static string NavigateURL(int tabID)
         {
             return NavigateURL(tabID, "");
