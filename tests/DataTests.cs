@@ -51,6 +51,7 @@ namespace NorteNor.Modules.PhotoAlbums.Tests
             Assert.Equal(0, Entity<NorteNor_PhotoAlbums_AlbumPhoto>.FindByKeyForEdit("x").ID);
             Assert.Equal(id, Entity<NorteNor_PhotoAlbums_AlbumPhoto>.FindByKeyForEdit(id.ToString()).ID);
             Assert.Null(NorteNor_PhotoAlbums_AlbumPhoto.FindByID(id + 1000));
+            Assert.Null(NorteNor_PhotoAlbums_AlbumPhoto.FindScalar(Query(album + 1000, null)));
             Assert.Equal(0, NorteNor_PhotoAlbums_AlbumPhoto.FindMaxSort(album + 1000));
             Assert.Equal(10, NorteNor_PhotoAlbums_AlbumPhoto.FindMaxSort(album));
 
