@@ -1,12 +1,15 @@
 #!/bin/bash
 # Builds the module and serves the example host on 127.0.0.1: fastcgi-mono-server4 behind nginx.
+# WEBROOT (default: this folder) and PORT (default 8080) choose another web root and port, e.g. for the tests.
 set -e
 cd "$(dirname "$0")"
-HOST=$PWD
+SRC=$(cd ../src && pwd)
+HOST=${WEBROOT:-$PWD}
 PORT=${PORT:-8080}
-dotnet build ../src/NorteNor.Modules.PhotoAlbums.csproj -nologo -v q
+[ -n "$NOBUILD" ] || dotnet build ../src/NorteNor.Modules.PhotoAlbums.csproj -nologo -v q
+cd "$HOST"
 mkdir -p DesktopModules App_Data/Mail App_Data/nginx Portals/0
-ln -sfn ../../src DesktopModules/NorteNor_PhotoAlbums
+ln -sfn "$SRC" DesktopModules/NorteNor_PhotoAlbums
 sed -i "s#pickupDirectoryLocation=\"[^\"]*\"#pickupDirectoryLocation=\"$HOST/App_Data/Mail\"#" web.config
 cat > App_Data/nginx/nginx.conf <<CONF
 user root;
@@ -38,10 +41,10 @@ http {
 CONF
 # stop what an earlier start left running
 pkill -f "nginx -c $HOST/App_Data/nginx/nginx.conf" || true
-pkill -f "fastcgi-mono-server4.exe /applications=/:$HOST/" || true
+pkill -f "fastcgi-mono-server4.exe /applications=/:$HOST/ " || true
 sleep 1
 MONO_IOMAP=all nohup fastcgi-mono-server4 /applications=/:"$HOST/" /socket=tcp:127.0.0.1:$((PORT + 1)) \
     > App_Data/fastcgi.log 2>&1 &
 nginx -c "$HOST/App_Data/nginx/nginx.conf"
-for i in $(seq 60); do curl -sf -o /dev/null "http://127.0.0.1:$PORT/Default.aspx" && break; sleep 1; done
+for i in $(seq 90); do curl -sf -o /dev/null "http://127.0.0.1:$PORT/Default.aspx" && break; sleep 1; done
 echo "http://127.0.0.1:$PORT/Default.aspx"

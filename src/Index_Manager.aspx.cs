@@ -12,7 +12,6 @@ using DotNetNuke.Common.Utilities;
 using DotNetNuke.Entities.Modules;
 using System.IO;
 using DotNetNuke.Services.Exceptions;
-using NorteNor.Modules.PhotoAlbums.Components;
 
 namespace NorteNor.Modules.PhotoAlbums
 {

@@ -1,6 +1,5 @@
 namespace NorteNor.Modules.PhotoAlbums
 {
-    using CNVelocity.Template;
     using DotNetNuke.Entities.Portals;
     using DotNetNuke.Entities.Modules.Actions;
     using DotNetNuke.Services.Localization;

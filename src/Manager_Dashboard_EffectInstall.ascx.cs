@@ -12,7 +12,6 @@ namespace NorteNor.Modules.PhotoAlbums
     using DotNetNuke.Entities.Portals;
     using System.IO;
     using ICSharpCode.SharpZipLib.Zip;
-    using CNVelocity.Template;
 
     public partial class Manager_Dashboard_EffectInstall : basePortalModule
     {

@@ -25,7 +25,6 @@ using DotNetNuke.Entities.Host;
 using DotNetNuke.Common.Lists;
 using DotNetNuke.Services.Tokens;
 using DotNetNuke.Web.UI.WebControls;
-using NorteNor.Modules.PhotoAlbums.Business;
 
 using Microsoft.VisualBasic;
 namespace NorteNor.Modules.PhotoAlbums

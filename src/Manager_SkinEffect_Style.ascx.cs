@@ -19,7 +19,6 @@ namespace NorteNor.Modules.PhotoAlbums
     using DotNetNuke.Entities.Portals;
     using DotNetNuke.Entities.Modules;
     using DotNetNuke.Services.FileSystem;
-    using NorteNor.Modules.PhotoAlbums.Engines;
 
     #endregion
 

@@ -7,7 +7,6 @@ using System.Web.UI.WebControls;
 using NorteNor.Modules.License2;
 using NorteNor.Modules.License2.Business;
 using DotNetNuke.Entities.Modules;
-using NorteNor.Modules.PhotoAlbums.Business;
 namespace NorteNor.Modules.PhotoAlbums
 {
     /// <summary>

@@ -19,7 +19,6 @@ namespace NorteNor.Modules.PhotoAlbums
     using DotNetNuke.Services.FileSystem;
     using DotNetNuke.Entities.Modules;
     using DotNetNuke.Entities.Controllers;
-    using NorteNor.Modules.PhotoAlbums.Engines;
 
 	#endregion
 

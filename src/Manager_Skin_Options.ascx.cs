@@ -20,7 +20,6 @@ namespace NorteNor.Modules.PhotoAlbums
     using DotNetNuke.Entities.Portals;
     using DotNetNuke.Entities.Modules;
 
-    using NorteNor.Modules.PhotoAlbums.Engines;
 
     #endregion
 

@@ -15,7 +15,6 @@ namespace NorteNor.Modules.PhotoAlbums
 
     using DotNetNuke.Entities.Portals;
     using DotNetNuke.Services.FileSystem;
-    using NorteNor.Modules.PhotoAlbums.Engines;
 
     #endregion
 

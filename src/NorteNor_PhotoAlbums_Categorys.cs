@@ -79,6 +79,21 @@ namespace NorteNor.Modules.PhotoAlbums
 		}
 
 		/// <summary>
+		/// Number of the published albums of the module in this category.
+		/// </summary>
+		public int ViewArticleCount(basePortalModule Module)
+		{
+			string ids = NorteNor_PhotoAlbums_Category_Relationships.BuilderAlbumIDs(ID);
+			QueryParam QPR = new QueryParam();
+			QPR.Where.Add(new SearchParam(NorteNor_PhotoAlbums_Album._.ID, ids, SearchType.In));
+			QPR.Where.Add(new SearchParam("ModuleId", Module.Settings_ModuleID, SearchType.Equal));
+			QPR.Where.Add(new SearchParam("Status", (int)EnumAlbumStatus.Published, SearchType.Equal));
+			QPR.Where.Add(new SearchParam("PublishTime", DateTime.Now, SearchType.LtEqual));
+			QPR.Where.Add(new SearchParam("EndTime", DateTime.Now, SearchType.GtEqual));
+			return NorteNor_PhotoAlbums_Album.FindCount(QPR);
+		}
+
+		/// <summary>
 		/// Looks up the highest Sort of the module's categories; a module without categories gives 0.
 		/// </summary>
 		public static int FindMaxSort(int ModuleId)

@@ -14,9 +14,6 @@ using System.IO;
 using DotNetNuke.Services.FileSystem;
 using System.Text;
 using System.Xml.Serialization;
-using NorteNor.Modules.PhotoAlbums.Components;
-using NorteNor.Modules.PhotoAlbums.XMLEntity;
-using NorteNor.Modules.PhotoAlbums.CustomControls;
 using System.Reflection;
 using ICSharpCode.SharpZipLib.Zip;
 

@@ -13,7 +13,6 @@ using System.ComponentModel;
 using System.Web.Security;
 using System.Web.Caching;
 using System.Web.Script.Serialization;
-using NorteNor.Modules.PhotoAlbums.Components;
 using DotNetNuke;
 using DotNetNuke.Common;
 using DotNetNuke.Common.Utilities;

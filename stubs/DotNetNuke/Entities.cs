@@ -10,6 +10,8 @@ using System.Web;
 using DotNetNuke.Entities.Modules;
 using DotNetNuke.Entities.Tabs;
 using DotNetNuke.Entities.Users;
+using DotNetNuke.Security;
+using DotNetNuke.Security.Permissions;
 
 namespace DotNetNuke.Entities.Portals
 {
@@ -39,6 +41,12 @@ namespace DotNetNuke.Entities.Portals
         public PortalAliasInfo PortalAlias { get; set; }
         public TabInfo ActiveTab { get; set; }
 
+        /// <summary>The host's settings.</summary>
+        public Hashtable HostSettings
+        {
+            get { return new Hashtable { { "FileExtensions", DotNetNuke.Entities.Host.Host.FileExtensions } }; }
+        }
+
         public string HomeDirectoryMapPath
         {
             get { return SiteData.MapPath(HomeDirectory).TrimEnd('/', '\\') + System.IO.Path.DirectorySeparatorChar; }
@@ -56,12 +64,68 @@ namespace DotNetNuke.Entities.Portals
         public string HTTPAlias { get; set; }
     }
 
+    public class PortalAliasController
+    {
+        /// <summary>The portal's aliases: the host name of the current request, if the portal is the request's.</summary>
+        public ArrayList GetPortalAliasArrayByPortalID(int PortalID)
+        {
+            ArrayList aliases = new ArrayList();
+            PortalSettings current = PortalController.GetCurrentPortalSettings();
+            if (current != null && current.PortalId == PortalID && current.PortalAlias != null && !string.IsNullOrEmpty(current.PortalAlias.HTTPAlias))
+                aliases.Add(new PortalAliasInfo { PortalID = PortalID, HTTPAlias = current.PortalAlias.HTTPAlias });
+            return aliases;
+        }
+    }
+
+    public class PortalInfo
+    {
+        public int PortalID { get; set; }
+        public string PortalName { get; set; }
+        public string HomeDirectory { get; set; }
+    }
+
     public class PortalController
     {
-        /// <summary>The portal of the current request, as the host set it.</summary>
+        /// <summary>The portal of the current request, as the host set it; null outside a request.</summary>
         public static PortalSettings GetCurrentPortalSettings()
         {
+            SiteData.SetUpRequest();
             return SiteData.Item("PortalSettings") as PortalSettings;
+        }
+
+        public PortalInfo GetPortal(int PortalId)
+        {
+            PortalSettings site = SiteData.Portal(PortalId);
+            if (site == null) return null;
+            return new PortalInfo { PortalID = site.PortalId, PortalName = site.PortalName, HomeDirectory = site.HomeDirectory };
+        }
+
+        /// <summary>True unless the file would take the portal's home folder over its quota (none: no limit).</summary>
+        public bool HasSpaceAvailable(int portalId, long fileSizeBytes)
+        {
+            PortalSettings site = SiteData.Portal(portalId);
+            if (site == null) return false;
+            long quota = SiteData.Quota(portalId);
+            if (quota == 0) return true;
+            System.IO.DirectoryInfo home = new System.IO.DirectoryInfo(site.HomeDirectoryMapPath);
+            long used = home.Exists ? home.EnumerateFiles("*", System.IO.SearchOption.AllDirectories).Sum(f => f.Length) : 0;
+            return used + fileSizeBytes <= quota;
+        }
+    }
+}
+
+namespace DotNetNuke.Entities.Host
+{
+    public static class Host
+    {
+        /// <summary>Extensions (no dots, comma-separated) of the files users may put in the portal: images, zip, common documents and media.</summary>
+        public static string FileExtensions
+        {
+            get
+            {
+                return "jpg,jpeg,jpe,gif,png,bmp,tif,tiff,ico,webp,zip,txt,pdf,rtf,csv,doc,docx,xls,xlsx,ppt,pptx,odt,ods,odp,"
+                    + "mp3,wav,mp4,m4v,mov,wmv,avi,mpg,mpeg,flv,webm,ogv";
+            }
         }
     }
 }
@@ -101,7 +165,7 @@ namespace DotNetNuke.Entities.Users
 {
     public class UserInfo
     {
-        public UserInfo() { UserID = -1; Roles = new string[0]; }
+        public UserInfo() { UserID = -1; Roles = new string[0]; Profile = new UserProfile(); }
 
         public int UserID { get; set; }
         public int PortalID { get; set; }
@@ -112,10 +176,35 @@ namespace DotNetNuke.Entities.Users
         public string Email { get; set; }
         public bool IsSuperUser { get; set; }
         public string[] Roles { get; set; }
+        public UserProfile Profile { get; set; }
 
         public bool IsInRole(string role)
         {
             return IsSuperUser || Roles.Contains(role, StringComparer.OrdinalIgnoreCase);
+        }
+    }
+
+    public class UserProfile
+    {
+        private readonly IDictionary<string, string> properties;
+
+        public UserProfile() : this(new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase)) { }
+
+        public UserProfile(IDictionary<string, string> properties)
+        {
+            this.properties = properties;
+        }
+
+        /// <summary>The profile property's value; "" when the user has none.</summary>
+        public string GetPropertyValue(string propName)
+        {
+            string value;
+            return propName != null && properties.TryGetValue(propName, out value) ? value : "";
+        }
+
+        public void SetPropertyValue(string propName, string propValue)
+        {
+            properties[propName] = propValue;
         }
     }
 
@@ -124,6 +213,7 @@ namespace DotNetNuke.Entities.Users
         /// <summary>The user the host signed in for this request; anonymous (UserID -1) when none.</summary>
         public static UserInfo GetCurrentUserInfo()
         {
+            SiteData.SetUpRequest();
             return SiteData.Item("UserInfo") as UserInfo ?? new UserInfo();
         }
 
@@ -175,6 +265,7 @@ namespace DotNetNuke.Entities.Modules
         public string Version { get; set; }
         public bool IsDeleted { get; set; }
         public string AuthorizedEditRoles { get; set; }
+        public ModulePermissionCollection ModulePermissions { get; set; }
     }
 
     public class ModuleController
@@ -212,6 +303,56 @@ namespace DotNetNuke.Entities.Modules
         public void UpdateModuleSetting(int ModuleId, string SettingName, string SettingValue)
         {
             SiteData.WriteSetting("ModuleSettings", "ModuleID", ModuleId, SettingName, SettingValue);
+        }
+    }
+
+    /// <summary>A module's search entries, for the host's search index.</summary>
+    public interface ISearchable
+    {
+        DotNetNuke.Services.Search.SearchItemInfoCollection GetSearchItems(ModuleInfo ModInfo);
+    }
+
+    /// <summary>A module whose content the host can export and import.</summary>
+    public interface IPortable
+    {
+        string ExportModule(int ModuleID);
+        void ImportModule(int ModuleID, string Content, string Version, int UserID);
+    }
+
+    /// <summary>A module control with actions for the host's module menu.</summary>
+    public interface IActionable
+    {
+        DotNetNuke.Entities.Modules.Actions.ModuleActionCollection ModuleActions { get; }
+    }
+}
+
+namespace DotNetNuke.Entities.Modules.Actions
+{
+    public class ModuleAction
+    {
+        public int ID { get; set; }
+        public string Title { get; set; }
+        public string CommandName { get; set; }
+        public string CommandArgument { get; set; }
+        public string Icon { get; set; }
+        public string Url { get; set; }
+        public bool UseActionEvent { get; set; }
+        public SecurityAccessLevel Secure { get; set; }
+        public bool Visible { get; set; }
+        public bool NewWindow { get; set; }
+    }
+
+    public class ModuleActionCollection : List<ModuleAction>
+    {
+        public ModuleAction Add(int ID, string Title, string CmdName, string CmdArg, string Icon, string Url, bool UseActionEvent, SecurityAccessLevel Secure, bool Visible, bool NewWindow)
+        {
+            ModuleAction action = new ModuleAction
+            {
+                ID = ID, Title = Title, CommandName = CmdName, CommandArgument = CmdArg, Icon = Icon, Url = Url,
+                UseActionEvent = UseActionEvent, Secure = Secure, Visible = Visible, NewWindow = NewWindow
+            };
+            Add(action);
+            return action;
         }
     }
 }

@@ -1,14 +1,17 @@
 /*
- * Stand-in for the DotNetNuke host program's control bases (not the real DotNetNuke): a module
+ * Stand-in for the DotNetNuke host program's control and page bases (not the real DotNetNuke): a module
  * control gets its identity from ModuleConfiguration, which the host (or a parent control) sets;
  * the portal and the signed-in user come from the request, as the host put them there.
  */
 using System;
 using System.Collections;
+using System.Collections.Generic;
 using System.IO;
 using System.Web.UI;
+using DotNetNuke.Common;
 using DotNetNuke.Entities.Portals;
 using DotNetNuke.Entities.Users;
+using DotNetNuke.Security;
 
 namespace DotNetNuke.Framework
 {
@@ -19,6 +22,22 @@ namespace DotNetNuke.Framework
             get { return PortalController.GetCurrentPortalSettings(); }
         }
     }
+
+    public class PageBase : Page
+    {
+        public PortalSettings PortalSettings
+        {
+            get { return PortalController.GetCurrentPortalSettings(); }
+        }
+    }
+}
+
+namespace DotNetNuke.Common.Controls
+{
+    /// <summary>The host page's form.</summary>
+    public class Form : System.Web.UI.HtmlControls.HtmlForm
+    {
+    }
 }
 
 namespace DotNetNuke.Entities.Modules
@@ -28,6 +47,7 @@ namespace DotNetNuke.Entities.Modules
         private string localResourceFile;
         private Hashtable settings;
         private int settingsVersion;
+        private int nextActionId;
 
         public ModuleInfo ModuleConfiguration { get; set; }
 
@@ -46,6 +66,39 @@ namespace DotNetNuke.Entities.Modules
 
         public UserInfo UserInfo { get { return UserController.GetCurrentUserInfo(); } }
         public int UserId { get { return UserInfo.UserID; } }
+
+        public PortalAliasInfo PortalAlias
+        {
+            get { return PortalSettings != null ? PortalSettings.PortalAlias : null; }
+        }
+
+        /// <summary>True when the current user is in the module's edit roles, or a super user.</summary>
+        public bool IsEditable
+        {
+            get { return ModuleConfiguration != null ? PortalSecurity.IsInRoles(ModuleConfiguration.AuthorizedEditRoles) : UserInfo.IsSuperUser; }
+        }
+
+        /// <summary>Ids for this control's module actions: 1, 2, ...</summary>
+        public int GetNextActionID()
+        {
+            return ++nextActionId;
+        }
+
+        /// <summary>The host page's URL of the module's control for the key.</summary>
+        public string EditUrl(string ControlKey)
+        {
+            return EditUrl("", "", ControlKey);
+        }
+
+        /// <summary>The host page's URL of the module's control for the key, with KeyName=KeyValue and "name=value" parameters.</summary>
+        public string EditUrl(string KeyName, string KeyValue, string ControlKey, params string[] AdditionalParameters)
+        {
+            List<string> parameters = new List<string> { "mid=" + ModuleId };
+            if (!string.IsNullOrEmpty(KeyName))
+                parameters.Add(KeyName + "=" + KeyValue);
+            parameters.AddRange(AdditionalParameters ?? new string[0]);
+            return Globals.NavigateURL(TabId, ControlKey, parameters.ToArray());
+        }
 
         /// <summary>Virtual folder of the control, with a trailing slash.</summary>
         public string ModulePath { get { return TemplateSourceDirectory + "/"; } }

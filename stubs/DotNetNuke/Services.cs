@@ -1,6 +1,7 @@
 /*
  * Stand-in for the DotNetNuke host program's services (not the real DotNetNuke): URLs in the form
- * the host page reads, .resx look-ups, role checks and error display.
+ * the host page reads (friendly URLs are off), file downloads, the portal's files, .resx look-ups,
+ * role and permission checks, search entries and error display.
  */
 using System;
 using System.Collections.Generic;
@@ -9,12 +10,21 @@ using System.Linq;
 using System.Web;
 using System.Web.UI;
 using System.Xml.Linq;
+using DotNetNuke.Entities.Modules;
+using DotNetNuke.Entities.Portals;
+using DotNetNuke.Entities.Tabs;
 using DotNetNuke.Entities.Users;
 
 namespace DotNetNuke.Common
 {
     public static class Globals
     {
+        /// <summary>The current tab's URL.</summary>
+        public static string NavigateURL()
+        {
+            return NavigateURL("");
+        }
+
         /// <summary>The current tab's URL with a control key and parameters.</summary>
         public static string NavigateURL(string controlKey, params string[] additionalParameters)
         {
@@ -37,6 +47,68 @@ namespace DotNetNuke.Common
                     url += "&" + parameter;
             return url;
         }
+
+        /// <summary>The same URL for a portal given outside a request (the host has one page for all portals).</summary>
+        public static string NavigateURL(int tabID, PortalSettings settings, string controlKey, params string[] additionalParameters)
+        {
+            return NavigateURL(tabID, controlKey, additionalParameters);
+        }
+
+        public static string NavigateURL(int tabID, bool isSuperTab, PortalSettings settings, string controlKey, params string[] additionalParameters)
+        {
+            return NavigateURL(tabID, controlKey, additionalParameters);
+        }
+
+        /// <summary>
+        /// Friendly URLs are off in this host: the page's path ("~/default.aspx?tabid=..&amp;x=y") as the host
+        /// page's URL ("/Default.aspx?tabid=..&amp;x=y"); the tab and page name are not used.
+        /// </summary>
+        public static string FriendlyUrl(TabInfo tab, string path, string pageName)
+        {
+            if (string.IsNullOrEmpty(path)) return path;
+            int query = path.IndexOf('?');
+            string file = query < 0 ? path : path.Substring(0, query);
+            string rest = query < 0 ? "" : path.Substring(query);
+            if (string.Equals(file, "~/default.aspx", StringComparison.OrdinalIgnoreCase))
+                file = "~/Default.aspx";
+            return (file.StartsWith("~") ? VirtualPathUtility.ToAbsolute(file) : file) + rest;
+        }
+
+        /// <summary>The sign-in page: the host page, where one chooses the user, on the current tab.</summary>
+        public static string LoginURL(string returnURL, bool @override)
+        {
+            return NavigateURL("", string.IsNullOrEmpty(returnURL) ? "" : "returnurl=" + returnURL);
+        }
+
+        /// <summary>
+        /// The URL of a link: "fileid=N" gives the current portal's file, "tabid=N" (or a number) the tab's
+        /// page, anything else is the URL itself ("~/" resolved). Unknown files give "".
+        /// </summary>
+        public static string LinkClick(string Link, int TabID, int ModuleID)
+        {
+            if (string.IsNullOrEmpty(Link)) return "";
+            int id;
+            if (Link.StartsWith("fileid=", StringComparison.OrdinalIgnoreCase) && int.TryParse(Link.Substring(7), out id))
+            {
+                PortalSettings portal = PortalController.GetCurrentPortalSettings();
+                if (portal == null) return "";
+                DotNetNuke.Services.FileSystem.FileInfo file = new DotNetNuke.Services.FileSystem.FileController().GetFileById(id, portal.PortalId);
+                return file == null ? "" : portal.HomeDirectory + file.Folder + file.FileName;
+            }
+            if (Link.StartsWith("tabid=", StringComparison.OrdinalIgnoreCase) && int.TryParse(Link.Substring(6), out id))
+                return NavigateURL(id);
+            if (int.TryParse(Link, out id))
+                return NavigateURL(id);
+            return Link.StartsWith("~/") ? VirtualPathUtility.ToAbsolute(Link) : Link;
+        }
+
+        /// <summary>The URL with "http://" in front, unless it has a scheme already.</summary>
+        public static string AddHTTP(string strURL)
+        {
+            if (string.IsNullOrEmpty(strURL) || strURL.Contains("://") || strURL.StartsWith("mailto:", StringComparison.OrdinalIgnoreCase))
+                return strURL;
+            return "http://" + strURL;
+        }
     }
 }
 
@@ -46,6 +118,44 @@ namespace DotNetNuke.Common.Utilities
     {
         public const int NullInteger = -1;
         public const string NullString = "";
+    }
+
+    public class FileSystemUtils
+    {
+        /// <summary>Sends the file to the browser as a download and ends the response.</summary>
+        public static void DownloadFile(string FileLoc)
+        {
+            FileInfo file = new FileInfo(FileLoc);
+            if (!file.Exists) throw new FileNotFoundException("No such file to download.", FileLoc);
+            HttpResponse response = HttpContext.Current.Response;
+            response.ClearContent();
+            response.ClearHeaders();
+            response.AppendHeader("Content-Disposition", "attachment; filename=\"" + HttpUtility.UrlPathEncode(file.Name) + "\"");
+            response.AppendHeader("Content-Length", file.Length.ToString());
+            response.ContentType = GetContentType(file.Extension);
+            WriteFile(file.FullName);
+            response.Flush();
+            response.End();
+        }
+
+        /// <summary>The MIME type of a file extension (with or without its dot); application/octet-stream when unknown.</summary>
+        public static string GetContentType(string extension)
+        {
+            return MimeMapping.GetMimeMapping("file." + (extension ?? "").TrimStart('.'));
+        }
+
+        /// <summary>Writes the file's bytes to the current response.</summary>
+        public static void WriteFile(string strFileName)
+        {
+            using (FileStream stream = File.OpenRead(strFileName))
+                stream.CopyTo(HttpContext.Current.Response.OutputStream);
+        }
+
+        /// <summary>The portal that owns the portal's upload folder: the portal itself.</summary>
+        public static int GetFolderPortalId(PortalSettings settings)
+        {
+            return settings != null ? settings.PortalId : Null.NullInteger;
+        }
     }
 }
 
@@ -65,16 +175,116 @@ namespace DotNetNuke.Security
             return user.IsSuperUser;
         }
     }
+
+    public enum SecurityAccessLevel
+    {
+        View = 0,
+        Edit = 1,
+        Admin = 2,
+        Host = 3
+    }
 }
 
-namespace DotNetNuke.Security.Roles
+namespace DotNetNuke.Security.Permissions
 {
-    internal class Placeholder { }
+    /// <summary>A permission row: a role's (UserID -1) or a user's.</summary>
+    public class PermissionInfoBase
+    {
+        public PermissionInfoBase() { UserID = -1; }
+
+        public string PermissionKey { get; set; }
+        public bool AllowAccess { get; set; }
+        public string RoleName { get; set; }
+        public int UserID { get; set; }
+        public string Username { get; set; }
+    }
+
+    public class ModulePermissionCollection : List<PermissionInfoBase>
+    {
+    }
+
+    public class ModulePermissionController
+    {
+        /// <summary>
+        /// Whether the current user has the level on the module: anyone may view; editing needs one of the
+        /// module's edit roles, Admin the Administrators role, Host a super user (super users pass all).
+        /// </summary>
+        public static bool HasModuleAccess(SecurityAccessLevel accessLevel, string permissionKey, ModuleInfo moduleConfiguration)
+        {
+            UserInfo user = UserController.GetCurrentUserInfo();
+            if (user.IsSuperUser) return true;
+            switch (accessLevel)
+            {
+                case SecurityAccessLevel.View: return true;
+                case SecurityAccessLevel.Edit: return moduleConfiguration != null && PortalSecurity.IsInRoles(moduleConfiguration.AuthorizedEditRoles);
+                case SecurityAccessLevel.Admin: return user.IsInRole("Administrators");
+                default: return false;
+            }
+        }
+    }
 }
 
 namespace DotNetNuke.Services.FileSystem
 {
-    internal class Placeholder { }
+    public class FileInfo
+    {
+        public int FileId { get; set; }
+        public int PortalId { get; set; }
+        /// <summary>Folder in the portal's home folder, "" or ending with "/".</summary>
+        public string Folder { get; set; }
+        public string FileName { get; set; }
+    }
+
+    public class FileController
+    {
+        /// <summary>The portal's file of the id (site definition's file elements); null when none.</summary>
+        public FileInfo GetFileById(int FileId, int PortalId)
+        {
+            return SiteData.Files().FirstOrDefault(f => f.FileId == FileId && f.PortalId == PortalId);
+        }
+    }
+}
+
+namespace DotNetNuke.Services.Search
+{
+    public class SearchItemInfo
+    {
+        public SearchItemInfo() { }
+
+        public SearchItemInfo(string Title, string Description, int Author, DateTime PubDate, int ModuleID, string SearchKey, string Content, string Guid)
+        {
+            this.Title = Title;
+            this.Description = Description;
+            this.Author = Author;
+            this.PubDate = PubDate;
+            this.ModuleId = ModuleID;
+            this.SearchKey = SearchKey;
+            this.Content = Content;
+            this.GUID = Guid;
+        }
+
+        public string Title { get; set; }
+        public string Description { get; set; }
+        public int Author { get; set; }
+        public DateTime PubDate { get; set; }
+        public int ModuleId { get; set; }
+        public string SearchKey { get; set; }
+        public string Content { get; set; }
+        public string GUID { get; set; }
+    }
+
+    public class SearchItemInfoCollection : System.Collections.CollectionBase
+    {
+        public SearchItemInfo this[int index]
+        {
+            get { return (SearchItemInfo)List[index]; }
+        }
+
+        public int Add(SearchItemInfo value)
+        {
+            return List.Add(value);
+        }
+    }
 }
 
 namespace DotNetNuke.UI.Utilities
@@ -115,7 +325,7 @@ namespace DotNetNuke.Services.Localization
 
         public static string SharedResourceFile
         {
-            get { return "~/App_GlobalResources/SharedResources.resx"; }
+            get { return "~/Resources/SharedResources.resx"; }
         }
 
         public static string GetString(string key)

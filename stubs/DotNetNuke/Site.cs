@@ -1,8 +1,8 @@
 /*
  * Stand-in for the DotNetNuke host program (not the real DotNetNuke): the site it would keep in its
- * database (portal, tabs, desktop modules, modules, users) is read from the host's site definition,
- * an XML file named by the appSetting "SiteDefinition"; module and tab-module settings are stored in
- * the database of connection string "SiteSqlServer" (a SQLite file here).
+ * database (portal, tabs, desktop modules, modules, users, portal files) is read from the host's site
+ * definition, an XML file named by the appSetting "SiteDefinition"; module and tab-module settings are
+ * stored in the database of connection string "SiteSqlServer" (a SQLite file here).
  */
 using System;
 using System.Collections;
@@ -16,6 +16,7 @@ using DotNetNuke.Entities.Modules;
 using DotNetNuke.Entities.Portals;
 using DotNetNuke.Entities.Tabs;
 using DotNetNuke.Entities.Users;
+using DotNetNuke.Security.Permissions;
 using Mono.Data.Sqlite;
 
 namespace DotNetNuke
@@ -46,9 +47,20 @@ namespace DotNetNuke
             return string.IsNullOrEmpty(value) ? empty : int.Parse(value);
         }
 
+        private static XElement PortalElement(int portalId)
+        {
+            return Site.Elements("portal").FirstOrDefault(e => Int(e, "id") == portalId);
+        }
+
+        /// <summary>Id of the site's first portal (the host has one).</summary>
+        internal static int FirstPortalId
+        {
+            get { return Int(Site.Elements("portal").First(), "id"); }
+        }
+
         internal static PortalSettings Portal(int portalId)
         {
-            XElement p = Site.Elements("portal").FirstOrDefault(e => Int(e, "id") == portalId);
+            XElement p = PortalElement(portalId);
             if (p == null) return null;
             PortalSettings ps = new PortalSettings();
             ps.PortalId = portalId;
@@ -57,6 +69,13 @@ namespace DotNetNuke
             ps.DefaultLanguage = (string)p.Attribute("defaultLanguage") ?? "en-US";
             ps.SuperTabId = Int(p, "superTab");
             return ps;
+        }
+
+        /// <summary>The portal's disk quota in bytes (attribute quota, in megabytes); 0 when it has none.</summary>
+        internal static long Quota(int portalId)
+        {
+            XElement p = PortalElement(portalId);
+            return p == null ? 0 : Math.Max(0, Int(p, "quota", 0)) * 1024L * 1024L;
         }
 
         internal static IEnumerable<TabInfo> Tabs()
@@ -104,6 +123,10 @@ namespace DotNetNuke
                     AuthorizedEditRoles = (string)e.Attribute("editRoles") ?? "",
                     IsDeleted = (bool?)e.Attribute("deleted") ?? false
                 };
+                // the module's permissions: edit rights for each of its edit roles
+                module.ModulePermissions = new ModulePermissionCollection();
+                foreach (string role in module.AuthorizedEditRoles.Split(new[] { ';' }, StringSplitOptions.RemoveEmptyEntries))
+                    module.ModulePermissions.Add(new PermissionInfoBase { PermissionKey = "EDIT", RoleName = role, AllowAccess = true });
                 yield return module;
             }
         }
@@ -120,7 +143,26 @@ namespace DotNetNuke
                 LastName = (string)e.Attribute("lastName"),
                 Email = (string)e.Attribute("email"),
                 IsSuperUser = (bool?)e.Attribute("superUser") ?? false,
-                Roles = ((string)e.Attribute("roles") ?? "").Split(new[] { ';' }, StringSplitOptions.RemoveEmptyEntries)
+                Roles = ((string)e.Attribute("roles") ?? "").Split(new[] { ';' }, StringSplitOptions.RemoveEmptyEntries),
+                // profile properties (Biography, Photo, ...) are the user's attributes
+                Profile = new UserProfile(e.Attributes().ToDictionary(a => a.Name.LocalName, a => a.Value, StringComparer.OrdinalIgnoreCase))
+            });
+        }
+
+        /// <summary>The portal's file table: file elements naming a file of the portal's home folder by its path there.</summary>
+        internal static IEnumerable<DotNetNuke.Services.FileSystem.FileInfo> Files()
+        {
+            return Site.Elements("file").Select(e =>
+            {
+                string path = ((string)e.Attribute("path") ?? "").Replace('\\', '/').TrimStart('/');
+                int slash = path.LastIndexOf('/');
+                return new DotNetNuke.Services.FileSystem.FileInfo
+                {
+                    FileId = Int(e, "id"),
+                    PortalId = Int(e, "portal", 0),
+                    Folder = path.Substring(0, slash + 1),
+                    FileName = path.Substring(slash + 1)
+                };
             });
         }
 
@@ -182,6 +224,35 @@ namespace DotNetNuke
         internal static object Item(string key)
         {
             return HttpContext.Current != null ? HttpContext.Current.Items[key] : null;
+        }
+
+        /// <summary>
+        /// For a request the host page did not set up (a page of the module opened directly), what the host
+        /// does for every request: the site's portal with the tab of ?tabid= (else its first tab), and the
+        /// user of the sign-in cookie (else anonymous). Kept in the request's items.
+        /// </summary>
+        internal static void SetUpRequest()
+        {
+            HttpContext context = HttpContext.Current;
+            if (context == null || (context.Items["PortalSettings"] is PortalSettings && context.Items["UserInfo"] is UserInfo)) return;
+            try { if (context.Request == null) return; }
+            catch (HttpException) { return; } // no request here (application start)
+            if (!(context.Items["PortalSettings"] is PortalSettings))
+            {
+                int portalId = FirstPortalId, tabId;
+                if (!int.TryParse(context.Request.QueryString["tabid"], out tabId)) tabId = -1;
+                PortalSettings portal = new PortalSettings(tabId, new PortalAliasInfo { PortalID = portalId, HTTPAlias = context.Request.Url.Authority });
+                if (portal.ActiveTab == null || portal.ActiveTab.PortalID != portalId)
+                    portal.ActiveTab = Tabs().FirstOrDefault(t => t.PortalID == portalId);
+                context.Items["PortalSettings"] = portal;
+            }
+            if (!(context.Items["UserInfo"] is UserInfo))
+            {
+                HttpCookie cookie = context.Request.Cookies["signin"];
+                int portalId = ((PortalSettings)context.Items["PortalSettings"]).PortalId;
+                context.Items["UserInfo"] = Users().FirstOrDefault(u => cookie != null && cookie.Value != ""
+                    && u.Username == cookie.Value && (u.PortalID == portalId || u.IsSuperUser)) ?? new UserInfo();
+            }
         }
     }
 }
