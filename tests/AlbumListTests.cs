@@ -55,6 +55,19 @@ namespace NorteNor.Modules.PhotoAlbums.Tests
             string second = Host.Get("Default.aspx?tabid=2&PageIndex1=2&Search=" + word, "");
             Assert.Contains(word + " 02", second);
             Assert.DoesNotContain(word + " 12", second);
+
+            DotNetNuke.Entities.Modules.ModuleController settings = new DotNetNuke.Entities.Modules.ModuleController();
+            settings.UpdateModuleSetting(1, "PhotoAlbums_Sortby", "2");
+            try
+            {
+                string byTitle = Host.Get("Default.aspx?tabid=2&Search=" + word, "");
+                Assert.True(byTitle.IndexOf(word + " 01") < byTitle.IndexOf(word + " 02"));
+                Assert.DoesNotContain(word + " 12", byTitle);
+            }
+            finally
+            {
+                settings.UpdateModuleSetting(1, "PhotoAlbums_Sortby", "0");
+            }
         }
 
         [Fact]
