@@ -4,6 +4,7 @@
 <%@ Import Namespace="System.Xml.Linq" %>
 <%@ Import Namespace="DotNetNuke.Common" %>
 <%@ Import Namespace="DotNetNuke.Entities.Modules" %>
+<%@ Import Namespace="DotNetNuke.Entities.Modules.Actions" %>
 <%@ Import Namespace="DotNetNuke.Entities.Portals" %>
 <%@ Import Namespace="DotNetNuke.Entities.Tabs" %>
 <%@ Import Namespace="DotNetNuke.Entities.Users" %>
@@ -85,6 +86,12 @@
                 control.ModuleConfiguration = module;
                 container.Controls.Add(control);
                 settingsControl = control as ModuleSettingsBase;
+                // the module's action menu: its actions that are visible to this user
+                IActionable actionable = control as IActionable;
+                if (actionable != null && editable && key == "")
+                    foreach (ModuleAction action in actionable.ModuleActions)
+                        if (action.Visible && !string.IsNullOrEmpty(action.Url))
+                            phPane.Controls.AddAt(phPane.Controls.IndexOf(container), new LiteralControl(string.Format("<a class=\"action\" href=\"{0}\">{1}</a> ", action.Url, Server.HtmlEncode(action.Title))));
             }
             catch (Exception exc)
             {

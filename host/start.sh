@@ -1,16 +1,21 @@
 #!/bin/bash
 # Builds the module and serves the example host on 127.0.0.1: fastcgi-mono-server4 behind nginx.
 # WEBROOT (default: this folder) and PORT (default 8080) choose another web root and port, e.g. for the tests.
+# The Akismet stand-in (stubs/AkismetService) listens on PORT + 15; web.config's AkismetServer points at it.
 set -e
 cd "$(dirname "$0")"
 SRC=$(cd ../src && pwd)
 HOST=${WEBROOT:-$PWD}
 PORT=${PORT:-8080}
 [ -n "$NOBUILD" ] || dotnet build ../src/NorteNor.Modules.PhotoAlbums.csproj -nologo -v q
+[ -n "$NOBUILD" ] || dotnet build ../stubs/AkismetService/AkismetService.csproj -nologo -v q
+AKISMET_EXE=$(cd ../stubs/AkismetService && pwd)/bin/AkismetService.exe
+AKISMET_URL=http://127.0.0.1:$((PORT + 15))/
 cd "$HOST"
 mkdir -p DesktopModules App_Data/Mail App_Data/nginx Portals/0
 ln -sfn "$SRC" DesktopModules/NorteNor_PhotoAlbums
 sed -i "s#pickupDirectoryLocation=\"[^\"]*\"#pickupDirectoryLocation=\"$HOST/App_Data/Mail\"#" web.config
+sed -i "s#<add key=\"AkismetServer\" value=\"[^\"]*\"#<add key=\"AkismetServer\" value=\"$AKISMET_URL\"#" web.config
 cat > App_Data/nginx/nginx.conf <<CONF
 user root;
 worker_processes 1;
@@ -42,7 +47,10 @@ CONF
 # stop what an earlier start left running
 pkill -f "nginx -c $HOST/App_Data/nginx/nginx.conf" || true
 pkill -f "fastcgi-mono-server4.exe /applications=/:$HOST/ " || true
+pkill -f "AkismetService.exe $AKISMET_URL" || true
 sleep 1
+nohup mono "$AKISMET_EXE" "$AKISMET_URL" > App_Data/akismet.log 2>&1 &
+for i in $(seq 50); do curl -sf -o /dev/null "$AKISMET_URL" && break; sleep 0.2; done
 MONO_IOMAP=all nohup fastcgi-mono-server4 /applications=/:"$HOST/" /socket=tcp:127.0.0.1:$((PORT + 1)) \
     > App_Data/fastcgi.log 2>&1 &
 nginx -c "$HOST/App_Data/nginx/nginx.conf"

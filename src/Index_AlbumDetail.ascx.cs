@@ -412,6 +412,8 @@ namespace NorteNor.Modules.PhotoAlbums
                 }
                 #endregion
                 #region 给文章作者发送邮件
+                Email = new EmailInfo();
+                Email.Settings = Settings;
                 Email.Content = ViewTemplate(XmlDB, "mail_comment.html", ht, tf);
                 Email.Subject = string.Format(Localization.GetString("Email_CommentTitle.EmailText", Localization.GetResourceFile(this, "Message.ascx.resx")), "", ArticleItem.Title);
                 Email.MailFrom = Comment.Email;

@@ -41,6 +41,23 @@ namespace NorteNor.Modules.PhotoAlbums
 			return Find(_.ID, id);
 		}
 
+		/// <summary>
+		/// 新建过滤服务: a row registering a filter for the module, with zero statistics; it is not
+		/// inserted, the caller does that
+		/// </summary>
+		public static NorteNor_PhotoAlbums_FilterServices NewFilterServices(string FilterName, string DllName, string ClassName, basePortalModule Module)
+		{
+			NorteNor_PhotoAlbums_FilterServices item = new NorteNor_PhotoAlbums_FilterServices();
+			item.ModuleId = Module.ModuleId;
+			item.FilterName = FilterName;
+			item.DllName = DllName;
+			item.ClassName = ClassName;
+			item.CheckCount = 0;
+			item.SpamCount = 0;
+			item.ErrorCount = 0;
+			return item;
+		}
+
 		#region 取得/设置 字段值
 		[Description("服务编号")]
 		[DataObjectField(true, true, false, 10)]

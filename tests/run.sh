@@ -3,6 +3,8 @@
 set -e
 cd "$(dirname "$0")/.."
 dotnet build tests/NorteNor.Modules.PhotoAlbums.Tests.csproj -nologo -v q
+# the Akismet stand-in, which the host start below runs on port 8105 (8090 + 15; tests/App.config)
+dotnet build stubs/AkismetService/AkismetService.csproj -nologo -v q
 # the tests' web root: the host's files with a database, portal home and licence record of their own
 T=$PWD/tests/bin/host
 rm -rf "$T" && mkdir -p "$T"
@@ -17,6 +19,7 @@ set +e
 mono tests/bin/xunit.console.exe tests/bin/NorteNor.Modules.PhotoAlbums.Tests.dll -noshadow -noappdomain > tests/bin/result.txt 2>&1
 rc=$?
 pkill -f "nginx -c $T/App_Data/nginx/nginx.conf"; pkill -f "fastcgi-mono-server4.exe /applications=/:$T/ "
+pkill -f "AkismetService.exe http://127.0.0.1:8105/"
 cat tests/bin/result.txt
 sed -n 's/.*Total: \([0-9]*\), Errors: \([0-9]*\), Failed: \([0-9]*\), Skipped: \([0-9]*\).*/\1 \2 \3 \4/p' tests/bin/result.txt |
     tail -1 | awk '{ printf "%d passed, %d failed, %d skipped\n", $1 - $2 - $3 - $4, $2 + $3, $4 }'
