@@ -1,6 +1,9 @@
 using System;
 using System.IO;
+using System.Collections.Generic;
+using System.Linq;
 using System.Net;
+using System.Text.RegularExpressions;
 using System.Web;
 using DotNetNuke.Entities.Modules;
 using DotNetNuke.Entities.Portals;
@@ -37,14 +40,38 @@ namespace NorteNor.Modules.PhotoAlbums.Tests
             return module;
         }
 
-        /// <summary>A page of the served host, as the user of that name sees it ("" for anonymous).</summary>
+        /// <summary>A page of the served host, as the user of that name sees it ("" for anonymous); "Location: url" when it redirects.</summary>
         public static string Get(string pathAndQuery, string user)
         {
-            using (WebClient client = new WebClient())
+            return Send(pathAndQuery, user, null);
+        }
+
+        /// <summary>Posts the page back as its form would, with the fields given (a button's name and value among them).</summary>
+        public static string Post(string pathAndQuery, string user, Dictionary<string, string> fields)
+        {
+            string page = Get(pathAndQuery, user);
+            Dictionary<string, string> form = Regex.Matches(page, "<input type=\"hidden\" name=\"(__[A-Z]+)\" id=\"[^\"]*\" value=\"([^\"]*)\"")
+                .Cast<Match>().ToDictionary(m => m.Groups[1].Value, m => HttpUtility.HtmlDecode(m.Groups[2].Value));
+            foreach (KeyValuePair<string, string> field in fields) form[field.Key] = field.Value;
+            return Send(pathAndQuery, user, string.Join("&", form.Select(f => HttpUtility.UrlEncode(f.Key) + "=" + HttpUtility.UrlEncode(f.Value))));
+        }
+
+        private static string Send(string pathAndQuery, string user, string form)
+        {
+            HttpWebRequest request = (HttpWebRequest)WebRequest.Create(Url + pathAndQuery);
+            request.AllowAutoRedirect = false;
+            request.Headers[HttpRequestHeader.Cookie] = "signin=" + user;
+            if (form != null)
             {
-                client.Encoding = System.Text.Encoding.UTF8;
-                client.Headers[HttpRequestHeader.Cookie] = "signin=" + user;
-                return client.DownloadString(Url + pathAndQuery);
+                request.Method = "POST";
+                request.ContentType = "application/x-www-form-urlencoded";
+                byte[] body = System.Text.Encoding.UTF8.GetBytes(form);
+                using (Stream stream = request.GetRequestStream()) stream.Write(body, 0, body.Length);
+            }
+            using (HttpWebResponse response = (HttpWebResponse)request.GetResponse())
+            {
+                if ((int)response.StatusCode / 100 == 3) return "Location: " + response.Headers["Location"];
+                using (StreamReader reader = new StreamReader(response.GetResponseStream(), System.Text.Encoding.UTF8)) return reader.ReadToEnd();
             }
         }
     }

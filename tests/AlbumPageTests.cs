@@ -1,0 +1,134 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using DotNetNuke.Entities.Modules;
+using Xunit;
+
+namespace NorteNor.Modules.PhotoAlbums.Tests
+{
+    /// <summary>The album page through the served host: the album, its comments and replies, spam, mail.</summary>
+    public class AlbumPageTests
+    {
+        private static readonly ModuleController Settings = new ModuleController();
+
+        private static NorteNor_PhotoAlbums_Album Album(string title, int viewStatus = 0)
+        {
+            Host.Request(1, 1);
+            NorteNor_PhotoAlbums_Album album = new NorteNor_PhotoAlbums_Album
+            {
+                ModuleId = 1, PortalId = 0, Title = title, Tags = "", Status = 1, ViewStatus = viewStatus, CreateUser = 1,
+                PublishTime = DateTime.Now.AddDays(-1), EndTime = DateTime.Now.AddYears(1), CreateTime = DateTime.Now
+            };
+            album.Insert();
+            return album;
+        }
+
+        /// <summary>A visitor's comment on the album, or a reply when replyTo names a comment ("@name" starts the text).</summary>
+        private static NorteNor_PhotoAlbums_Comments Comment(NorteNor_PhotoAlbums_Album album, string name, string text, NorteNor_PhotoAlbums_Comments replyTo = null, bool mention = true)
+        {
+            Dictionary<string, string> fields = new Dictionary<string, string>
+            {
+                { "CtlTextArea1", replyTo != null && mention ? "@" + replyTo.UserName + " " + text : text },
+                { "CtlTextUserName1", name }, { "CtlTextEmail1", name.ToLower() + "@localhost" },
+                { "ctr1$ctl00$SubmitButton", "Submit comment" }
+            };
+            if (replyTo != null)
+            {
+                fields["ctr1$ctl00$hfReply_ID"] = replyTo.ID.ToString();
+                fields["ctr1$ctl00$hfReply_UserName"] = replyTo.UserName;
+            }
+            Host.Post("Default.aspx?tabid=2&ID=" + album.ID, "", fields);
+            return NorteNor_PhotoAlbums_Comments.FindAll("AlbumID", album.ID).Last();
+        }
+
+        [Fact]
+        public void AnAlbumIsShownAndCounted()
+        {
+            NorteNor_PhotoAlbums_Album older = Album("older album");
+            NorteNor_PhotoAlbums_Album album = Album("shown album");
+            NorteNor_PhotoAlbums_Album hidden = Album("hidden album", 2);
+
+            string page = Host.Get("Default.aspx?tabid=2&ID=" + album.ID, "");
+            Assert.Contains("shown album", page);
+            Assert.Contains("ID=" + older.ID + "\">", page);
+            Assert.Equal(1, NorteNor_PhotoAlbums_Album.FindByID(album.ID).ViewCount);
+            Assert.Contains("You may not view this album.", Host.Get("Default.aspx?tabid=2&ID=" + hidden.ID, "user"));
+            Assert.Contains("<h2 class=\"pa-title\">hidden album", Host.Get("Default.aspx?tabid=2&ID=" + hidden.ID, "admin"));
+            Assert.StartsWith("Location: ", Host.Get("Default.aspx?tabid=2&ID=999999", ""));
+        }
+
+        [Fact]
+        public void CommentsWaitOrShowAndRepliesJoinTheirThread()
+        {
+            NorteNor_PhotoAlbums_Album album = Album("commented album");
+            NorteNor_PhotoAlbums_Comments first = Comment(album, "Ann", "Waiting comment");
+            Assert.Equal(0, first.Status);
+            Assert.Equal(first.ID, first.LevelID);
+            Assert.DoesNotContain("Waiting comment", Host.Get("Default.aspx?tabid=2&ID=" + album.ID, ""));
+
+            Settings.UpdateModuleSetting(1, "PhotoAlbums_CommentInitialstate", "1");
+            try
+            {
+                NorteNor_PhotoAlbums_Comments root = Comment(album, "Bob", "Shown comment");
+                NorteNor_PhotoAlbums_Comments reply = Comment(album, "Cid", "first reply", root);
+                NorteNor_PhotoAlbums_Comments replyToReply = Comment(album, "Dee", "second reply", reply);
+                NorteNor_PhotoAlbums_Comments notAReply = Comment(album, "Eve", "no mention", root, false);
+
+                Assert.Equal(new[] { root.ID, root.ID }, new[] { reply.ParentID, reply.LevelID });
+                Assert.Equal(root.ID, replyToReply.ParentID);
+                Assert.Equal(0, notAReply.ParentID);
+                Assert.Equal(4, NorteNor_PhotoAlbums_Album.FindByID(album.ID).CommentCount);
+                string page = Host.Get("Default.aspx?tabid=2&ID=" + album.ID, "");
+                Assert.Contains("Shown comment", page);
+                Assert.Contains("second reply", page);
+            }
+            finally
+            {
+                Settings.UpdateModuleSetting(1, "PhotoAlbums_CommentInitialstate", "0");
+            }
+        }
+
+        [Fact]
+        public void TheSpamServiceJudgesAndMailsGoToTheAuthorAndTheRepliedCommenter()
+        {
+            NorteNor_PhotoAlbums_Album album = Album("guarded album");
+            NorteNor_PhotoAlbums_FilterServices filter = new NorteNor_PhotoAlbums_FilterServices
+            {
+                ModuleId = 1, FilterName = "AkismetFilter", DllName = "NorteNor.Modules.PhotoAlbums", ClassName = "NorteNor.Modules.PhotoAlbums.Filter.AkismetFilter"
+            };
+            filter.Insert();
+            Settings.UpdateModuleSetting(1, "PhotoAlbums_FilterServices", filter.ID.ToString());
+            Settings.UpdateModuleSetting(1, "PhotoAlbums_FilterServices_ApiKey_" + filter.ID, "test-key");
+            Settings.UpdateModuleSetting(1, "PhotoAlbums_FilterServices_SiteURL_" + filter.ID, "http://localhost/");
+            Settings.UpdateModuleSetting(1, "PhotoAlbums_EnabledAnti_spamServices", "1");
+            Settings.UpdateModuleSetting(1, "PhotoAlbums_CommentNotification", "1");
+            string mail = Host.Root + "App_Data/Mail";
+            try
+            {
+                NorteNor_PhotoAlbums_Comments ham = Comment(album, "Fay", "Nice light in these");
+                NorteNor_PhotoAlbums_Comments spam = Comment(album, "Gus", "cheap viagra here");
+                Assert.Equal(1, ham.Status);
+                Assert.Equal(2, spam.Status);
+                NorteNor_PhotoAlbums_FilterServices counted = NorteNor_PhotoAlbums_FilterServices.FindByID(filter.ID);
+                Assert.Equal(new[] { 2, 1, 0 }, new[] { counted.CheckCount, counted.SpamCount, counted.ErrorCount });
+
+                Directory.CreateDirectory(mail);
+                foreach (string old in Directory.GetFiles(mail)) File.Delete(old);
+                Comment(album, "Hal", "Agreed", ham);
+                string[] sent = new string[0];
+                for (int i = 0; i < 50 && sent.Length < 2; i++, System.Threading.Thread.Sleep(100))
+                    sent = Directory.GetFiles(mail, "*.eml");
+                string all = string.Join("\n", sent.Select(File.ReadAllText));
+                Assert.Contains("To: admin@localhost", all);
+                Assert.Contains("To: fay@localhost", all);
+                Assert.Contains("guarded album", all);
+            }
+            finally
+            {
+                Settings.UpdateModuleSetting(1, "PhotoAlbums_EnabledAnti_spamServices", "0");
+                Settings.UpdateModuleSetting(1, "PhotoAlbums_CommentNotification", "0");
+            }
+        }
+    }
+}
