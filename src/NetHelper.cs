@@ -1,10 +1,10 @@
 /*
  * Sends the module's mail through System.Net.Mail with the SMTP settings of the site's configuration
  * (system.net/mailSettings; the example host delivers to a pickup folder as .eml files). The body is
- * HTML in UTF-8. The From address is the one configured there when there is one, with the EmailInfo's
- * MailFrom as Reply-To; otherwise MailFrom itself. It runs on MailScheduler's background thread, so it
- * uses no HttpContext, and it never throws: a mail that cannot be sent is written to the trace and
- * dropped, since an exception there would end the worker thread and the process.
+ * HTML in UTF-8. The From address is the EmailInfo's MailFrom, else the one configured there. It runs
+ * on MailScheduler's background thread, so it uses no HttpContext, and it never throws: a mail that
+ * cannot be sent is written to the trace and dropped, since an exception there would end the worker
+ * thread and the process.
  */
 using System;
 using System.Collections.Generic;
@@ -42,21 +42,8 @@ namespace NorteNor.Modules.PhotoAlbums
 
                 using (MailMessage message = new MailMessage())
                 {
-                    if (configured != null)
-                    {
-                        message.From = configured;
-                        if (sender != null)
-                        {
-                            message.ReplyToList.Add(sender);
-                            // Mono's SmtpClient writes no Reply-To from ReplyToList, only from Headers
-                            message.Headers["Reply-To"] = sender.Address;
-                        }
-                    }
-                    else if (sender != null)
-                    {
-                        message.From = sender;
-                    }
-                    else
+                    message.From = sender ?? configured;
+                    if (message.From == null)
                     {
                         Trace.TraceWarning("NetHelper.SendMail: no sender address for \"{0}\"", Email.Subject);
                         return;

@@ -59,6 +59,13 @@ namespace NorteNor.Modules.PhotoAlbums.Tests
         }
 
         [Fact]
+        public void APhotoHasItsOwnPage()
+        {
+            string page = Host.Get("Default.aspx?tabid=2&Token=photo&PhotoID=5", "");
+            Assert.Contains("Resource_Service.aspx?Token=thumbnail&amp;PortalId=0&amp;TabId=2&amp;ID=5&amp;width=0", page);
+        }
+
+        [Fact]
         public void CommentsWaitOrShowAndRepliesJoinTheirThread()
         {
             NorteNor_PhotoAlbums_Album album = Album("commented album");
