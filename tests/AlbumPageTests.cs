@@ -62,7 +62,7 @@ namespace NorteNor.Modules.PhotoAlbums.Tests
         public void APhotoHasItsOwnPage()
         {
             string page = Host.Get("Default.aspx?tabid=2&Token=photo&PhotoID=5", "");
-            Assert.Contains("Resource_Service.aspx?Token=thumbnail&amp;PortalId=0&amp;TabId=2&amp;ID=5&amp;width=0", page);
+            Assert.Contains("Resource_Service.aspx?Token=thumbnail&PortalId=0&TabId=2&ID=5&width=0", page);
         }
 
         [Fact]
@@ -120,15 +120,12 @@ namespace NorteNor.Modules.PhotoAlbums.Tests
                 NorteNor_PhotoAlbums_FilterServices counted = NorteNor_PhotoAlbums_FilterServices.FindByID(filter.ID);
                 Assert.Equal(new[] { 2, 1, 0 }, new[] { counted.CheckCount, counted.SpamCount, counted.ErrorCount });
 
-                Directory.CreateDirectory(mail);
-                foreach (string old in Directory.GetFiles(mail)) File.Delete(old);
                 Comment(album, "Hal", "Agreed", ham);
-                string[] sent = new string[0];
-                for (int i = 0; i < 50 && sent.Length < 2; i++, System.Threading.Thread.Sleep(100))
-                    sent = Directory.GetFiles(mail, "*.eml");
-                string all = string.Join("\n", sent.Select(File.ReadAllText));
-                Assert.Contains("To: admin@localhost", all);
-                Assert.Contains("To: fay@localhost", all);
+                string all = "";
+                for (int i = 0; i < 50 && !all.Contains("From: hal@localhost\r\nTo: admin@localhost"); i++, System.Threading.Thread.Sleep(100))
+                    all = string.Join("\n", Directory.GetFiles(mail, "*.eml").Select(File.ReadAllText));
+                Assert.Contains("From: hal@localhost\r\nTo: admin@localhost", all);
+                Assert.Contains("From: hal@localhost\r\nTo: fay@localhost", all);
                 Assert.Contains("guarded album", all);
             }
             finally

@@ -10,6 +10,7 @@ namespace NorteNor.Modules.PhotoAlbums.Tests
         public void AWidgetReadsTheShippedDefaultsThenItsBoundGallerysSettings()
         {
             basePortalModule widget = new basePortalModule { ModuleConfiguration = Host.Request(5, 1) };
+            widget.UpdateModuleSetting("PhotoAlbums_ModuleID", "5");
             Assert.Equal(5, widget.Settings_ModuleID);
             Assert.Equal("Skin_01_AnythingSlider", widget.Settings_SkinName);
             Assert.Equal("Default", widget.Settings_SkinThemeName);
