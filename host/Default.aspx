@@ -34,6 +34,53 @@
         return null;
     }
 
+    /// <summary>The manifest's business controller of the module's desktop module, made as DNN makes it.</summary>
+    object BusinessController(ModuleInfo module)
+    {
+        DesktopModuleInfo desktop = new DesktopModuleController().GetDesktopModuleByModuleName(module.ModuleName);
+        foreach (string manifest in Directory.GetFiles(Server.MapPath("~/DesktopModules/" + desktop.FolderName), "*.dnn"))
+        {
+            var name = XDocument.Load(manifest).Descendants("desktopModule").Where(d => (string)d.Element("moduleName") == module.ModuleName)
+                .Select(d => (string)d.Element("businessControllerClass")).FirstOrDefault();
+            Type type = string.IsNullOrEmpty(name) ? null : Type.GetType(name, false);
+            if (type != null) return Activator.CreateInstance(type);
+        }
+        return null;
+    }
+
+    /// <summary>DNN's own pages for a module: export its content, import content into it, list its search items.</summary>
+    bool HostControl(ModuleInfo module, string key, PlaceHolder container)
+    {
+        if (key == "ExportModule")
+        {
+            IPortable portable = (IPortable)BusinessController(module);
+            container.Controls.Add(new LiteralControl("<textarea id=\"export\" rows=\"20\" cols=\"100\">" + Server.HtmlEncode(portable.ExportModule(module.ModuleID)) + "</textarea>"));
+        }
+        else if (key == "ImportModule")
+        {
+            TextBox content = new TextBox { ID = "txtImport", TextMode = TextBoxMode.MultiLine, Rows = 20, Columns = 100 };
+            Button import = new Button { ID = "cmdImport", Text = "Import" };
+            import.Click += (sender, args) =>
+            {
+                ((IPortable)BusinessController(module)).ImportModule(module.ModuleID, content.Text, module.Version, UserController.GetCurrentUserInfo().UserID);
+                Response.Redirect(Globals.NavigateURL(tabId), false);
+            };
+            container.Controls.Add(content);
+            container.Controls.Add(import);
+        }
+        else if (key == "SearchItems")
+        {
+            ISearchable searchable = (ISearchable)BusinessController(module);
+            container.Controls.Add(new LiteralControl("<ul class=\"search-items\">"));
+            foreach (DotNetNuke.Services.Search.SearchItemInfo item in searchable.GetSearchItems(module))
+                container.Controls.Add(new LiteralControl(string.Format("<li><b>{0}</b> ({1}, {2:yyyy-MM-dd}): {3}</li>", Server.HtmlEncode(item.Title), Server.HtmlEncode(item.GUID), item.PubDate, Server.HtmlEncode(item.Description))));
+            container.Controls.Add(new LiteralControl("</ul>"));
+        }
+        else
+            return false;
+        return true;
+    }
+
     protected override void OnInit(EventArgs e)
     {
         base.OnInit(e);
@@ -69,10 +116,19 @@
             bool editable = PortalSecurity.IsInRoles(module.AuthorizedEditRoles);
             PlaceHolder container = new PlaceHolder();
             phPane.Controls.Add(new LiteralControl(string.Format("<div class=\"module\" id=\"module{0}\"><h2>{1}</h2>", module.ModuleID, Server.HtmlEncode(module.ModuleTitle))));
-            if (editable && key == "" && ControlSrc(module, "Settings") != null)
-                phPane.Controls.Add(new LiteralControl(string.Format("<a class=\"action\" href=\"{0}\">Settings</a>", Globals.NavigateURL(tabId, "Settings", "mid=" + module.ModuleID))));
+            if (editable && key == "")
+            {
+                // DNN's menu of the module: its Settings, and export, import and search for a business controller that offers them
+                object controller = BusinessController(module);
+                var keys = new[] { "Settings", "ExportModule", "ImportModule", "SearchItems" }.Where(k => k == "Settings" ? ControlSrc(module, k) != null
+                    : k == "SearchItems" ? controller is ISearchable : controller is IPortable);
+                foreach (string hostKey in keys)
+                    phPane.Controls.Add(new LiteralControl(string.Format("<a class=\"action\" href=\"{0}\">{1}</a> ", Globals.NavigateURL(tabId, hostKey, "mid=" + module.ModuleID), hostKey)));
+            }
             phPane.Controls.Add(container);
             phPane.Controls.Add(new LiteralControl("</div>"));
+            if (editable && key != "" && HostControl(module, key, container))
+                continue;
             string src = ControlSrc(module, key);
             if (src == null || (key != "" && !editable))
             {

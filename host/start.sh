@@ -36,6 +36,7 @@ http {
         location / {
             index Default.aspx;
             include /etc/nginx/fastcgi_params;
+            fastcgi_param HTTP_HOST \$http_host;
             fastcgi_index Default.aspx;
             fastcgi_param SCRIPT_FILENAME \$document_root\$fastcgi_script_name;
             fastcgi_param PATH_INFO "";

@@ -151,5 +151,10 @@ namespace NorteNor.Modules.PhotoAlbums
         {
             return ModuleSettingsFacade.PhotoPath(PortalSettings, Photo);
         }
+
+        public string GetPhotoExtension(NorteNor_PhotoAlbums_Photo Photo)
+        {
+            return ModuleSettingsFacade.PhotoExtension(ModulePath, PortalSettings, Photo);
+        }
     }
 }

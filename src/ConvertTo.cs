@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
 using System.Xml;
@@ -43,6 +44,23 @@ namespace NorteNor.Modules.PhotoAlbums
             if (type == typeof(DateTime))
                 return Convert.ToDateTime(value).ToString("yyyy-MM-ddTHH:mm:ss", CultureInfo.InvariantCulture);
             return Convert.ToString(value);
+        }
+
+        /// <summary>
+        /// The descriptors (SkinDB.xml) of package folders, in the order given; a folder without one, or whose
+        /// descriptor names no package, is left out
+        /// </summary>
+        public static List<XmlDBEntity> GetXmlDB(DirectoryInfo[] dirs)
+        {
+            List<XmlDBEntity> list = new List<XmlDBEntity>();
+            foreach (DirectoryInfo dir in dirs)
+            {
+                string file = Path.Combine(dir.FullName, "SkinDB.xml");
+                XmlDBEntity item = File.Exists(file) ? new XmlFormat(file).ToItem<XmlDBEntity>() : null;
+                if (item != null && !string.IsNullOrEmpty(item.Name))
+                    list.Add(item);
+            }
+            return list;
         }
 
         /// <summary>

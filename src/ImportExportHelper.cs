@@ -300,26 +300,6 @@ namespace NorteNor.Modules.PhotoAlbums
                 List<GallerySettingsEntity> GallerySettingsList = xml.ToList<GallerySettingsEntity>();
                 List<AlbumGroupEntity> AlbumGroupList = xml.ToList<AlbumGroupEntity>();
 
-                foreach (AlbumGroupEntity GalleryCategoriesEntity in AlbumGroupList)
-                {
-                    QueryParam qp = new QueryParam();
-                    qp.Where.Add(new SearchParam("ModuleId", ModuleID, SearchType.Equal));
-                    qp.Where.Add(new SearchParam("Name", GalleryCategoriesEntity.Name, SearchType.Equal));
-                    
-                    if (NorteNor_PhotoAlbums_Categorys.FindCount(qp) == 0)
-                    {
-
-                        NorteNor_PhotoAlbums_Categorys GalleryCategoriesItem = new NorteNor_PhotoAlbums_Categorys();
-                        GalleryCategoriesItem.Name = GalleryCategoriesEntity.Name;
-                        GalleryCategoriesItem.ContentText = GalleryCategoriesEntity.Description;                   
-                        GalleryCategoriesItem.ArticleCount = Convert.ToInt32(GalleryCategoriesEntity.QuoteCount);
-                        GalleryCategoriesItem.Sort = Convert.ToInt32(GalleryCategoriesEntity.Sort);
-                        GalleryCategoriesItem.ModuleId = ModuleID;
-                        GalleryCategoriesItem.PortalId = PhotoAlbums_PortalSettings.PortalId;
-                        GalleryCategoriesItem.Insert();
-                    }
-                }
-
                 foreach (AlbumEntity GalleryModel in GalleryModelList)
                 {
                     NorteNor_PhotoAlbums_Album AlbumItem = XmlToEntity(GalleryModel);
@@ -332,6 +312,26 @@ namespace NorteNor.Modules.PhotoAlbums
                         NorteNor_PhotoAlbums_Category_Relationships.InsertItem(AlbumItem, GalleryModel.Categories);
                     }
 
+                }
+
+                foreach (AlbumGroupEntity GalleryCategoriesEntity in AlbumGroupList)
+                {
+                    QueryParam qp = new QueryParam();
+                    qp.Where.Add(new SearchParam("ModuleId", ModuleID, SearchType.Equal));
+                    qp.Where.Add(new SearchParam("Name", GalleryCategoriesEntity.Name, SearchType.Equal));
+                    
+                    // the albums' paths made the categories of their tree; this adds the others and their texts
+                    NorteNor_PhotoAlbums_Categorys GalleryCategoriesItem = NorteNor_PhotoAlbums_Categorys.Find(qp) ?? new NorteNor_PhotoAlbums_Categorys();
+                    if (GalleryCategoriesItem.ID <= 0 || String.IsNullOrEmpty(GalleryCategoriesItem.ContentText))
+                    {
+                        GalleryCategoriesItem.Name = GalleryCategoriesEntity.Name;
+                        GalleryCategoriesItem.ContentText = GalleryCategoriesEntity.Description;                   
+                        GalleryCategoriesItem.ArticleCount = Convert.ToInt32(GalleryCategoriesEntity.QuoteCount);
+                        GalleryCategoriesItem.Sort = Convert.ToInt32(GalleryCategoriesEntity.Sort);
+                        GalleryCategoriesItem.ModuleId = ModuleID;
+                        GalleryCategoriesItem.PortalId = PhotoAlbums_PortalSettings.PortalId;
+                        if (GalleryCategoriesItem.ID > 0) GalleryCategoriesItem.Update(); else GalleryCategoriesItem.Insert();
+                    }
                 }
 
                 GallerySettingsList.RemoveAll(r => r.SettingName == "DNNGalleryPro_CopyOfOtherModule");

@@ -330,7 +330,7 @@ namespace NorteNor.Modules.PhotoAlbums
             if (DataItem != null && DataItem.ID > 0)
             {
                 #region 设置TITLE
-                Page.Title = string.Format("{0} - {1}", string.IsNullOrEmpty(DataItem.SearchTitle) ? DataItem.Title : DataItem.SearchTitle, Page.Title);
+                Page.Title = string.Format("{0} - {1}", string.IsNullOrEmpty(DataItem.SearchTitle) || Convert.ToString(Settings["PhotoAlbums_SeoTitle"]) == "0" ? DataItem.Title : DataItem.SearchTitle, Page.Title);
                 #endregion
                 #region 设置META
                 HtmlMeta metaDescription = Page.FindControl("MetaDescription") as HtmlMeta;

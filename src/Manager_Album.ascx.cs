@@ -184,7 +184,7 @@ namespace NorteNor.Modules.PhotoAlbums
                 NorteNor_PhotoAlbums_Album Album = NorteNor_PhotoAlbums_Album.FindByKeyForEdit(AlbumID);
 
                 Album.Status = (int)EnumAlbumStatus.RecycleBin;
-                if (Album != null && Album.ID > 0 && Album.Update() > 0)
+                if (Album != null && Album.ID > 0 && (IsAdministrator || IsAdmin || Album.CreateUser == UserId) && Album.Update() > 0)
                 {
                     mTips.LoadMessage("DeleteAlbumSuccess", EnumTips.Success, this, Album.Title);
                     Response.Redirect(xUrl("AlbumList"), false);
@@ -387,6 +387,7 @@ namespace NorteNor.Modules.PhotoAlbums
         {
             bool Result = false;
             Album = AlbumItem;
+            if (Album.ID > 0 && !IsAdministrator && !IsAdmin && Album.CreateUser != UserId) return false;
             Album.Title = this.txtTitle.Text;
             Album.Summary = this.txtSummary.Text;
             Album.ContentText = Server.HtmlEncode(this.txtContentText.Text);
@@ -414,7 +415,7 @@ namespace NorteNor.Modules.PhotoAlbums
                         Album.Status = SelectStatusByUser;
                     else
                     {
-                        bool AlbumCheck = PhotoAlbums_Settings["PhotoAlbums_AlbumCheck"] != null && !string.IsNullOrEmpty(PhotoAlbums_Settings["PhotoAlbums_AlbumCheck"].ToString()) ? Convert.ToBoolean(PhotoAlbums_Settings["PhotoAlbums_AlbumCheck"]) : true;
+                        bool AlbumCheck = PhotoAlbums_Settings["PhotoAlbums_ArticleCheck"] != null && !string.IsNullOrEmpty(PhotoAlbums_Settings["PhotoAlbums_ArticleCheck"].ToString()) ? Convert.ToBoolean(PhotoAlbums_Settings["PhotoAlbums_ArticleCheck"]) : true;
                         Album.Status = AlbumCheck ? (int)EnumAlbumStatus.Pending : (int)EnumAlbumStatus.Published;
                     }
                 }

@@ -505,12 +505,12 @@ namespace NorteNor.Modules.PhotoAlbums
                 if (btn.ToolTip == "down")
                 {
                     NorteNor_PhotoAlbums_Album.SortItems(aObj, EnumMoveType.Down, this.ModuleId, this.ArticleStatus);
-                    mTips.LoadMessage("UpMoveGallerySuccess", EnumTips.Success, this, "");
+                    mTips.LoadMessage("DownMoveGallerySuccess", EnumTips.Success, this, "");
                 }
                 else
                 {
                     NorteNor_PhotoAlbums_Album.SortItems(aObj, EnumMoveType.Up, this.ModuleId, this.ArticleStatus);
-                    mTips.LoadMessage("DownMoveGallerySuccess", EnumTips.Success, this, "");
+                    mTips.LoadMessage("UpMoveGallerySuccess", EnumTips.Success, this, "");
                 }
                 this.BindDataList();
             }

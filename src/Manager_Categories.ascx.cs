@@ -101,7 +101,7 @@ namespace NorteNor.Modules.PhotoAlbums
             lblRecordCount.Text = string.Format("{0} {2} / {1} {3}", totalRecords, RecordPages, ViewResourceText("Title_Items", "Items"), ViewResourceText("Title_Pages", "Pages"));
             if (list != null && list.Count > 0)
             {
-                gvArticleList.DataSource = SortList(list, 0, 0);
+                gvArticleList.DataSource = string.IsNullOrEmpty(Search_Title) ? SortList(list, 0, 0) : list;
                 //加载下拉列表菜单
                 CategoryDropDownTree ddTree = new CategoryDropDownTree();
                 ddTree.DropDownTree.BindToDropDownList(ddlParent, list);

@@ -80,7 +80,7 @@ namespace NorteNor.Modules.PhotoAlbums
                     Response.Clear();
                     Response.ClearContent();
                     Response.AddHeader("Content-disposition", "attachment;filename=PhotoAlbums.xml");
-                    Response.AddHeader("content-length", sb.Length.ToString());
+                    Response.AddHeader("content-length", Encoding.UTF8.GetByteCount(sb.ToString()).ToString());
                     Response.ContentEncoding = System.Text.Encoding.UTF8;
                     Response.ContentType = "text/xml";
                     Response.Write(sb);

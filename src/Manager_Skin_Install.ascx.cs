@@ -44,6 +44,8 @@ namespace NorteNor.Modules.PhotoAlbums
                     string target = Path.GetFullPath(Path.Combine(root, entry.Name));
                     if (!target.StartsWith(root, StringComparison.OrdinalIgnoreCase))
                         throw new InvalidDataException("Invalid entry path in package: " + entry.Name);
+                    if (entry.IsFile && !ZipHelper.IsAllowedType(entry.Name))
+                        throw new InvalidDataException("Refused file type in package: " + entry.Name);
                 }
             }
         }
@@ -95,7 +97,7 @@ namespace NorteNor.Modules.PhotoAlbums
                     if (!folder.Exists)
                         folder.Create();
 
-                    System.IO.FileInfo tempFile = new System.IO.FileInfo(MapPath(string.Format("{0}PhotoAlbums/{1}/{2}", this.PortalSettings.HomeDirectory, this.PortalId, this.ModuleId, FileSystemUtils.UploadFile(file, this))));
+                    System.IO.FileInfo tempFile = new System.IO.FileInfo(MapPath(string.Format("~/Portals/{0}/PhotoAlbums/{1}/{2}", this.PortalId, this.ModuleId, FileSystemUtils.UploadFile(file, this))));
                     try
                     {
                         //解压

@@ -79,6 +79,14 @@ namespace NorteNor.Modules.PhotoAlbums
         public void ProcessRequest(HttpContext context) {
             context.Response.AddHeader("Pragma", "no-cache");
             context.Response.AddHeader("Cache-Control", "private, no-cache");
+            // only who may manage the module uploads, deletes or downloads
+            ModuleInfo module = new ModuleController().GetModule(ModuleId);
+            if (module == null || !(UserInfo.IsSuperUser || UserInfo.IsInRole("Administrators") || ModuleSettingsFacade.IsManager(PhotoAlbums_Settings, UserInfo)
+                || DotNetNuke.Security.Permissions.ModulePermissionController.HasModuleAccess(SecurityAccessLevel.Edit, "CONTENT", module)))
+            {
+                context.Response.StatusCode = 403;
+                return;
+            }
 
             HandleMethod(context);
         }
@@ -135,6 +143,7 @@ namespace NorteNor.Modules.PhotoAlbums
 
                 if (photo.Delete() > 0)
                 {
+                    NorteNor_PhotoAlbums_AlbumPhoto.DeleteByPhotoID(photo.ID);
                     string filename = string.Format("{0}NorteNor_PhotoAlbums\\{1}\\{2}\\{3}", PortalSettings.HomeDirectoryMapPath, album.ModuleId, photo.AlbumID, photo.FileName);
                     if(File.Exists(filename)){
                         try
@@ -181,12 +190,12 @@ namespace NorteNor.Modules.PhotoAlbums
             pPhoto.FileSize = inputStream.ContentLength / 1024;
             pPhoto.FileMeta = FileSystemUtils.GetContentType(Path.GetExtension(pPhoto.FileName).Replace(".", ""));
             pPhoto.Name = pPhoto.FileName.Remove(pPhoto.FileName.LastIndexOf("."));
-            pPhoto.FileSuffix = Path.GetExtension(pPhoto.FileName);
+            pPhoto.FileSuffix = Path.GetExtension(pPhoto.FileName).Replace(".", "");
             pPhoto.Status = 1;
             
             try
             {
-                Image img = Image.FromStream(inputStream.InputStream);
+                Image img = EXIFMetaData.FromStream(inputStream.InputStream);
                 pPhoto.ImageWidth = img.Width;
                 pPhoto.ImageHeight = img.Height;
                 pPhoto.Exif = Common.Serialize<EXIFMetaData.Metadata>(new EXIFMetaData().GetEXIFMetaData(img));
@@ -201,7 +210,7 @@ namespace NorteNor.Modules.PhotoAlbums
             int i = 1;
             while (fi.Exists)
             {
-                pPhoto.FileName = string.Format("{0}_{1}{2}", pPhoto.Name, i, pPhoto.FileSuffix);
+                pPhoto.FileName = string.Format("{0}_{1}.{2}", pPhoto.Name, i, pPhoto.FileSuffix);
                 path = string.Format("{0}NorteNor_PhotoAlbums\\{1}\\{2}\\{3}", PortalSettings.HomeDirectoryMapPath, pPhoto.ModuleId, pPhoto.AlbumID, pPhoto.FileName);
                 fi = new System.IO.FileInfo(path);
                 i++;
@@ -261,7 +270,7 @@ namespace NorteNor.Modules.PhotoAlbums
 
                 try
                 {
-                    Image img = Image.FromStream(file.InputStream);
+                    Image img = EXIFMetaData.FromStream(file.InputStream);
                     pPhoto.ImageWidth = img.Width;
                     pPhoto.ImageHeight = img.Height;
                     pPhoto.Exif = Common.Serialize<EXIFMetaData.Metadata>(new EXIFMetaData().GetEXIFMetaData(img));

@@ -267,7 +267,7 @@ namespace NorteNor.Modules.PhotoAlbums
 
               photoAlbum.Sort = NorteNor_PhotoAlbums_AlbumPhoto.FindMaxSort(AlbumID) + 1;
 
-              photoAlbum.Title = photoAlbum.PhotoItem.Name;
+              photoAlbum.Title = NorteNor_PhotoAlbums_Photo.FindByKeyForEdit(checkbox).Name;
 
               
               photoAlbum.Insert();

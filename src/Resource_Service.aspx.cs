@@ -84,12 +84,15 @@ namespace NorteNor.Modules.PhotoAlbums
         {
             if (!IsPostBack)
             {
+                // the tokens that change albums are for who may manage the module
+                if (Token == "fileupload" || Token == "photolistsort" || Token == "deletephotoitem" || Token == "editphotoitem")
+                    VerificationAuthor();
                 if (Token == "fileupload")
                 {
                     try
                     {
                         sessionId = WebHelper.GetStringParam(Request, "sessionId", "");
-                        FileUpload();
+                        Response.Write(FileUpload());
                     }
                     catch (Exception ex)
                     {
@@ -167,7 +170,7 @@ namespace NorteNor.Modules.PhotoAlbums
                 DataItem.Status = (int)Photo_Status.Normal;
                 try
                 {
-                    Image img = Image.FromStream(PostedFile.InputStream);
+                    Image img = EXIFMetaData.FromStream(PostedFile.InputStream);
                     DataItem.ImageWidth = img.Width;
                     DataItem.ImageHeight = img.Height;
                     DataItem.Exif = Common.Serialize(new EXIFMetaData().GetEXIFMetaData(img));
@@ -898,7 +901,7 @@ namespace NorteNor.Modules.PhotoAlbums
                         DotNetNuke.Services.FileSystem.FileInfo fi = fsDb.GetFileById(fileId, PortalId);
                         if (fi != null && fi.FileId > 0)
                         {
-                            url = string.Format("{0}{1}{2}", PortalSettings.HomeDirectory, fi.Folder, Server.UrlPathEncode(fi.FileName));
+                            url = string.Format("{0}{1}{2}", PortalSettings.HomeDirectory, fi.Folder, HttpUtility.UrlPathEncode(fi.FileName));
                         }
                     }
                 }
@@ -914,11 +917,11 @@ namespace NorteNor.Modules.PhotoAlbums
                         {
                             if (IsPhotoExtension)
                             {
-                                url = Server.UrlPathEncode(GetPhotoExtension(item));
+                                url = HttpUtility.UrlPathEncode(GetPhotoExtension(item));
                             }
                             else
                             {
-                                url = Server.UrlPathEncode(GetPhotoPath(item));
+                                url = HttpUtility.UrlPathEncode(GetPhotoPath(item));
                             }
                         }
                     }
@@ -974,7 +977,7 @@ namespace NorteNor.Modules.PhotoAlbums
                     data.Add("ID", item.ID);
                     data.Add("PhotoID", item.PhotoID);
                     data.Add("Sort", item.Sort);
-                    data.Add("CreateTime", item.LastIP);
+                    data.Add("CreateTime", item.LastTime);
                     data.Add("Title", string.IsNullOrEmpty(item.Title) ? albumPhoto.Name : item.Title);
                     data.Add("Description", item.Description);
                     data.Add("FileSize", Common.ConvertFileSize(albumPhoto.FileSize));

@@ -103,7 +103,7 @@ namespace NorteNor.Modules.PhotoAlbums
                 for (int i = 0; i < diFiles.Length && i < 5; i++)
                 {
                     FileInfo fileData = diFiles[i];
-                    string svgUrl = string.Format("NorteNor_PhotoAlbums/SynchronizeFiles/{0}", fileData.Name);
+                    string svgUrl = string.Format("{0}NorteNor_PhotoAlbums/SynchronizeFiles/{1}", PortalSettings.HomeDirectory, fileData.Name);
 
                     builder.AppendFormat("<li><img src=\"{1}\" style=\"border-width:0px; max-height:40px;max-width:80px;\"/> {0}</li>", fileData.Name, GetPhotoExtension(fileData.Extension.Replace(".", ""), svgUrl)).AppendLine();
                 }
@@ -191,7 +191,7 @@ namespace NorteNor.Modules.PhotoAlbums
             md.LastUser = UserInfo.UserID;
 
             //保存文件
-            string rFileName = md.FileName;
+            string rFileName = md.Name;
             string rFileUrl = string.Format("NorteNor_PhotoAlbums/{0}/{1}/", md.ModuleId, md.AlbumID);
             FileInfo fileToMove = new FileInfo(HttpContext.Current.Server.MapPath(string.Format("{0}{1}{2}.{3}", PortalSettings.HomeDirectory, rFileUrl, rFileName, md.FileSuffix)));
 

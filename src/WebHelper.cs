@@ -94,8 +94,7 @@ namespace NorteNor.Modules.PhotoAlbums
             HttpContext context = HttpContext.Current;
             if (context == null)
                 return "";
-            string host = context.Request.Headers["Host"];
-            return string.IsNullOrEmpty(host) ? context.Request.Url.Authority : host;
+            return context.Request.Url.Authority;
         }
 
         /// <summary>

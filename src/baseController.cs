@@ -28,8 +28,8 @@ namespace NorteNor.Modules.PhotoAlbums
             {
                 foreach (NorteNor_PhotoAlbums_Album my in list)
                 {
-                    string Description = WebHelper.leftx(Common.LostHTML(my.ContentText), 1024);
-                    SearchItemInfo SearchItem = new SearchItemInfo(my.Title, Description, my.CreateUser, my.PublishTime, ModInfo.ModuleID, my.ID.ToString(), Common.LostHTML(my.ContentText), "ID=" + my.ID.ToString());
+                    string Description = WebHelper.leftx(Common.LostHTML(System.Web.HttpUtility.HtmlDecode(my.ContentText)), 1024);
+                    SearchItemInfo SearchItem = new SearchItemInfo(my.Title, Description, my.CreateUser, my.PublishTime, ModInfo.ModuleID, my.ID.ToString(), Common.LostHTML(System.Web.HttpUtility.HtmlDecode(my.ContentText)), "ID=" + my.ID.ToString());
                     SearchItemCollection.Add(SearchItem);
                 }
             }
@@ -73,7 +73,7 @@ namespace NorteNor.Modules.PhotoAlbums
                 }
 
                 XmlFormat xfmt = new XmlFormat(System.Web.HttpContext.Current.Server.MapPath(string.Format("{0}Resource/xml/Entity.xml", o.ModulePath)));
-                ret = xfmt.ToXml<AlbumEntity>(entities, mc);
+                ret = xfmt.ToXml<AlbumEntity>(entities, mc, null);
             }
             return ret;
         }
@@ -150,7 +150,7 @@ namespace NorteNor.Modules.PhotoAlbums
             }
 
             XmlFormat xfmt = new XmlFormat(System.Web.HttpContext.Current.Server.MapPath(string.Format("{0}Resource/xml/Entity.xml", o.ModulePath)));
-            ret = xfmt.ToXml<AlbumEntity>(entities, mc);
+            ret = xfmt.ToXml<AlbumEntity>(entities, mc, null);
             return ret;
         }
 

@@ -183,11 +183,12 @@ namespace NorteNor.Modules.PhotoAlbums
         #region 请求
 
         /// <summary>
-        /// The album id of the query string, under the name the SEO settings give
+        /// The album id of the query string, under the name the SEO settings give, else under "ID" (the
+        /// name of the links built without friendly URLs, of the sharing tool and of the site search)
         /// </summary>
         public int AlbumID
         {
-            get { return WebHelper.GetIntParam(Request, Settings_Seo_UrlParameterName, 0); }
+            get { return WebHelper.GetIntParam(Request, Settings_Seo_UrlParameterName, WebHelper.GetIntParam(Request, "ID", 0)); }
         }
 
         public string language
@@ -299,6 +300,46 @@ namespace NorteNor.Modules.PhotoAlbums
         public string GetPhotoPath(NorteNor_PhotoAlbums_Photo Photo)
         {
             return ModuleSettingsFacade.PhotoPath(PortalSettings, Photo);
+        }
+
+        /// <summary>
+        /// Preview image of a library item: a thumbnail of a picture, the icon of its type otherwise
+        /// </summary>
+        public string GetPhotoExtension(NorteNor_PhotoAlbums_Photo Photo)
+        {
+            return ModuleSettingsFacade.PhotoExtension(ModulePath, PortalSettings, Photo);
+        }
+
+        /// <summary>
+        /// The given URL for a picture's extension, the icon of the file type otherwise
+        /// </summary>
+        public string GetPhotoExtension(string Extension, string PictureUrl)
+        {
+            return ModuleSettingsFacade.IsPicture(Extension) ? PictureUrl : ModuleSettingsFacade.FileTypeIcon(ModulePath, Extension);
+        }
+
+        /// <summary>
+        /// Avatar of a user, as the templates show it
+        /// </summary>
+        public string ViewUserPic(UserInfo uInfo)
+        {
+            return new TemplateFormat(this).ViewUserPic(uInfo);
+        }
+
+        /// <summary>
+        /// A grid bound to no rows still shows its header: it is bound to the blank item, whose row
+        /// becomes one cell saying there is nothing to show
+        /// </summary>
+        public void BindGridViewEmpty<T>(GridView Grid, T BlankItem)
+        {
+            if (Grid.Rows.Count > 0) return;
+            Grid.DataSource = new List<T> { BlankItem };
+            Grid.DataBind();
+            if (Grid.Rows.Count == 0) return;
+            GridViewRow row = Grid.Rows[0];
+            int span = row.Cells.Count;
+            row.Cells.Clear();
+            row.Cells.Add(new TableCell { ColumnSpan = span, Text = ViewResourceText("NoRecords", "No records found."), CssClass = "empty" });
         }
 
         #endregion
@@ -418,6 +459,28 @@ namespace NorteNor.Modules.PhotoAlbums
         public static string PhotoPath(PortalSettings portal, NorteNor_PhotoAlbums_Photo photo)
         {
             return string.Format("{0}NorteNor_PhotoAlbums/{1}/{2}/{3}", portal.HomeDirectory, photo.ModuleId, photo.AlbumID, photo.FileName);
+        }
+
+        public static bool IsPicture(string extension)
+        {
+            return ",jpg,jpeg,gif,png,bmp,".Contains("," + (extension ?? "").TrimStart('.').ToLowerInvariant() + ",");
+        }
+
+        /// <summary>Preview of a library item: the thumbnail service for a picture, else the icon of its type.</summary>
+        public static string PhotoExtension(string modulePath, PortalSettings portal, NorteNor_PhotoAlbums_Photo photo)
+        {
+            if (photo == null || photo.ID <= 0 || !IsPicture(photo.FileSuffix)) return FileTypeIcon(modulePath, photo == null ? "" : photo.FileSuffix);
+            return string.Format("{0}Resource_Service.aspx?Token=thumbnail&PortalId={1}&ID={2}&width=200&height=200&mode=AUTO", modulePath, portal.PortalId, photo.ID);
+        }
+
+        /// <summary>Resource/images/filetypes/{video, zip, doc or file}.png by the extension.</summary>
+        public static string FileTypeIcon(string modulePath, string extension)
+        {
+            string e = "," + (extension ?? "").TrimStart('.').ToLowerInvariant() + ",";
+            string kind = ",mp4,mkv,avi,ogv,webm,m4v,flv,swf,".Contains(e) ? "video"
+                : ",zip,rar,7z,gz,tar,".Contains(e) ? "zip"
+                : ",txt,doc,docx,xls,xlsx,ppt,pptx,pdf,rtf,".Contains(e) ? "doc" : "file";
+            return string.Format("{0}Resource/images/filetypes/{1}.png", modulePath, kind);
         }
 
         /// <summary>A setting ",role:Name,user:Id,..." naming the module's managers.</summary>

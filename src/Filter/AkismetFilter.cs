@@ -116,7 +116,7 @@ namespace NorteNor.Modules.PhotoAlbums.Filter
         /// <returns>true垃圾评论,false非垃圾评论</returns>
         public bool Check(NorteNor_PhotoAlbums_Comments comment)
         {
-            if (Api == null)
+            if (Api == null || Api.ApiKey != GetSettingValue("PhotoAlbums_FilterServices_ApiKey_" + GetSettingValue("PhotoAlbums_FilterServices")) || Api.BlogUrl != GetSettingValue("PhotoAlbums_FilterServices_SiteURL_" + GetSettingValue("PhotoAlbums_FilterServices")))
                 Initialize();
             if (this.Settings == null)
                 InitSettings();
