@@ -1,0 +1,149 @@
+using System;
+using System.Collections.Generic;
+using System.Drawing;
+using System.Drawing.Imaging;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Text.RegularExpressions;
+using Xunit;
+
+namespace NorteNor.Modules.PhotoAlbums.Tests
+{
+    /// <summary>The back office through the served host: albums, upload, photos of an album, service, rights.</summary>
+    public class BackOfficeTests
+    {
+        private const string Module = "DesktopModules/NorteNor_PhotoAlbums/";
+        private const string Gallery = "PortalId=0&TabId=2&ModuleId=1";
+
+        /// <summary>The name of the page's submit button whose name ends so.</summary>
+        private static string Button(string page, string suffix)
+        {
+            return Regex.Match(page, "name=\"([^\"]*" + Regex.Escape(suffix) + ")\"").Groups[1].Value;
+        }
+
+        /// <summary>Publishes a new album through the album editor; gives it as stored.</summary>
+        private static NorteNor_PhotoAlbums_Album Publish(string query, string user, string title)
+        {
+            string editor = Module + "Index_Manager.aspx?" + query + "&Token=Album";
+            string page = Host.Get(editor, user);
+            Dictionary<string, string> fields = new Dictionary<string, string> { { "Album$txtTitle", title }, { Button(page, "cmdPublish"), "Publish" } };
+            if (page.Contains("Album$ddlAlbumStatus")) fields["Album$ddlAlbumStatus"] = "1";
+            Host.Post(editor, user, fields);
+            Host.Request(1, 1);
+            return NorteNor_PhotoAlbums_Album.FindAll("Title", title).Single();
+        }
+
+        /// <summary>A JPEG of that size, posted to the upload handler as the upload form does.</summary>
+        private static string Upload(int albumId, string name, int width, int height)
+        {
+            byte[] jpeg;
+            using (Bitmap bitmap = new Bitmap(width, height))
+            using (MemoryStream stream = new MemoryStream())
+            {
+                using (Graphics g = Graphics.FromImage(bitmap)) g.Clear(Color.SteelBlue);
+                bitmap.Save(stream, ImageFormat.Jpeg);
+                jpeg = stream.ToArray();
+            }
+            using (WebClient client = new WebClient())
+            {
+                client.Headers[HttpRequestHeader.Cookie] = "signin=admin";
+                string boundary = "----photos" + Guid.NewGuid().ToString("N");
+                client.Headers[HttpRequestHeader.ContentType] = "multipart/form-data; boundary=" + boundary;
+                byte[] head = System.Text.Encoding.UTF8.GetBytes(string.Format("--{0}\r\nContent-Disposition: form-data; name=\"files[]\"; filename=\"{1}\"\r\nContent-Type: image/jpeg\r\n\r\n", boundary, name));
+                byte[] tail = System.Text.Encoding.UTF8.GetBytes("\r\n--" + boundary + "--\r\n");
+                byte[] answer = client.UploadData(Host.Url + Module + "Resource_jQueryFileUploadHandler.ashx?" + Gallery + "&AlbumID=" + albumId, head.Concat(jpeg).Concat(tail).ToArray());
+                return System.Text.Encoding.UTF8.GetString(answer);
+            }
+        }
+
+        private static Size Thumbnail(int photoId, string mode)
+        {
+            for (int i = 0; ; i++)
+            {
+                using (WebClient client = new WebClient())
+                using (Image image = Image.FromStream(new MemoryStream(client.DownloadData(Host.Url + Module + "Resource_Service.aspx?Token=thumbnail&" + Gallery + "&ID=" + photoId + "&width=200&height=200&mode=" + mode))))
+                {
+                    if (image.Width <= 200 && image.Height <= 200 || i == 30) return image.Size;
+                }
+                System.Threading.Thread.Sleep(200);
+            }
+        }
+
+        [Fact]
+        public void AnAdministratorMakesAnAlbumOfUploadedPhotosThatVisitorsSee()
+        {
+            Assert.Contains("Index_Manager.aspx?" + Gallery.Replace("&", "&amp;"), Host.Get("Default.aspx?tabid=2", "admin"));
+            string title = "made " + Guid.NewGuid().ToString("N").Substring(0, 8);
+            NorteNor_PhotoAlbums_Album album = Publish(Gallery, "admin", title);
+            Assert.Equal(1, album.Status);
+
+            Assert.Contains("\"name\":\"first.jpg\"", Upload(album.ID, "first.jpg", 800, 600));
+            Upload(album.ID, "second.jpg", 600, 900);
+            List<NorteNor_PhotoAlbums_Photo> photos = NorteNor_PhotoAlbums_Photo.FindAll("AlbumID", album.ID);
+            Assert.Equal(new[] { "first.jpg", "second.jpg" }, photos.Select(p => p.FileName));
+            Assert.True(File.Exists(Host.Root + "Portals/0/NorteNor_PhotoAlbums/1/" + album.ID + "/second.jpg"));
+            album = NorteNor_PhotoAlbums_Album.FindByID(album.ID);
+            Assert.Equal(2, album.PhotoCount);
+            Assert.Equal(photos[0].ID, album.AdditionalPicture);
+
+            string picker = Module + "Resource_GalleryImage.aspx?" + Gallery + "&AlbumID=" + album.ID;
+            Host.Post(picker, "admin", new Dictionary<string, string> { { "Checkbox", photos[0].ID + "," + photos[1].ID }, { Button(Host.Get(picker, "admin"), "btnSubmit"), "Add to album" } });
+            List<NorteNor_PhotoAlbums_AlbumPhoto> links = NorteNor_PhotoAlbums_AlbumPhoto.FindAllByAlbumID(album.ID, 0);
+            Assert.Equal(new[] { photos[0].ID, photos[1].ID }, links.Select(l => l.PhotoID));
+
+            string sorter = Module + "Resource_GallerySort.aspx?" + Gallery + "&AlbumID=" + album.ID + "&Display=sort";
+            string order = string.Format("[{{\"ID\":{0}}},{{\"ID\":{1}}}]", links[1].ID, links[0].ID);
+            string sortPage = Host.Get(sorter, "admin");
+            Host.Post(sorter, "admin", new Dictionary<string, string> { { Button(sortPage, "nestable_output"), order }, { Button(sortPage, "cmdUpdate"), "Save" } });
+            Assert.Equal(new[] { photos[1].ID, photos[0].ID }, NorteNor_PhotoAlbums_AlbumPhoto.FindAllByAlbumID(album.ID, 0).Select(l => l.PhotoID));
+
+            string shown = Host.Get("Default.aspx?tabid=2&ID=" + album.ID, "");
+            Assert.Contains(title, shown);
+            Assert.Contains("Token=thumbnail&PortalId=0&TabId=2&ID=" + photos[1].ID, shown);
+            Assert.Contains(title, Host.Get(Module + "Resource_Service.aspx?Token=rss&" + Gallery, ""));
+            Assert.Contains("ID=" + album.ID, Host.Get(Module + "Resource_Service.aspx?Token=sitemap&" + Gallery, ""));
+
+            Assert.Equal(new Size(200, 150), Thumbnail(photos[0].ID, "AUTO"));
+            Assert.Equal(new Size(133, 200), Thumbnail(photos[1].ID, "AUTO"));
+            Assert.Equal(new Size(200, 200), Thumbnail(photos[1].ID, "Cut"));
+        }
+
+        [Fact]
+        public void ARegisteredUsersAlbumWaitsAndAdministratorPagesAreRefused()
+        {
+            string team = "PortalId=0&TabId=3&ModuleId=2";
+            NorteNor_PhotoAlbums_Album album = Publish(team, "user", "waiting " + Guid.NewGuid().ToString("N").Substring(0, 8));
+            Assert.Equal((int)EnumAlbumStatus.Pending, album.Status);
+            Assert.Equal(2, album.CreateUser);
+            Assert.Contains("You are not permitted", Host.Get(Module + "Index_Manager.aspx?" + team + "&Token=Setting", "user"));
+            Assert.StartsWith("Location: ", Host.Get(Module + "Index_Manager.aspx?" + Gallery + "&Token=AlbumList", "user"));
+        }
+
+        [Fact]
+        public void TheAlbumListCountsByStatusAndMovesAlbums()
+        {
+            NorteNor_PhotoAlbums_Album first = Publish(Gallery, "admin", "moved a " + Guid.NewGuid().ToString("N").Substring(0, 8));
+            NorteNor_PhotoAlbums_Album second = Publish(Gallery, "admin", "moved b " + Guid.NewGuid().ToString("N").Substring(0, 8));
+            int published = NorteNor_PhotoAlbums_Album.FindCountByStatus(1, 1, false, 1);
+            string list = Module + "Index_Manager.aspx?" + Gallery + "&Token=AlbumList";
+            Assert.Contains("(" + published + ")", Host.Get(list + "&Status=1", "admin"));
+
+            DotNetNuke.Entities.Modules.ModuleController settings = new DotNetNuke.Entities.Modules.ModuleController();
+            settings.UpdateModuleSetting(1, "PhotoAlbums_Sortby", "1");
+            try
+            {
+                int sortBefore = NorteNor_PhotoAlbums_Album.FindByID(second.ID).Sort;
+                string page = Host.Get(list + "&Status=1", "admin");
+                string target = Regex.Match(page.Substring(page.IndexOf(second.Title)), "__doPostBack\\((?:&#39;|')([^&']*lbSortDown)").Groups[1].Value;
+                Host.Post(list + "&Status=1", "admin", new Dictionary<string, string> { { "__EVENTTARGET", target }, { "__EVENTARGUMENT", "" } });
+                Assert.Equal(sortBefore, NorteNor_PhotoAlbums_Album.FindByID(first.ID).Sort);
+                Assert.True(NorteNor_PhotoAlbums_Album.FindByID(second.ID).Sort < sortBefore);
+            }
+            finally
+            {
+                settings.UpdateModuleSetting(1, "PhotoAlbums_Sortby", "0");
+            }
+        }
+    }
+}
