@@ -56,6 +56,14 @@ namespace NorteNor.Modules.PhotoAlbums
 
 
         #region private
+        /// <summary>
+        /// A comment of this module, on one's own album unless an administrator or manager of the module
+        /// </summary>
+        private bool CanModerate(NorteNor_PhotoAlbums_Comments comment)
+        {
+            return comment.ModuleId == ModuleId && (IsAdministrator || IsAdmin || NorteNor_PhotoAlbums_Album.FindByKeyForEdit(comment.AlbumID).CreateUser == UserId);
+        }
+
         private void BindDataList()
         {
             QueryParam qp = new QueryParam();
@@ -271,10 +279,11 @@ namespace NorteNor.Modules.PhotoAlbums
                     mTips.IsPostBack = true;
 
                     NorteNor_PhotoAlbums_Comments modelRemove = Entity<NorteNor_PhotoAlbums_Comments>.FindByKeyForEdit(linkRemove.CommandArgument);
-                    if (modelRemove != null && modelRemove.ID > 0)
+                    if (modelRemove != null && modelRemove.ID > 0 && CanModerate(modelRemove))
                     {
                         if (modelRemove.Delete() > 0)
                         {
+                            NorteNor_PhotoAlbums_Comments.UpdateAlbumCommentCount(modelRemove.AlbumID);
                             mTips.LoadMessage("DeleteCommentSuccess", EnumTips.Success, this, modelRemove.Title);
                         }
                         else
@@ -324,7 +333,7 @@ namespace NorteNor.Modules.PhotoAlbums
                         if (int.TryParse(arrValueList[i], out tempValue))
                         {
                             NorteNor_PhotoAlbums_Comments modelEdit = NorteNor_PhotoAlbums_Comments.FindByKeyForEdit(tempValue);
-                            if (modelEdit != null && modelEdit.ID > 0)
+                            if (modelEdit != null && modelEdit.ID > 0 && CanModerate(modelEdit))
                             {
                                 if (ddlStatusValue == 3)
                                 {
@@ -336,6 +345,7 @@ namespace NorteNor.Modules.PhotoAlbums
 
                                     modelEdit.Update();
                                 }
+                                NorteNor_PhotoAlbums_Comments.UpdateAlbumCommentCount(modelEdit.AlbumID);
                             }
                         }
                     }

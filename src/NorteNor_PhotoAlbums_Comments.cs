@@ -98,6 +98,18 @@ namespace NorteNor.Modules.PhotoAlbums
 		}
 
 		/// <summary>
+		/// Stores the approved count of an album in its CommentCount again, after a comment of it was
+		/// moderated or deleted. Returns the rows updated (0 for an unknown album).
+		/// </summary>
+		public static int UpdateAlbumCommentCount(int AlbumID)
+		{
+			NorteNor_PhotoAlbums_Album album = NorteNor_PhotoAlbums_Album.FindByKeyForEdit(AlbumID);
+			if (album.ID <= 0) return 0;
+			album.CommentCount = FindEffectiveCount(AlbumID);
+			return album.Update();
+		}
+
+		/// <summary>
 		/// Deletes every comment of an album and returns how many deletes reported affected rows.
 		/// </summary>
 		public static int DeleteByAlbumID(int AlbumID)

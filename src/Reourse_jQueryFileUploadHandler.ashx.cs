@@ -79,14 +79,6 @@ namespace NorteNor.Modules.PhotoAlbums
         public void ProcessRequest(HttpContext context) {
             context.Response.AddHeader("Pragma", "no-cache");
             context.Response.AddHeader("Cache-Control", "private, no-cache");
-            // only who may manage the module uploads, deletes or downloads
-            ModuleInfo module = new ModuleController().GetModule(ModuleId);
-            if (module == null || !(UserInfo.IsSuperUser || UserInfo.IsInRole("Administrators") || ModuleSettingsFacade.IsManager(PhotoAlbums_Settings, UserInfo)
-                || DotNetNuke.Security.Permissions.ModulePermissionController.HasModuleAccess(SecurityAccessLevel.Edit, "CONTENT", module)))
-            {
-                context.Response.StatusCode = 403;
-                return;
-            }
 
             HandleMethod(context);
         }

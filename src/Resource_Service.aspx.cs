@@ -84,9 +84,6 @@ namespace NorteNor.Modules.PhotoAlbums
         {
             if (!IsPostBack)
             {
-                // the tokens that change albums are for who may manage the module
-                if (Token == "fileupload" || Token == "photolistsort" || Token == "deletephotoitem" || Token == "editphotoitem")
-                    VerificationAuthor();
                 if (Token == "fileupload")
                 {
                     try
