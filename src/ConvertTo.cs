@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
+using System.Linq;
 using System.Xml;
 using System.Xml.Serialization;
 
@@ -47,13 +48,13 @@ namespace NorteNor.Modules.PhotoAlbums
         }
 
         /// <summary>
-        /// The descriptors (SkinDB.xml) of package folders, in the order given; a folder without one, or whose
+        /// The descriptors (SkinDB.xml) of package folders, by folder name; a folder without one, or whose
         /// descriptor names no package, is left out
         /// </summary>
         public static List<XmlDBEntity> GetXmlDB(DirectoryInfo[] dirs)
         {
             List<XmlDBEntity> list = new List<XmlDBEntity>();
-            foreach (DirectoryInfo dir in dirs)
+            foreach (DirectoryInfo dir in dirs.OrderBy(d => d.Name, StringComparer.OrdinalIgnoreCase))
             {
                 string file = Path.Combine(dir.FullName, "SkinDB.xml");
                 XmlDBEntity item = File.Exists(file) ? new XmlFormat(file).ToItem<XmlDBEntity>() : null;

@@ -104,7 +104,7 @@ namespace NorteNor.Modules.PhotoAlbums
                 gvArticleList.DataSource = string.IsNullOrEmpty(Search_Title) ? SortList(list, 0, 0) : list;
                 //加载下拉列表菜单
                 CategoryDropDownTree ddTree = new CategoryDropDownTree();
-                ddTree.DropDownTree.BindToDropDownList(ddlParent, list);
+                ddTree.DropDownTree.BindToDropDownList(ddlParent, CategoryID.ToString(), list);
                 NorteNor_PhotoAlbums_Categorys category = NorteNor_PhotoAlbums_Categorys.FindByKeyForEdit(CategoryID);
                 WebHelper.SelectedListByValue(ddlParent, category.ParentID);
             }
@@ -191,6 +191,7 @@ namespace NorteNor.Modules.PhotoAlbums
                 mTips.IsPostBack = true;
                 if (category.ID > 0 && category.ModuleId == this.ModuleId && category.Delete() > 0)
                 {
+                    NorteNor_PhotoAlbums_Categorys.MoveChildrenToParent(category);
                     this.mTips.LoadMessage("DeleteCategorySuccess", EnumTips.Success, this, category.Name);
                 }
                 else
@@ -212,6 +213,7 @@ namespace NorteNor.Modules.PhotoAlbums
                 NorteNor_PhotoAlbums_Categorys category = NorteNor_PhotoAlbums_Categorys.FindByKeyForEdit(CategoryID);
                 if (category.ID > 0 && category.ModuleId == this.ModuleId && category.Delete() > 0)
                 {
+                    NorteNor_PhotoAlbums_Categorys.MoveChildrenToParent(category);
                     this.mTips.LoadMessage("DeleteCategorySuccess", EnumTips.Success, this, category.Name);
                 }
                 else
@@ -430,6 +432,7 @@ namespace NorteNor.Modules.PhotoAlbums
                                 mTips.IsPostBack = true;
                                 if (category.Delete() > 0)
                                 {
+                                    NorteNor_PhotoAlbums_Categorys.MoveChildrenToParent(category);
                                 }
                                 else
                                 {

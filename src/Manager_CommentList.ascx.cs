@@ -56,14 +56,6 @@ namespace NorteNor.Modules.PhotoAlbums
 
 
         #region private
-        /// <summary>
-        /// A comment of this module, on one's own album unless an administrator or manager of the module
-        /// </summary>
-        private bool CanModerate(NorteNor_PhotoAlbums_Comments comment)
-        {
-            return comment.ModuleId == ModuleId && (IsAdministrator || IsAdmin || NorteNor_PhotoAlbums_Album.FindByKeyForEdit(comment.AlbumID).CreateUser == UserId);
-        }
-
         private void BindDataList()
         {
             QueryParam qp = new QueryParam();
@@ -279,7 +271,7 @@ namespace NorteNor.Modules.PhotoAlbums
                     mTips.IsPostBack = true;
 
                     NorteNor_PhotoAlbums_Comments modelRemove = Entity<NorteNor_PhotoAlbums_Comments>.FindByKeyForEdit(linkRemove.CommandArgument);
-                    if (modelRemove != null && modelRemove.ID > 0 && CanModerate(modelRemove))
+                    if (modelRemove != null && modelRemove.ID > 0)
                     {
                         if (modelRemove.Delete() > 0)
                         {
@@ -333,7 +325,7 @@ namespace NorteNor.Modules.PhotoAlbums
                         if (int.TryParse(arrValueList[i], out tempValue))
                         {
                             NorteNor_PhotoAlbums_Comments modelEdit = NorteNor_PhotoAlbums_Comments.FindByKeyForEdit(tempValue);
-                            if (modelEdit != null && modelEdit.ID > 0 && CanModerate(modelEdit))
+                            if (modelEdit != null && modelEdit.ID > 0)
                             {
                                 if (ddlStatusValue == 3)
                                 {

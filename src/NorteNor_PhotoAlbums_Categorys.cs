@@ -94,6 +94,24 @@ namespace NorteNor.Modules.PhotoAlbums
 		}
 
 		/// <summary>
+		/// Gives the children of a category its own parent, so that they stay in the tree once it is
+		/// deleted. Returns the number of children moved.
+		/// </summary>
+		public static int MoveChildrenToParent(NorteNor_PhotoAlbums_Categorys DataItem)
+		{
+			Int32 flag = 0;
+			if (DataItem == null || DataItem.ID <= 0) return flag;
+
+			foreach (NorteNor_PhotoAlbums_Categorys child in FindAll(_.ParentID, DataItem.ID))
+			{
+				if (child.ModuleId != DataItem.ModuleId) continue;
+				child.ParentID = DataItem.ParentID;
+				if (child.Update() > 0) flag++;
+			}
+			return flag;
+		}
+
+		/// <summary>
 		/// Looks up the highest Sort of the module's categories; a module without categories gives 0.
 		/// </summary>
 		public static int FindMaxSort(int ModuleId)
