@@ -27,7 +27,7 @@ namespace NorteNor.Modules.PhotoAlbums.Tests
         public void ChosenGalleryIsKeptInTheWidgetsSettings()
         {
             SettingsForm form = new SettingsForm(3, 1);
-            Assert.Equal(new[] { "Photos -> Photo Albums", "Photos -> Team -> Team Albums" }, form.List.Items.Cast<ListItem>().Select(i => i.Text));
+            Assert.Equal(new[] { "Photos -> Photo Albums", "Photos -> Team -> Team Albums", "Imported -> Imported Albums" }, form.List.Items.Cast<ListItem>().Select(i => i.Text));
 
             form.List.SelectedValue = "3-2";
             form.UpdateSettings();

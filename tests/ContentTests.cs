@@ -1,0 +1,130 @@
+using System;
+using System.Collections.Generic;
+using System.Drawing;
+using System.IO;
+using System.Linq;
+using System.Text.RegularExpressions;
+using System.Web;
+using Xunit;
+
+namespace NorteNor.Modules.PhotoAlbums.Tests
+{
+    /// <summary>The back office's content pages and DNN's calls on the module, through the served host.</summary>
+    public class ContentTests
+    {
+        private const string Manager = "DesktopModules/NorteNor_PhotoAlbums/Index_Manager.aspx?PortalId=0&TabId=2&ModuleId=1&Token=";
+
+        private static string Unique(string prefix)
+        {
+            return prefix + Guid.NewGuid().ToString("N").Substring(0, 8);
+        }
+
+        private static NorteNor_PhotoAlbums_Album Album(string title)
+        {
+            Host.Request(1, 1);
+            NorteNor_PhotoAlbums_Album album = new NorteNor_PhotoAlbums_Album
+            {
+                ModuleId = 1, PortalId = 0, Title = title, Tags = "", Status = 1, ViewStatus = 0, CreateUser = 1,
+                PublishTime = DateTime.Now.AddDays(-1), EndTime = DateTime.Now.AddYears(1), CreateTime = DateTime.Now
+            };
+            album.Insert();
+            return album;
+        }
+
+        private static T Eventually<T>(Func<T> read, Func<T, bool> done)
+        {
+            T value = read();
+            for (int i = 0; i < 50 && !done(value); i++, System.Threading.Thread.Sleep(100)) value = read();
+            return value;
+        }
+
+        [Fact]
+        public void CategoriesAndTagsMadeInTheBackOfficeNarrowTheGallery()
+        {
+            string root = Unique("root"), child = Unique("child"), tag = Unique("tag");
+            Host.Post(Manager + "Categories", "admin", new Dictionary<string, string> { { "Categories$txtName", root }, { "Categories$cmdUpdate", "Save" } });
+            Host.Request(1, 1);
+            NorteNor_PhotoAlbums_Categorys parent = NorteNor_PhotoAlbums_Categorys.FindAll("Name", root).Single();
+            Host.Post(Manager + "Categories", "admin", new Dictionary<string, string> { { "Categories$txtName", child }, { "Categories$ddlParent", parent.ID.ToString() }, { "Categories$cmdUpdate", "Save" } });
+            NorteNor_PhotoAlbums_Categorys category = NorteNor_PhotoAlbums_Categorys.FindAll("Name", child).Single();
+            Assert.Equal(parent.ID, category.ParentID);
+            Host.Post(Manager + "Tags", "admin", new Dictionary<string, string> { { "Tags$txtName", tag }, { "Tags$cmdUpdate", "Save" } });
+            Assert.Single(NorteNor_PhotoAlbums_Tags.FindAll("ContentText", tag));
+
+            string title = Unique("filed");
+            Host.Post(Manager + "Album", "admin", new Dictionary<string, string>
+            {
+                { "Album$txtTitle", title }, { "Album$txtTags", tag }, { "Album$ddlAlbumStatus", "1" }, { "post$category$1", category.ID.ToString() }, { "Album$cmdPublish", "Publish" }
+            });
+            NorteNor_PhotoAlbums_Album album = NorteNor_PhotoAlbums_Album.FindAll("Title", title).Single();
+            Eventually(() => NorteNor_PhotoAlbums_Category_Relationships.BuilderAlbumIDs(category.ID), ids => ids != "");
+            Assert.Equal(1, Eventually(() => NorteNor_PhotoAlbums_Tags.FindAll("ContentText", tag).Single().QuoteCount, n => n > 0));
+
+            Assert.Contains(title, Host.Get("Default.aspx?tabid=2&CategoryID=" + category.ID, ""));
+            Assert.Contains(title, Host.Get("Default.aspx?tabid=2&SearchTag=" + tag, ""));
+            Assert.DoesNotContain(title, Host.Get("Default.aspx?tabid=2&CategoryID=" + parent.ID, ""));
+        }
+
+        [Fact]
+        public void ACommentIsApprovedThenMarkedSpam()
+        {
+            NorteNor_PhotoAlbums_Album album = Album(Unique("moderated"));
+            NorteNor_PhotoAlbums_Comments comment = new NorteNor_PhotoAlbums_Comments { ModuleId = 1, PortalId = 0, AlbumID = album.ID, Title = album.Title, ContentText = "please approve", UserName = "Ivy", Email = "ivy@localhost", Status = 0, CreateTime = DateTime.Now };
+            comment.Insert();
+
+            Host.Post(Manager + "Comments", "admin", new Dictionary<string, string> { { "Checkbox", comment.ID.ToString() }, { "Comments$ddlStatus", "1" }, { "Comments$btnApply", "Apply" } });
+            Assert.Equal(1, NorteNor_PhotoAlbums_Comments.FindByID(comment.ID).Status);
+            Assert.Contains("please approve", Host.Get("Default.aspx?tabid=2&ID=" + album.ID, ""));
+            Host.Post(Manager + "Comments", "admin", new Dictionary<string, string> { { "Checkbox", comment.ID.ToString() }, { "Comments$ddlStatus", "2" }, { "Comments$btnApply", "Apply" } });
+            Assert.Equal(2, NorteNor_PhotoAlbums_Comments.FindByID(comment.ID).Status);
+            Assert.DoesNotContain("please approve", Host.Get("Default.aspx?tabid=2&ID=" + album.ID, ""));
+        }
+
+        [Fact]
+        public void DroppedFilesAreSynchronisedAndALibraryFileIsDeleted()
+        {
+            string drop = Host.Root + "Portals/0/NorteNor_PhotoAlbums/SynchronizeFiles/";
+            Directory.CreateDirectory(drop);
+            string[] names = { Unique("drop") + ".jpg", Unique("drop") + ".jpg" };
+            foreach (string name in names)
+                using (Bitmap bitmap = new Bitmap(40, 30)) bitmap.Save(drop + name, System.Drawing.Imaging.ImageFormat.Jpeg);
+
+            Host.Post(Manager + "Synchronize", "admin", new Dictionary<string, string> { { "Synchronize$cmdSynchronizeFiles", "Synchronize" } });
+            Host.Request(1, 1);
+            List<NorteNor_PhotoAlbums_Photo> photos = names.Select(n => Eventually(() => NorteNor_PhotoAlbums_Photo.FindAll("FileName", n).SingleOrDefault(), p => p != null)).ToList();
+            Assert.All(photos, p => Assert.Equal(40, p.ImageWidth));
+            string stored = Host.Root + "Portals/0/NorteNor_PhotoAlbums/1/0/" + names[0];
+            Assert.True(Eventually(() => File.Exists(stored), e => e));
+
+            Host.Post(Manager + "Library", "admin", new Dictionary<string, string> { { "Checkbox", photos[0].ID.ToString() }, { "Library$ddlStatus", "3" }, { "Library$btnApply", "Apply" } });
+            Assert.Null(NorteNor_PhotoAlbums_Photo.FindByID(photos[0].ID));
+            Assert.False(File.Exists(stored));
+            Assert.NotNull(NorteNor_PhotoAlbums_Photo.FindByID(photos[1].ID));
+        }
+
+        [Fact]
+        public void AGalleryExportedThroughDnnIsImportedIntoAnEmptyOneAndSearchable()
+        {
+            string title = Unique("exported");
+            NorteNor_PhotoAlbums_Album album = Album(title);
+            NorteNor_PhotoAlbums_Categorys category = new NorteNor_PhotoAlbums_Categorys { ModuleId = 1, PortalId = 0, Name = Unique("travel"), Sort = 1 };
+            category.Insert();
+            NorteNor_PhotoAlbums_Category_Relationships.Update(album.ID, category.ID.ToString());
+            new DotNetNuke.Entities.Modules.ModuleController().UpdateModuleSetting(1, "PhotoAlbums_PageSize", "7");
+
+            string export = Host.Get("Default.aspx?tabid=2&ctl=ExportModule&mid=1", "admin");
+            string xml = HttpUtility.HtmlDecode(Regex.Match(export, "<textarea id=\"export\"[^>]*>([^<]*)</textarea>").Groups[1].Value);
+            Assert.Contains(title, xml);
+            Host.Post("Default.aspx?tabid=4&ctl=ImportModule&mid=6", "admin", new Dictionary<string, string> { { "txtImport", xml }, { "cmdImport", "Import" } });
+
+            Host.Request(6, 1);
+            NorteNor_PhotoAlbums_Album imported = NorteNor_PhotoAlbums_Album.FindAll("ModuleId", 6).Single(a => a.Title == title);
+            NorteNor_PhotoAlbums_Categorys importedCategory = NorteNor_PhotoAlbums_Categorys.FindAll("ModuleId", 6).Single(c => c.Name == category.Name);
+            Assert.Contains(imported.ID.ToString(), NorteNor_PhotoAlbums_Category_Relationships.BuilderAlbumIDs(importedCategory.ID).Split(','));
+            Assert.Equal("7", new DotNetNuke.Entities.Modules.ModuleController().GetModuleSettings(6)["PhotoAlbums_PageSize"]);
+            Assert.Contains(title, Host.Get("Default.aspx?tabid=4", ""));
+
+            Assert.Contains("ID=" + album.ID, Host.Get("Default.aspx?tabid=2&ctl=SearchItems&mid=1", "admin"));
+        }
+    }
+}
