@@ -297,6 +297,23 @@ namespace NorteNor.Modules.PhotoAlbums
             ModuleSettingsFacade.Scripts(Page, ModulePath + "Resource/js/");
         }
 
+        /// <summary>
+        /// Links the back office's style sheet and scripts (Resource/manager/) into a page the module is on
+        /// </summary>
+        public void LoadManagerScript()
+        {
+            ModuleSettingsFacade.Link(Page, "PhotoAlbums_Manager", ModulePath + "Resource/manager/manager.css");
+            ModuleSettingsFacade.Scripts(Page, ModulePath + "Resource/manager/");
+        }
+
+        /// <summary>
+        /// Whether the back office shows its administrator parts (licence, version, packages): to administrators
+        /// </summary>
+        public bool DisplayAdminOption
+        {
+            get { return IsAdministrator; }
+        }
+
         public string GetPhotoPath(NorteNor_PhotoAlbums_Photo Photo)
         {
             return ModuleSettingsFacade.PhotoPath(PortalSettings, Photo);

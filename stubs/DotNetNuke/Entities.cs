@@ -118,13 +118,13 @@ namespace DotNetNuke.Entities.Host
 {
     public static class Host
     {
-        /// <summary>Extensions (no dots, comma-separated) of the files users may put in the portal: images, zip, common documents and media.</summary>
+        /// <summary>Extensions (no dots, comma-separated) of the files users may put in the portal: images, zip, common documents and media, and the style sheets, XML, templates and scripts of skins.</summary>
         public static string FileExtensions
         {
             get
             {
                 return "jpg,jpeg,jpe,gif,png,bmp,tif,tiff,ico,webp,zip,txt,pdf,rtf,csv,doc,docx,xls,xlsx,ppt,pptx,odt,ods,odp,"
-                    + "mp3,wav,mp4,m4v,mov,wmv,avi,mpg,mpeg,flv,webm,ogv";
+                    + "mp3,wav,mp4,m4v,mov,wmv,avi,mpg,mpeg,flv,webm,ogv,css,xml,html,htm,js";
             }
         }
     }
