@@ -56,7 +56,46 @@ namespace NorteNor.Modules.PhotoAlbums.Tests
             return Send(pathAndQuery, user, string.Join("&", form.Select(f => HttpUtility.UrlEncode(f.Key) + "=" + HttpUtility.UrlEncode(f.Value))));
         }
 
+        /// <summary>Posts the page's form with the values it shows (text, checked boxes, chosen options), changed by the fields given.</summary>
+        public static string Submit(string pathAndQuery, string user, Dictionary<string, string> fields, string fileField = null, string fileName = null, byte[] file = null)
+        {
+            string page = Get(pathAndQuery, user);
+            Dictionary<string, string> form = new Dictionary<string, string>();
+            foreach (Match input in Regex.Matches(page, "<input([^>]*)>"))
+            {
+                string attributes = input.Groups[1].Value;
+                string name = Regex.Match(attributes, "name=\"([^\"]*)\"").Groups[1].Value;
+                string type = Regex.Match(attributes, "type=\"([^\"]*)\"").Groups[1].Value;
+                if (name == "" || type == "submit" || type == "file" || (type == "checkbox" || type == "radio") && !attributes.Contains("checked")) continue;
+                form[name] = HttpUtility.HtmlDecode(Regex.Match(attributes, "value=\"([^\"]*)\"").Groups[1].Value);
+            }
+            foreach (Match select in Regex.Matches(page, "<select[^>]*name=\"([^\"]*)\"[^>]*>(.*?)</select>", RegexOptions.Singleline))
+            {
+                Match chosen = Regex.Match(select.Groups[2].Value, "<option selected=\"selected\" value=\"([^\"]*)\"");
+                form[select.Groups[1].Value] = HttpUtility.HtmlDecode(chosen.Success ? chosen.Groups[1].Value : Regex.Match(select.Groups[2].Value, "value=\"([^\"]*)\"").Groups[1].Value);
+            }
+            foreach (Match area in Regex.Matches(page, "<textarea[^>]*name=\"([^\"]*)\"[^>]*>(.*?)</textarea>", RegexOptions.Singleline))
+                form[area.Groups[1].Value] = HttpUtility.HtmlDecode(area.Groups[2].Value.TrimStart('\r', '\n'));
+            foreach (KeyValuePair<string, string> field in fields) form[field.Key] = field.Value;
+            if (file == null)
+                return Send(pathAndQuery, user, string.Join("&", form.Select(f => HttpUtility.UrlEncode(f.Key) + "=" + HttpUtility.UrlEncode(f.Value))));
+            string boundary = "----form" + Guid.NewGuid().ToString("N");
+            MemoryStream body = new MemoryStream();
+            Action<string> write = text => { byte[] bytes = System.Text.Encoding.UTF8.GetBytes(text); body.Write(bytes, 0, bytes.Length); };
+            foreach (KeyValuePair<string, string> field in form)
+                write(string.Format("--{0}\r\nContent-Disposition: form-data; name=\"{1}\"\r\n\r\n{2}\r\n", boundary, field.Key, field.Value));
+            write(string.Format("--{0}\r\nContent-Disposition: form-data; name=\"{1}\"; filename=\"{2}\"\r\nContent-Type: application/octet-stream\r\n\r\n", boundary, fileField, fileName));
+            body.Write(file, 0, file.Length);
+            write("\r\n--" + boundary + "--\r\n");
+            return Send(pathAndQuery, user, body.ToArray(), "multipart/form-data; boundary=" + boundary);
+        }
+
         private static string Send(string pathAndQuery, string user, string form)
+        {
+            return Send(pathAndQuery, user, form == null ? null : System.Text.Encoding.UTF8.GetBytes(form), "application/x-www-form-urlencoded");
+        }
+
+        private static string Send(string pathAndQuery, string user, byte[] form, string contentType)
         {
             HttpWebRequest request = (HttpWebRequest)WebRequest.Create(Url + pathAndQuery);
             request.AllowAutoRedirect = false;
@@ -64,9 +103,8 @@ namespace NorteNor.Modules.PhotoAlbums.Tests
             if (form != null)
             {
                 request.Method = "POST";
-                request.ContentType = "application/x-www-form-urlencoded";
-                byte[] body = System.Text.Encoding.UTF8.GetBytes(form);
-                using (Stream stream = request.GetRequestStream()) stream.Write(body, 0, body.Length);
+                request.ContentType = contentType;
+                using (Stream stream = request.GetRequestStream()) stream.Write(form, 0, form.Length);
             }
             using (HttpWebResponse response = (HttpWebResponse)request.GetResponse())
             {

@@ -1,0 +1,1 @@
+Manager_Categories.ascx

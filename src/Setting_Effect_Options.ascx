@@ -1,0 +1,1 @@
+Manager_SkinEffect_Options.ascx

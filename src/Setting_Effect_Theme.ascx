@@ -1,0 +1,1 @@
+Manager_SkinEffect_Install.ascx

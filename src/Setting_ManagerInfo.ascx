@@ -1,0 +1,1 @@
+Manager_Album.ascx

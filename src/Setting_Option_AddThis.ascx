@@ -1,0 +1,1 @@
+Option_AddThis.ascx

@@ -1,0 +1,1 @@
+Manager_Option_Comment.ascx

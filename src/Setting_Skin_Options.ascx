@@ -1,0 +1,1 @@
+Manager_Skin_Options.ascx

@@ -1,0 +1,1 @@
+Skin_Style.ascx
