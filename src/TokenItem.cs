@@ -1,9 +1,10 @@
 /*
  * One tab of the tabbed back office (Setting_TonkenCenter, DNN control key "Manager"): its token, its
  * title, the control it loads (an .ascx of the module folder), the URL parameters of its link
- * ("Token=" plus the token), the item that names the tab in the tab strip, and the child links shown
- * above its content.
+ * ("Token=" plus the token, and the comment status the comment list filters by for the comment
+ * tokens), the item that names the tab in the tab strip, and the child links shown above its content.
  */
+using System;
 using System.Collections.Generic;
 
 namespace NorteNor.Modules.PhotoAlbums
@@ -13,6 +14,14 @@ namespace NorteNor.Modules.PhotoAlbums
     /// </summary>
     public class TokenItem
     {
+        /// <summary>
+        /// The status (EnumCommentStatus) the comment list (Manager_CommentList, parameter Status) shows for a comment token
+        /// </summary>
+        private static readonly Dictionary<string, int> CommentStatus = new Dictionary<string, int>(StringComparer.OrdinalIgnoreCase)
+        {
+            { "CommentPending", (int)EnumCommentStatus.Pending }, { "CommentList", (int)EnumCommentStatus.Approved }, { "CommentSpam", (int)EnumCommentStatus.Spam }
+        };
+
         public TokenItem()
         {
             Token = "";
@@ -27,7 +36,7 @@ namespace NorteNor.Modules.PhotoAlbums
             Token = _Token;
             Title = _Title;
             Src = _Src;
-            UrlItems = new string[] { "Token=" + _Token };
+            UrlItems = CommentStatus.ContainsKey(_Token ?? "") ? new string[] { "Token=" + _Token, "Status=" + CommentStatus[_Token] } : new string[] { "Token=" + _Token };
             ChildList = new List<TokenItem>();
         }
 
