@@ -1,4 +1,5 @@
 <%@ Page Language="C#" AutoEventWireup="true" %>
+<%@ Import Namespace="System.Collections.Generic" %>
 <%@ Import Namespace="System.IO" %>
 <%@ Import Namespace="System.Linq" %>
 <%@ Import Namespace="System.Xml.Linq" %>
@@ -19,33 +20,39 @@
     int tabId;
     ModuleSettingsBase settingsControl;
 
-    /// <summary>controlSrc of the manifest in the module's folder for its definition and the key.</summary>
+    readonly Dictionary<string, XElement> desktopModules = new Dictionary<string, XElement>();
+
+    /// <summary>The desktopModule of the manifests in the module's folder, read once a request.</summary>
+    XElement DesktopModule(ModuleInfo module)
+    {
+        XElement desktopModule;
+        if (!desktopModules.TryGetValue(module.ModuleName, out desktopModule))
+        {
+            DesktopModuleInfo desktop = new DesktopModuleController().GetDesktopModuleByModuleName(module.ModuleName);
+            desktopModule = Directory.GetFiles(Server.MapPath("~/DesktopModules/" + desktop.FolderName), "*.dnn")
+                .SelectMany(manifest => XDocument.Load(manifest).Descendants("desktopModule"))
+                .FirstOrDefault(d => (string)d.Element("moduleName") == module.ModuleName);
+            desktopModules[module.ModuleName] = desktopModule;
+        }
+        return desktopModule;
+    }
+
+    /// <summary>controlSrc of the manifest for the module's definition and the key.</summary>
     string ControlSrc(ModuleInfo module, string key)
     {
-        DesktopModuleInfo desktop = new DesktopModuleController().GetDesktopModuleByModuleName(module.ModuleName);
-        foreach (string manifest in Directory.GetFiles(Server.MapPath("~/DesktopModules/" + desktop.FolderName), "*.dnn"))
-        {
-            var control = XDocument.Load(manifest).Descendants("desktopModule")
-                .Where(d => (string)d.Element("moduleName") == module.ModuleName)
-                .Descendants("moduleDefinition").Where(d => (string)d.Element("friendlyName") == module.ModuleDefinition)
-                .Descendants("moduleControl").FirstOrDefault(c => ((string)c.Element("controlKey") ?? "") == key);
-            if (control != null) return "~/" + (string)control.Element("controlSrc");
-        }
-        return null;
+        XElement desktopModule = DesktopModule(module);
+        var control = desktopModule == null ? null : desktopModule.Descendants("moduleDefinition").Where(d => (string)d.Element("friendlyName") == module.ModuleDefinition)
+            .Descendants("moduleControl").FirstOrDefault(c => ((string)c.Element("controlKey") ?? "") == key);
+        return control != null ? "~/" + (string)control.Element("controlSrc") : null;
     }
 
     /// <summary>The manifest's business controller of the module's desktop module, made as DNN makes it.</summary>
     object BusinessController(ModuleInfo module)
     {
-        DesktopModuleInfo desktop = new DesktopModuleController().GetDesktopModuleByModuleName(module.ModuleName);
-        foreach (string manifest in Directory.GetFiles(Server.MapPath("~/DesktopModules/" + desktop.FolderName), "*.dnn"))
-        {
-            var name = XDocument.Load(manifest).Descendants("desktopModule").Where(d => (string)d.Element("moduleName") == module.ModuleName)
-                .Select(d => (string)d.Element("businessControllerClass")).FirstOrDefault();
-            Type type = string.IsNullOrEmpty(name) ? null : Type.GetType(name, false);
-            if (type != null) return Activator.CreateInstance(type);
-        }
-        return null;
+        XElement desktopModule = DesktopModule(module);
+        string name = desktopModule == null ? null : (string)desktopModule.Element("businessControllerClass");
+        Type type = string.IsNullOrEmpty(name) ? null : Type.GetType(name, false);
+        return type != null ? Activator.CreateInstance(type) : null;
     }
 
     /// <summary>DNN's own pages for a module: export its content, import content into it, list its search items.</summary>
