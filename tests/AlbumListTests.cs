@@ -7,28 +7,15 @@ namespace NorteNor.Modules.PhotoAlbums.Tests
     /// <summary>The gallery's main view through the served host: album list, editor bar, licence notice.</summary>
     public class AlbumListTests
     {
-        private static NorteNor_PhotoAlbums_Album Album(string title, Action<NorteNor_PhotoAlbums_Album> change = null)
-        {
-            Host.Request(1, 1);
-            NorteNor_PhotoAlbums_Album album = new NorteNor_PhotoAlbums_Album
-            {
-                ModuleId = 1, PortalId = 0, Title = title, Tags = "", Status = 1, ViewStatus = 0, CreateUser = 1,
-                PublishTime = DateTime.Now.AddDays(-1), EndTime = DateTime.Now.AddYears(1), CreateTime = DateTime.Now
-            };
-            if (change != null) change(album);
-            album.Insert();
-            return album;
-        }
-
         [Fact]
         public void VisitorsSeeThePublishedAlbumsTheFiltersChoose()
         {
             string word = "w" + Guid.NewGuid().ToString("N").Substring(0, 8);
-            Album(word + " seaside", a => a.Tags = "beach,sun");
-            Album(word + " draft", a => a.Status = 0);
-            Album(word + " later", a => a.PublishTime = DateTime.Now.AddDays(2));
-            Album(word + " ended", a => a.EndTime = DateTime.Now.AddDays(-1));
-            Album(word + " private", a => { a.ViewStatus = 2; a.CreateUser = 2; });
+            Host.Album(word + " seaside", a => a.Tags = "beach,sun");
+            Host.Album(word + " draft", a => a.Status = 0);
+            Host.Album(word + " later", a => a.PublishTime = DateTime.Now.AddDays(2));
+            Host.Album(word + " ended", a => a.EndTime = DateTime.Now.AddDays(-1));
+            Host.Album(word + " private", a => { a.ViewStatus = 2; a.CreateUser = 2; });
 
             string page = Host.Get("Default.aspx?tabid=2&Search=" + word, "");
             Assert.Contains(word + " seaside", page);
@@ -47,7 +34,7 @@ namespace NorteNor.Modules.PhotoAlbums.Tests
         {
             string word = "p" + Guid.NewGuid().ToString("N").Substring(0, 8);
             for (int i = 1; i <= 12; i++)
-                Album(string.Format("{0} {1:00}", word, i));
+                Host.Album(string.Format("{0} {1:00}", word, i));
 
             string first = Host.Get("Default.aspx?tabid=2&Search=" + word, "");
             Assert.Contains(word + " 12", first);
@@ -88,7 +75,7 @@ namespace NorteNor.Modules.PhotoAlbums.Tests
         [Fact]
         public void AnEndedTrialHidesTheAlbums()
         {
-            Album("trial album");
+            Host.Album("trial album");
             Host.Get("Default.aspx?tabid=2", "");
             string record = Host.Root + "App_Data/License2/NorteNor.PhotoAlbums.licence";
             string kept = File.ReadAllText(record);

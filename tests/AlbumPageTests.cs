@@ -12,18 +12,6 @@ namespace NorteNor.Modules.PhotoAlbums.Tests
     {
         private static readonly ModuleController Settings = new ModuleController();
 
-        private static NorteNor_PhotoAlbums_Album Album(string title, int viewStatus = 0)
-        {
-            Host.Request(1, 1);
-            NorteNor_PhotoAlbums_Album album = new NorteNor_PhotoAlbums_Album
-            {
-                ModuleId = 1, PortalId = 0, Title = title, Tags = "", Status = 1, ViewStatus = viewStatus, CreateUser = 1,
-                PublishTime = DateTime.Now.AddDays(-1), EndTime = DateTime.Now.AddYears(1), CreateTime = DateTime.Now
-            };
-            album.Insert();
-            return album;
-        }
-
         /// <summary>A visitor's comment on the album, or a reply when replyTo names a comment ("@name" starts the text).</summary>
         private static NorteNor_PhotoAlbums_Comments Comment(NorteNor_PhotoAlbums_Album album, string name, string text, NorteNor_PhotoAlbums_Comments replyTo = null, bool mention = true)
         {
@@ -45,9 +33,9 @@ namespace NorteNor.Modules.PhotoAlbums.Tests
         [Fact]
         public void AnAlbumIsShownAndCounted()
         {
-            NorteNor_PhotoAlbums_Album older = Album("older album");
-            NorteNor_PhotoAlbums_Album album = Album("shown album");
-            NorteNor_PhotoAlbums_Album hidden = Album("hidden album", 2);
+            NorteNor_PhotoAlbums_Album older = Host.Album("older album");
+            NorteNor_PhotoAlbums_Album album = Host.Album("shown album");
+            NorteNor_PhotoAlbums_Album hidden = Host.Album("hidden album", a => a.ViewStatus = 2);
 
             string page = Host.Get("Default.aspx?tabid=2&ID=" + album.ID, "");
             Assert.Contains("shown album", page);
@@ -68,7 +56,7 @@ namespace NorteNor.Modules.PhotoAlbums.Tests
         [Fact]
         public void CommentsWaitOrShowAndRepliesJoinTheirThread()
         {
-            NorteNor_PhotoAlbums_Album album = Album("commented album");
+            NorteNor_PhotoAlbums_Album album = Host.Album("commented album");
             NorteNor_PhotoAlbums_Comments first = Comment(album, "Ann", "Waiting comment");
             Assert.Equal(0, first.Status);
             Assert.Equal(first.ID, first.LevelID);
@@ -99,7 +87,7 @@ namespace NorteNor.Modules.PhotoAlbums.Tests
         [Fact]
         public void TheSpamServiceJudgesAndMailsGoToTheAuthorAndTheRepliedCommenter()
         {
-            NorteNor_PhotoAlbums_Album album = Album("guarded album");
+            NorteNor_PhotoAlbums_Album album = Host.Album("guarded album");
             NorteNor_PhotoAlbums_FilterServices filter = new NorteNor_PhotoAlbums_FilterServices
             {
                 ModuleId = 1, FilterName = "AkismetFilter", DllName = "NorteNor.Modules.PhotoAlbums", ClassName = "NorteNor.Modules.PhotoAlbums.Filter.AkismetFilter"

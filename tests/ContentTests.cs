@@ -19,18 +19,6 @@ namespace NorteNor.Modules.PhotoAlbums.Tests
             return prefix + Guid.NewGuid().ToString("N").Substring(0, 8);
         }
 
-        private static NorteNor_PhotoAlbums_Album Album(string title)
-        {
-            Host.Request(1, 1);
-            NorteNor_PhotoAlbums_Album album = new NorteNor_PhotoAlbums_Album
-            {
-                ModuleId = 1, PortalId = 0, Title = title, Tags = "", Status = 1, ViewStatus = 0, CreateUser = 1,
-                PublishTime = DateTime.Now.AddDays(-1), EndTime = DateTime.Now.AddYears(1), CreateTime = DateTime.Now
-            };
-            album.Insert();
-            return album;
-        }
-
         private static T Eventually<T>(Func<T> read, Func<T, bool> done)
         {
             T value = read();
@@ -68,7 +56,7 @@ namespace NorteNor.Modules.PhotoAlbums.Tests
         [Fact]
         public void ACommentIsApprovedThenMarkedSpam()
         {
-            NorteNor_PhotoAlbums_Album album = Album(Unique("moderated"));
+            NorteNor_PhotoAlbums_Album album = Host.Album(Unique("moderated"));
             NorteNor_PhotoAlbums_Comments comment = new NorteNor_PhotoAlbums_Comments { ModuleId = 1, PortalId = 0, AlbumID = album.ID, Title = album.Title, ContentText = "please approve", UserName = "Ivy", Email = "ivy@localhost", Status = 0, CreateTime = DateTime.Now };
             comment.Insert();
 
@@ -106,7 +94,7 @@ namespace NorteNor.Modules.PhotoAlbums.Tests
         public void AGalleryExportedThroughDnnIsImportedIntoAnEmptyOneAndSearchable()
         {
             string title = Unique("exported");
-            NorteNor_PhotoAlbums_Album album = Album(title);
+            NorteNor_PhotoAlbums_Album album = Host.Album(title);
             NorteNor_PhotoAlbums_Categorys category = new NorteNor_PhotoAlbums_Categorys { ModuleId = 1, PortalId = 0, Name = Unique("travel"), Sort = 1 };
             category.Insert();
             NorteNor_PhotoAlbums_Category_Relationships.Update(album.ID, category.ID.ToString());

@@ -40,6 +40,20 @@ namespace NorteNor.Modules.PhotoAlbums.Tests
             return module;
         }
 
+        /// <summary>A published, public album of the gallery (module 1) by the administrator, as changed before it is stored.</summary>
+        public static NorteNor_PhotoAlbums_Album Album(string title, Action<NorteNor_PhotoAlbums_Album> change = null)
+        {
+            Request(1, 1);
+            NorteNor_PhotoAlbums_Album album = new NorteNor_PhotoAlbums_Album
+            {
+                ModuleId = 1, PortalId = 0, Title = title, Tags = "", Status = 1, ViewStatus = 0, CreateUser = 1,
+                PublishTime = DateTime.Now.AddDays(-1), EndTime = DateTime.Now.AddYears(1), CreateTime = DateTime.Now
+            };
+            if (change != null) change(album);
+            album.Insert();
+            return album;
+        }
+
         /// <summary>A page of the served host, as the user of that name sees it ("" for anonymous); "Location: url" when it redirects.</summary>
         public static string Get(string pathAndQuery, string user)
         {

@@ -42,9 +42,8 @@ namespace NorteNor.Modules.PhotoAlbums.Tests
         [Fact]
         public void ASavedPageSizeChangesTheGallery()
         {
-            Host.Request(1, 1);
             for (int i = 0; i < 2; i++)
-                new NorteNor_PhotoAlbums_Album { ModuleId = 1, Title = "paged " + i, Tags = "", Status = 1, CreateUser = 1, PublishTime = DateTime.Now.AddDays(-1), EndTime = DateTime.Now.AddYears(1) }.Insert();
+                Host.Album("paged " + i);
             try
             {
                 Host.Submit(Manager + "Setting", "admin", new Dictionary<string, string> { { "Setting$txtPageSize", "1" }, { "Setting$cmdUpdate", "Update" } });

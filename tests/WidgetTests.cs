@@ -10,18 +10,6 @@ namespace NorteNor.Modules.PhotoAlbums.Tests
     {
         private static readonly ModuleController Settings = new ModuleController();
 
-        private static NorteNor_PhotoAlbums_Album Album(string title, string tags)
-        {
-            Host.Request(1, 1);
-            NorteNor_PhotoAlbums_Album album = new NorteNor_PhotoAlbums_Album
-            {
-                ModuleId = 1, PortalId = 0, Title = title, Tags = tags, Status = 1, ViewStatus = 0, CreateUser = 1,
-                PublishTime = DateTime.Today.AddHours(1), EndTime = DateTime.Now.AddYears(1), CreateTime = DateTime.Now
-            };
-            album.Insert();
-            return album;
-        }
-
         private static void Bind(int moduleId)
         {
             Settings.UpdateModuleSetting(moduleId, "PhotoAlbums_ModuleID", "1");
@@ -44,7 +32,7 @@ namespace NorteNor.Modules.PhotoAlbums.Tests
         public void TheCalendarSendsTheChosenDayToTheGallery()
         {
             string word = "c" + Guid.NewGuid().ToString("N").Substring(0, 8);
-            Album(word + " today", "");
+            Host.Album(word + " today", a => a.PublishTime = DateTime.Today.AddHours(1));
             Bind(5);
             string sent = Host.Post("Default.aspx?tabid=2", "", new Dictionary<string, string> { { "ctr5$hfDatepicker", DateTime.Today.ToString("yyyy-MM-dd") }, { "ctr5$SearchButton", "" } });
             Assert.Equal("Location: /Default.aspx?tabid=2&Calendar=" + DateTime.Today.ToString("yyyy-MM-dd"), sent);
@@ -57,7 +45,7 @@ namespace NorteNor.Modules.PhotoAlbums.Tests
         public void TheDashboardShowsTheGallerysDataThroughEachEffect()
         {
             string word = "d" + Guid.NewGuid().ToString("N").Substring(0, 8);
-            NorteNor_PhotoAlbums_Album album = Album(word + " album", word + "tag");
+            NorteNor_PhotoAlbums_Album album = Host.Album(word + " album", a => { a.Tags = word + "tag"; a.PublishTime = DateTime.Today.AddHours(1); });
             NorteNor_PhotoAlbums_Tags.Update(album);
             NorteNor_PhotoAlbums_Categorys category = new NorteNor_PhotoAlbums_Categorys { ModuleId = 1, PortalId = 0, Name = word + " category", Sort = 99 };
             category.Insert();
