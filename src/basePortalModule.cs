@@ -30,6 +30,7 @@ namespace NorteNor.Modules.PhotoAlbums
     {
         private Hashtable _PhotoAlbums_Settings;
         private string _BaseModuleName;
+        private AuthorizationEntity _Authorization;
 
         #region 设置
 
@@ -379,9 +380,12 @@ namespace NorteNor.Modules.PhotoAlbums
             get { return ModuleSettingsFacade.IsManager(PhotoAlbums_Settings, UserInfo); }
         }
 
+        /// <summary>
+        /// The licence record, read once for the control
+        /// </summary>
         public AuthorizationEntity Authorization
         {
-            get { return ViewManagerAuthentication(); }
+            get { return _Authorization ?? (_Authorization = ViewManagerAuthentication()); }
         }
 
         public AuthorizationEntity ViewManagerAuthentication()
@@ -409,7 +413,7 @@ namespace NorteNor.Modules.PhotoAlbums
         /// </summary>
         public void RemoteAuthentication()
         {
-            Licensing.Activate(ModuleSettingsFacade.ProductName, ViewMachineKey());
+            _Authorization = Licensing.Activate(ModuleSettingsFacade.ProductName, ViewMachineKey());
         }
 
         #endregion
@@ -459,11 +463,11 @@ namespace NorteNor.Modules.PhotoAlbums
             return string.Format("Gallery{0}_{1}", prefix, name);
         }
 
-        /// <summary>The descriptor SkinDB.xml of a package folder; an empty one when it is missing.</summary>
+        /// <summary>The descriptor SkinDB.xml of a package folder; an empty one when it is missing or names no package.</summary>
         public static XmlDBEntity XmlDB(string modulePath, string family, string name)
         {
-            string path = HttpContext.Current.Server.MapPath(string.Format("{0}{1}/{2}/SkinDB.xml", modulePath, family, name));
-            return (File.Exists(path) ? new XmlFormat(path).ToItem<XmlDBEntity>() : null) ?? new XmlDBEntity();
+            DirectoryInfo folder = new DirectoryInfo(HttpContext.Current.Server.MapPath(string.Format("{0}{1}/{2}/", modulePath, family, name)));
+            return ConvertTo.GetXmlDB(new[] { folder }).FirstOrDefault() ?? new XmlDBEntity();
         }
 
         public static List<SettingEntity> Options(string modulePath, string family, string name, string file)
