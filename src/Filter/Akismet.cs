@@ -48,29 +48,19 @@ namespace NorteNor.Modules.PhotoAlbums.Filter
         /// <summary>
         /// Milliseconds a call may take before it fails
         /// </summary>
-        public int Timeout { get; set; }
+        private const int Timeout = 15000;
 
         #region 构造
         /// <summary>
-        /// A client of the service the appSetting AkismetServer names
+        /// A client of the service the appSetting AkismetServer names (the address the "1.1/" paths go under)
         /// </summary>
         public Akismet(string apiKey, string blogUrl, string userAgent)
-            : this(apiKey, blogUrl, userAgent, ConfiguredServiceUrl())
         {
-        }
-
-        /// <summary>
-        /// A client of the service at serviceUrl (the address the "1.1/" paths go under)
-        /// </summary>
-        public Akismet(string apiKey, string blogUrl, string userAgent, string serviceUrl)
-        {
-            if (string.IsNullOrEmpty(serviceUrl))
-                throw new ArgumentException("The Akismet service address is empty.", "serviceUrl");
+            string serviceUrl = ConfiguredServiceUrl();
             _ApiKey = apiKey ?? string.Empty;
             _BlogUrl = blogUrl ?? string.Empty;
             _UserAgent = string.IsNullOrEmpty(userAgent) ? "NorteNor.Modules.PhotoAlbums" : userAgent;
             _ServiceUrl = new Uri(serviceUrl.EndsWith("/") ? serviceUrl : serviceUrl + "/", UriKind.Absolute);
-            Timeout = 15000;
         }
 
         private static string ConfiguredServiceUrl()
