@@ -223,10 +223,7 @@ namespace NorteNor.Modules.PhotoAlbums
             public static readonly string ConnName = ((BindTableAttribute)Attribute.GetCustomAttribute(typeof(TEntity), typeof(BindTableAttribute))).ConnName ?? "SiteSqlServer";
             internal static readonly FieldItem Key = Fields.FirstOrDefault(f => f.IsPrimaryKey) ?? Fields.First();
 
-            internal static string Columns
-            {
-                get { return string.Join(", ", Fields.Select(f => "[" + f.ColumnName + "]")); }
-            }
+            internal static readonly string Columns = string.Join(", ", Fields.Select(f => "[" + f.ColumnName + "]"));
         }
 
         private static DAL Dal
