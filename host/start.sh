@@ -1,7 +1,7 @@
 #!/bin/bash
 # Builds the module and serves the example host on 127.0.0.1: fastcgi-mono-server4 behind nginx.
 # WEBROOT (default: this folder) and PORT (default 8080) choose another web root and port, e.g. for the tests.
-# The Akismet stand-in (stubs/AkismetService) listens on PORT + 15; web.config's AkismetServer points at it.
+# The Akismet stand-in (stubs/AkismetService) listens on PORT + 15; App_Data/Host.config's AkismetServer points at it.
 set -e
 cd "$(dirname "$0")"
 SRC=$(cd ../src && pwd)
@@ -14,8 +14,11 @@ AKISMET_URL=http://127.0.0.1:$((PORT + 15))/
 cd "$HOST"
 mkdir -p DesktopModules App_Data/Mail App_Data/nginx Portals/0
 ln -sfn "$SRC" DesktopModules/NorteNor_PhotoAlbums
-sed -i "s#pickupDirectoryLocation=\"[^\"]*\"#pickupDirectoryLocation=\"$HOST/App_Data/Mail\"#" web.config
-sed -i "s#<add key=\"AkismetServer\" value=\"[^\"]*\"#<add key=\"AkismetServer\" value=\"$AKISMET_URL\"#" web.config
+cat > App_Data/Host.config <<CONF
+<appSettings>
+  <add key="AkismetServer" value="$AKISMET_URL" />
+</appSettings>
+CONF
 cat > App_Data/nginx/nginx.conf <<CONF
 user root;
 worker_processes 1;

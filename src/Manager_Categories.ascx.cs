@@ -104,7 +104,7 @@ namespace NorteNor.Modules.PhotoAlbums
                 gvArticleList.DataSource = string.IsNullOrEmpty(Search_Title) ? SortList(list, 0, 0) : list;
                 //加载下拉列表菜单
                 CategoryDropDownTree ddTree = new CategoryDropDownTree();
-                ddTree.DropDownTree.BindToDropDownList(ddlParent, CategoryID.ToString(), list);
+                ddTree.DropDownTree.BindToDropDownList(ddlParent, list);
                 NorteNor_PhotoAlbums_Categorys category = NorteNor_PhotoAlbums_Categorys.FindByKeyForEdit(CategoryID);
                 WebHelper.SelectedListByValue(ddlParent, category.ParentID);
             }

@@ -228,13 +228,13 @@ namespace NorteNor.Modules.PhotoAlbums
 
                     hlEdit.NavigateUrl = hlMobileEdit.NavigateUrl = xUrl("CommentID", modelRow.ID.ToString(), "Comment");
 
-                    e.Row.Cells[2].Text = String.Format("{0}<br />{1}", System.Web.HttpUtility.HtmlEncode(modelRow.UserName), System.Web.HttpUtility.HtmlEncode(modelRow.Email));
+                    e.Row.Cells[2].Text = String.Format("{0}<br />{1}", modelRow.UserName, modelRow.Email);
 
                     e.Row.Cells[3].Text = modelRow.CreateTime.ToShortDateString();
                     e.Row.Cells[4].Text = EnumHelper.GetEnumTextVal(modelRow.Status, typeof(EnumCommentStatus));
 
                     Label lblContent = e.Row.FindControl("lblContent") as Label;
-                    lblContent.Text = System.Web.HttpUtility.HtmlEncode(modelRow.ContentText);
+                    lblContent.Text = modelRow.ContentText;
 
                     HyperLink HLCommentTitle = e.Row.FindControl("HLCommentTitle") as HyperLink;
                     HLCommentTitle.Text = modelRow.Title;

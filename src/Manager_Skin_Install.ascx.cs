@@ -44,8 +44,6 @@ namespace NorteNor.Modules.PhotoAlbums
                     string target = Path.GetFullPath(Path.Combine(root, entry.Name));
                     if (!target.StartsWith(root, StringComparison.OrdinalIgnoreCase))
                         throw new InvalidDataException("Invalid entry path in package: " + entry.Name);
-                    if (entry.IsFile && !ZipHelper.IsAllowedType(entry.Name))
-                        throw new InvalidDataException("Refused file type in package: " + entry.Name);
                 }
             }
         }

@@ -15,6 +15,7 @@ using System.Net;
 using System.Net.Configuration;
 using System.Net.Mail;
 using System.Text;
+using System.Web;
 
 namespace NorteNor.Modules.PhotoAlbums
 {
@@ -109,6 +110,7 @@ namespace NorteNor.Modules.PhotoAlbums
                 string folder = smtp.SpecifiedPickupDirectory == null ? null : smtp.SpecifiedPickupDirectory.PickupDirectoryLocation;
                 if (!string.IsNullOrEmpty(folder))
                 {
+                    folder = Path.Combine(HttpRuntime.AppDomainAppPath, folder);
                     Directory.CreateDirectory(folder);
                     client.PickupDirectoryLocation = folder;
                 }

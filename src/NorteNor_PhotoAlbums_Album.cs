@@ -139,24 +139,21 @@ namespace NorteNor.Modules.PhotoAlbums
 			List<NorteNor_PhotoAlbums_Album> list = new List<NorteNor_PhotoAlbums_Album>();
 			if (DataItem == null || String.IsNullOrEmpty(DataItem.Tags)) return list;
 
-			// The tags are ORed inside one bracket, which the ORM ANDs to the other conditions.
-			StringBuilder sb = new StringBuilder();
+			// One query a tag, its value a parameter; the newest Top of their union are the albums that match any tag.
 			foreach (String tag in WebHelper.GetList(DataItem.Tags))
 			{
 				if (String.IsNullOrEmpty(tag.Trim())) continue;
-				if (sb.Length > 0) sb.Append(" Or ");
-				sb.Append(new SearchParam(_.Tags, tag.Trim(), SearchType.Like).ToSql());
+				Int32 TotalCount = 0;
+				QueryParam QPR = PublishedQuery(ModuleId);
+				QPR.Where.Add(new SearchParam(_.ID, DataItem.ID, SearchType.Ne));
+				QPR.Where.Add(new SearchParam(_.Tags, tag.Trim(), SearchType.Like));
+				QPR.Orderfld = _.ID;
+				QPR.OrderType = 1;
+				QPR.PageSize = Top;
+				list.AddRange(FindAll(QPR, out TotalCount).FindAll(a => !list.Exists(b => b.ID == a.ID)));
 			}
-			if (sb.Length == 0) return list;
-
-			Int32 TotalCount = 0;
-			QueryParam QPR = PublishedQuery(ModuleId);
-			QPR.Where.Add(new SearchParam(_.ID, DataItem.ID, SearchType.Ne));
-			QPR.WhereSql.Append(" ( ").Append(sb.ToString()).Append(" ) ");
-			QPR.Orderfld = _.ID;
-			QPR.OrderType = 1;
-			QPR.PageSize = Top;
-			return FindAll(QPR, out TotalCount);
+			list.Sort((a, b) => b.ID.CompareTo(a.ID));
+			return Top > 0 && list.Count > Top ? list.GetRange(0, Top) : list;
 		}
 
 		/// <summary>

@@ -371,7 +371,7 @@ namespace NorteNor.Modules.PhotoAlbums
                 btnRemove.Attributes.Add("onClick", "javascript:return confirm('" + Localization.GetString("DeleteItem") + "');");
                 btnMobileRemove.Attributes.Add("onClick", "javascript:return confirm('" + Localization.GetString("DeleteItem") + "');");
                 HyperLink hlGroupName = e.Row.FindControl("hlTagName") as HyperLink;
-                hlGroupName.Text = HttpUtility.HtmlEncode(entity.ContentText);
+                hlGroupName.Text =entity.ContentText;
                 // The tag name links to the URL that TemplateFormat.GoUrl builds for this tag.
                 hlGroupName.NavigateUrl = new TemplateFormat(this).GoUrl(entity);
 

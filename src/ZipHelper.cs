@@ -85,7 +85,7 @@ namespace NorteNor.Modules.PhotoAlbums
         /// <summary>
         /// A file type the portal accepts: one of Host.FileExtensions, or any on a host page
         /// </summary>
-        public static bool IsAllowedType(string fileName)
+        private static bool IsAllowedType(string fileName)
         {
             PortalSettings settings = PortalController.GetCurrentPortalSettings();
             if (settings != null && settings.ActiveTab != null && settings.ActiveTab.ParentId == settings.SuperTabId)

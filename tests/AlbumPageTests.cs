@@ -1,7 +1,11 @@
 using System;
 using System.Collections.Generic;
+using System.Drawing;
+using System.Drawing.Imaging;
 using System.IO;
 using System.Linq;
+using System.Net;
+using System.Text.RegularExpressions;
 using DotNetNuke.Entities.Modules;
 using Xunit;
 
@@ -33,13 +37,16 @@ namespace NorteNor.Modules.PhotoAlbums.Tests
         [Fact]
         public void AnAlbumIsShownAndCounted()
         {
-            NorteNor_PhotoAlbums_Album older = Host.Album("older album");
-            NorteNor_PhotoAlbums_Album album = Host.Album("shown album");
+            string tag = "t" + Guid.NewGuid().ToString("N").Substring(0, 8);
+            NorteNor_PhotoAlbums_Album older = Host.Album("older album", a => a.Tags = tag + "a");
+            Host.Album("related album", a => a.Tags = "sea," + tag + "b");
+            NorteNor_PhotoAlbums_Album album = Host.Album("shown album", a => a.Tags = tag + "a," + tag + "b");
             NorteNor_PhotoAlbums_Album hidden = Host.Album("hidden album", a => a.ViewStatus = 2);
 
             string page = Host.Get("Default.aspx?tabid=2&ID=" + album.ID, "");
             Assert.Contains("shown album", page);
             Assert.Contains("ID=" + older.ID + "\">", page);
+            Assert.Equal(new[] { "related album", "older album" }, Regex.Matches(page, "class=\"pa-title\" href=\"[^\"]*\">([^<]*)</a>").Cast<Match>().Select(m => m.Groups[1].Value));
             Assert.Equal(1, NorteNor_PhotoAlbums_Album.FindByID(album.ID).ViewCount);
             Assert.Contains("You may not view this album.", Host.Get("Default.aspx?tabid=2&ID=" + hidden.ID, "user"));
             Assert.Contains("<h2 class=\"pa-title\">hidden album", Host.Get("Default.aspx?tabid=2&ID=" + hidden.ID, "admin"));
@@ -49,8 +56,18 @@ namespace NorteNor.Modules.PhotoAlbums.Tests
         [Fact]
         public void APhotoHasItsOwnPage()
         {
-            string page = Host.Get("Default.aspx?tabid=2&Token=photo&PhotoID=5", "");
-            Assert.Contains("Resource_Service.aspx?Token=thumbnail&PortalId=0&TabId=2&ID=5&width=0", page);
+            NorteNor_PhotoAlbums_Album album = Host.Album("photographed album");
+            string folder = Host.Root + "Portals/0/NorteNor_PhotoAlbums/1/" + album.ID + "/";
+            Directory.CreateDirectory(folder);
+            using (Bitmap bitmap = new Bitmap(321, 123)) bitmap.Save(folder + "page.jpg", ImageFormat.Jpeg);
+            NorteNor_PhotoAlbums_Photo photo = new NorteNor_PhotoAlbums_Photo { ModuleId = 1, PortalId = 0, AlbumID = album.ID, FileName = "page.jpg", FileSuffix = "jpg", CreateTime = DateTime.Now };
+            photo.Insert();
+
+            string page = Host.Get("Default.aspx?tabid=2&Token=photo&PhotoID=" + photo.ID, "");
+            string src = System.Web.HttpUtility.HtmlDecode(Regex.Match(page, "<div class=\"pa-photo\">\\s*<img src=\"/([^\"]*)\"").Groups[1].Value);
+            using (WebClient client = new WebClient())
+            using (Image image = Image.FromStream(new MemoryStream(client.DownloadData(Host.Url + src))))
+                Assert.Equal(new Size(321, 123), image.Size);
         }
 
         [Fact]

@@ -123,11 +123,13 @@ namespace NorteNor.Modules.PhotoAlbums.Tests
         [Fact]
         public void TheAlbumListCountsByStatusAndMovesAlbums()
         {
+            string list = Module + "Index_Manager.aspx?" + Gallery + "&Token=AlbumList";
+            Func<int[]> counts = () => { string shown = Host.Get(list, "admin"); return new[] { "All", "Published", "Drafts" }.Select(s => int.Parse(Regex.Match(shown, ">" + s + " \\((\\d+)\\)<").Groups[1].Value)).ToArray(); };
+            int[] before = counts();
             NorteNor_PhotoAlbums_Album first = Publish(Gallery, "admin", "moved a " + Guid.NewGuid().ToString("N").Substring(0, 8));
             NorteNor_PhotoAlbums_Album second = Publish(Gallery, "admin", "moved b " + Guid.NewGuid().ToString("N").Substring(0, 8));
-            int published = NorteNor_PhotoAlbums_Album.FindCountByStatus(1, 1, false, 1);
-            string list = Module + "Index_Manager.aspx?" + Gallery + "&Token=AlbumList";
-            Assert.Contains("(" + published + ")", Host.Get(list + "&Status=1", "admin"));
+            Host.Album("draft " + Guid.NewGuid().ToString("N").Substring(0, 8), a => a.Status = 0);
+            Assert.Equal(new[] { before[0] + 3, before[1] + 2, before[2] + 1 }, counts());
 
             DotNetNuke.Entities.Modules.ModuleController settings = new DotNetNuke.Entities.Modules.ModuleController();
             settings.UpdateModuleSetting(1, "PhotoAlbums_Sortby", "1");

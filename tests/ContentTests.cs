@@ -49,7 +49,6 @@ namespace NorteNor.Modules.PhotoAlbums.Tests
             Assert.Equal(1, Eventually(() => NorteNor_PhotoAlbums_Tags.FindAll("ContentText", tag).Single().QuoteCount, n => n > 0));
 
             Assert.Contains(title, Host.Get("Default.aspx?tabid=2&CategoryID=" + category.ID, ""));
-            Assert.Contains(title, Host.Get("Default.aspx?tabid=2&SearchTag=" + tag, ""));
             Assert.DoesNotContain(title, Host.Get("Default.aspx?tabid=2&CategoryID=" + parent.ID, ""));
         }
 

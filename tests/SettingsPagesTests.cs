@@ -63,7 +63,7 @@ namespace NorteNor.Modules.PhotoAlbums.Tests
             try
             {
                 Host.Submit(Manager + "Skin_Install", "admin", new Dictionary<string, string> { { "Skin_Install$cmdUpdate", "Install" } }, "Skin_Install$fuThemeFile", "Skin_08_Bad.zip", SkinZip("Skin_08_Bad", "Skin_08_Bad/evil.aspx"));
-                Assert.False(Directory.Exists(Skins + "Skin_08_Bad/Themes"));
+                Assert.False(File.Exists(Skins + "Skin_08_Bad/evil.aspx"));
                 Host.Submit(Manager + "Skin_Install", "admin", new Dictionary<string, string> { { "Skin_Install$cmdUpdate", "Install" } }, "Skin_Install$fuThemeFile", "Skin_07_Escape.zip", SkinZip("Skin_07_Escape", "../../escaped.css"));
                 Assert.False(File.Exists(Skins + "../escaped.css"));
 

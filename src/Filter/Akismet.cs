@@ -76,7 +76,6 @@ namespace NorteNor.Modules.PhotoAlbums.Filter
         public string ApiKey { get { return _ApiKey; } }
         public string BlogUrl { get { return _BlogUrl; } }
         public string UserAgent { get { return _UserAgent; } }
-        public Uri ServiceUrl { get { return _ServiceUrl; } }
         #endregion
 
         #region 方法
@@ -248,11 +247,6 @@ namespace NorteNor.Modules.PhotoAlbums.Filter
             : base(string.Format("Akismet {0} answered \"{1}\" (HTTP {2}){3}", method, response.Body, response.StatusCode,
                 string.IsNullOrEmpty(response.DebugHelp) ? "" : ": " + response.DebugHelp), inner)
         {
-            Method = method;
-            Response = response;
         }
-
-        public string Method { get; private set; }
-        public AkismetResponse Response { get; private set; }
     }
 }
