@@ -2,6 +2,7 @@
 # Builds the module and serves the example host on 127.0.0.1: fastcgi-mono-server4 behind nginx.
 # WEBROOT (default: this folder) and PORT (default 8080) choose another web root and port, e.g. for the tests.
 # The Akismet stand-in (stubs/AkismetService) listens on PORT + 15; App_Data/Host.config's AkismetServer points at it.
+# The update server's stand-in serves the folder UPDATES (default: stubs/UpdateServer) on PORT + 16; UpdateServer points at it.
 set -e
 cd "$(dirname "$0")"
 SRC=$(cd ../src && pwd)
@@ -11,12 +12,14 @@ PORT=${PORT:-8080}
 [ -n "$NOBUILD" ] || dotnet build ../stubs/AkismetService/AkismetService.csproj -nologo -v q
 AKISMET_EXE=$(cd ../stubs/AkismetService && pwd)/bin/AkismetService.exe
 AKISMET_URL=http://127.0.0.1:$((PORT + 15))/
+UPDATES=${UPDATES:-$(cd ../stubs/UpdateServer && pwd)}
 cd "$HOST"
 mkdir -p DesktopModules App_Data/Mail App_Data/nginx Portals/0
 ln -sfn "$SRC" DesktopModules/NorteNor_PhotoAlbums
 cat > App_Data/Host.config <<CONF
 <appSettings>
   <add key="AkismetServer" value="$AKISMET_URL" />
+  <add key="UpdateServer" value="http://127.0.0.1:$((PORT + 16))/Versions.xml" />
 </appSettings>
 CONF
 cat > App_Data/nginx/nginx.conf <<CONF
@@ -52,8 +55,10 @@ CONF
 pkill -f "nginx -c $HOST/App_Data/nginx/nginx.conf" || true
 pkill -f "fastcgi-mono-server4.exe /applications=/:$HOST/ " || true
 pkill -f "AkismetService.exe $AKISMET_URL" || true
+pkill -f "http.server $((PORT + 16)) " || true
 sleep 1
 nohup mono "$AKISMET_EXE" "$AKISMET_URL" > App_Data/akismet.log 2>&1 &
+nohup python3 -m http.server $((PORT + 16)) --bind 127.0.0.1 --directory "$UPDATES" > App_Data/updates.log 2>&1 &
 for i in $(seq 50); do curl -sf -o /dev/null "$AKISMET_URL" && break; sleep 0.2; done
 MONO_IOMAP=all nohup fastcgi-mono-server4 /applications=/:"$HOST/" /socket=tcp:127.0.0.1:$((PORT + 1)) \
     > App_Data/fastcgi.log 2>&1 &

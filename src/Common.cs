@@ -1,11 +1,15 @@
 using System;
 using System.Collections.Generic;
+using System.Configuration;
 using System.Globalization;
 using System.Linq;
+using System.Net;
 using System.Security.Cryptography;
 using System.Text;
 using System.Text.RegularExpressions;
 using System.Web.UI;
+using System.Xml;
+using DotNetNuke.Services.Localization;
 
 namespace NorteNor.Modules.PhotoAlbums
 {
@@ -155,24 +159,48 @@ namespace NorteNor.Modules.PhotoAlbums
         }
 
         /// <summary>
-        /// Notice of a newer version of the module. The check needs the network, which the module does
-        /// not use, so there is never a notice: ""
+        /// Notice of a newer version of the module ("" when there is none), as LoadUpdateVersionBy2 finds it
         /// </summary>
         public static string LoadUpdateVersion(string moduleName, string version)
         {
-            return "";
+            string link, updateVersion;
+            return LoadUpdateVersionBy2(moduleName, version, out link, out updateVersion);
         }
 
         /// <summary>
-        /// Notice of a newer version of the package, with its download link and number. Without the
-        /// network there is never a notice: "", an empty link, and the current version as the latest
+        /// Notice of a newer version of the package, with its download link and number, from the update
+        /// server that the appSetting UpdateServer names: an XML list of packages (name, version, link
+        /// relative to the list). When it can't be reached or knows no newer version: "", an empty link,
+        /// and the current version as the latest
         /// </summary>
         public static string LoadUpdateVersionBy2(string packageName, string version, out string link, out string updateVersion)
         {
             link = "";
             updateVersion = version;
-            return "";
+            string server = ConfigurationManager.AppSettings["UpdateServer"];
+            if (string.IsNullOrEmpty(server))
+                return "";
+            XmlDocument packages = new XmlDocument();
+            try
+            {
+                WebRequest request = WebRequest.Create(server);
+                request.Timeout = 3000;
+                using (WebResponse response = request.GetResponse())
+                    packages.Load(response.GetResponseStream());
+            }
+            catch (WebException)
+            {
+                return "";
+            }
+            XmlElement package = packages.SelectNodes("/packages/package").Cast<XmlElement>().FirstOrDefault(p => p.GetAttribute("name") == packageName);
+            if (package == null || new Version(package.GetAttribute("version")) <= new Version(version))
+                return "";
+            link = new Uri(new Uri(server), package.GetAttribute("link")).ToString();
+            updateVersion = package.GetAttribute("version");
+            return string.Format(Localization.GetString("update_version", UpdateResourceFile), updateVersion);
         }
+
+        private const string UpdateResourceFile = "~/DesktopModules/NorteNor_PhotoAlbums/App_LocalResources/Index_Manager.aspx.resx";
 
         /// <summary>
         /// The prefix followed by the filler count times, such as "--" for a category two levels down

@@ -121,6 +121,23 @@ namespace NorteNor.Modules.PhotoAlbums.Tests
         }
 
         [Fact]
+        public void TheHeaderTellsOfANewerVersionOnTheUpdateServer()
+        {
+            string versions = Host.Root + "App_Data/UpdateServer/Versions.xml", known = File.ReadAllText(versions);
+            string list = Module + "Index_Manager.aspx?" + Gallery + "&Token=AlbumList";
+            try
+            {
+                Assert.Contains("class=\"manager-update\" data-original-title=\"Click to download the latest version: 01.00.00\"></a>", Host.Get(list, "admin"));
+                File.WriteAllText(versions, known.Replace("version=\"01.00.00\"", "version=\"01.02.03\""));
+                Assert.Contains("version: 01.02.03\" href=\"http://127.0.0.1:8106/NorteNor.PhotoAlbums_01.00.00_Install.zip\">Version 01.02.03 is out</a>", Host.Get(list, "admin"));
+            }
+            finally
+            {
+                File.WriteAllText(versions, known);
+            }
+        }
+
+        [Fact]
         public void TheAlbumListCountsByStatusAndMovesAlbums()
         {
             string list = Module + "Index_Manager.aspx?" + Gallery + "&Token=AlbumList";
