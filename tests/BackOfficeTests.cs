@@ -110,6 +110,23 @@ namespace NorteNor.Modules.PhotoAlbums.Tests
         }
 
         [Fact]
+        public void APictureChosenInThePickerBecomesTheCoverAndGoesIntoTheContent()
+        {
+            string name = "pick" + Guid.NewGuid().ToString("N").Substring(0, 8), editor = Module + "Index_Manager.aspx?" + Gallery + "&Token=Album&ID=";
+            Upload(0, name + ".jpg", 300, 200);
+            NorteNor_PhotoAlbums_Album album = Publish(Gallery, "admin", "covered " + name);
+            int photoId = NorteNor_PhotoAlbums_Photo.FindAll("FileName", name + ".jpg").Single().ID;
+            string picker = Regex.Match(Host.Get(Regex.Match(Host.Get(editor + album.ID, "admin"), "data-href=\"/([^\"]*Insert=true)").Groups[1].Value.Replace("&amp;", "&"), "admin"), "ServiceUrl: '/([^']*)'").Groups[1].Value;
+            Assert.Contains("\"ID\":" + photoId + ",", Host.Get(picker + "&Token=picturelist&PageSize=1000&PageIndex=1", "admin"));
+            string fileUrl = Regex.Match(Host.Get(picker + "&Token=pictureitem&MediaID=" + photoId, "admin"), "\"FileUrl\":\"([^\"]*)\"").Groups[1].Value;
+
+            // what the picker's script sets in the editor, saved with it
+            Host.Submit(editor + album.ID, "admin", new Dictionary<string, string> { { "Album$hfAdditionalPicture", photoId.ToString() }, { "Album$txtContentText", "<a href=\"" + fileUrl + "\">photo</a>" }, { "Album$cmdPublish", "Publish" } });
+            Assert.Contains("&ID=" + photoId + "&width=200", Host.Get("Default.aspx?tabid=2&Search=" + name, ""));
+            Assert.Contains("<a href=\"" + fileUrl + "\">photo</a>", Host.Get("Default.aspx?tabid=2&ID=" + album.ID, ""));
+        }
+
+        [Fact]
         public void ARegisteredUsersAlbumWaitsAndAdministratorPagesAreRefused()
         {
             string team = "PortalId=0&TabId=3&ModuleId=2";
