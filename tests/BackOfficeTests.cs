@@ -127,6 +127,18 @@ namespace NorteNor.Modules.PhotoAlbums.Tests
         }
 
         [Fact]
+        public void TheAdministratorGivesAnAlbumAnotherAuthor()
+        {
+            NorteNor_PhotoAlbums_Album album = Publish(Gallery, "admin", "authored " + Guid.NewGuid().ToString("N").Substring(0, 8));
+            string editor = Module + "Index_Manager.aspx?" + Gallery + "&Token=Album&ID=" + album.ID;
+            string authors = Host.Get(Regex.Match(Host.Get(editor, "admin"), "data-href=\"/([^\"]*Resource_AlbumAuthors[^\"]*)").Groups[1].Value.Replace("&amp;", "&"), "admin");
+            Assert.Matches("data-id=\"2\" data-name=\"Registered User\"[^>]*>\\s*<img src=\"http://www.gravatar.com/avatar/", authors);
+
+            Host.Submit(editor, "admin", new Dictionary<string, string> { { "Album$hfAlbumAuthor", "2" }, { "Album$cmdPublish", "Publish" } });
+            Assert.Contains("Author=2\">Registered User</a>", Host.Get("Default.aspx?tabid=2&ID=" + album.ID, ""));
+        }
+
+        [Fact]
         public void ARegisteredUsersAlbumWaitsAndAdministratorPagesAreRefused()
         {
             string team = "PortalId=0&TabId=3&ModuleId=2";
