@@ -69,6 +69,21 @@ namespace NorteNor.Modules.PhotoAlbums.Tests
         }
 
         [Fact]
+        public void ACommentIsEditedFromTheCommentList()
+        {
+            NorteNor_PhotoAlbums_Album album = Host.Album(Unique("discussed"));
+            string word = Unique("word");
+            NorteNor_PhotoAlbums_Comments comment = new NorteNor_PhotoAlbums_Comments { ModuleId = 1, PortalId = 0, AlbumID = album.ID, Title = album.Title, ContentText = word, UserName = "Ivy", Email = "ivy@localhost", Status = 0, CreateTime = DateTime.Now };
+            comment.Insert();
+            string editor = HttpUtility.HtmlDecode(Regex.Match(Host.Get(Manager + "Comments&Status=-1&SearchText=" + word, "admin"), "href=\"/([^\"]*Token=Comment&[^\"]*)\"").Groups[1].Value);
+
+            string back = Host.Submit(editor, "admin", new Dictionary<string, string> { { "Comment$txtContentText", word + " edited" }, { "Comment$ddlStatus", "1" }, { "Comment$cmdUpdate", "Save" } });
+            Assert.EndsWith("Token=Comments&language=en-US", back);
+            Assert.Contains(word + " edited", Host.Get("Default.aspx?tabid=2&ID=" + album.ID, ""));
+            Assert.Equal(back, Host.Get(Manager + "Comment&CommentID=999", "admin"));
+        }
+
+        [Fact]
         public void DroppedFilesAreSynchronisedAndALibraryFileIsDeleted()
         {
             string drop = Host.Root + "Portals/0/NorteNor_PhotoAlbums/SynchronizeFiles/";
