@@ -84,6 +84,22 @@ namespace NorteNor.Modules.PhotoAlbums.Tests
         }
 
         [Fact]
+        public void AMediaItemIsEditedFromTheLibrary()
+        {
+            Host.Request(1, 1);
+            string name = Unique("media");
+            NorteNor_PhotoAlbums_Photo photo = new NorteNor_PhotoAlbums_Photo { ModuleId = 1, PortalId = 0, Name = name, FileName = name + ".jpg", FileSuffix = "jpg", LastUser = 1, CreateTime = DateTime.Now, LastTime = DateTime.Now };
+            photo.Insert();
+            string editor = HttpUtility.HtmlDecode(Regex.Match(Host.Get(Manager + "Library&SearchText=" + name, "admin"), "href=\"/([^\"]*Token=AddMedia&[^\"]*)\"").Groups[1].Value);
+
+            string back = Host.Submit(editor, "admin", new Dictionary<string, string> { { "AddMedia$txtTitle", name + " title" }, { "AddMedia$txtDescription", "described" }, { "AddMedia$cmdUpdate", "Save" } });
+            Assert.EndsWith("Token=Library&language=en-US", back);
+            Assert.Equal(name + " title", NorteNor_PhotoAlbums_Photo.FindByID(photo.ID).Title);
+            Assert.Contains("value=\"" + name + " title\"", Host.Get(editor, "admin"));
+            Assert.Equal(back, Host.Get(Manager + "AddMedia&ID=999", "admin"));
+        }
+
+        [Fact]
         public void DroppedFilesAreSynchronisedAndALibraryFileIsDeleted()
         {
             string drop = Host.Root + "Portals/0/NorteNor_PhotoAlbums/SynchronizeFiles/";
