@@ -69,8 +69,15 @@
             Button import = new Button { ID = "cmdImport", Text = "Import" };
             import.Click += (sender, args) =>
             {
-                ((IPortable)BusinessController(module)).ImportModule(module.ModuleID, content.Text, module.Version, UserController.GetCurrentUserInfo().UserID);
-                Response.Redirect(Globals.NavigateURL(tabId), false);
+                try
+                {
+                    ((IPortable)BusinessController(module)).ImportModule(module.ModuleID, content.Text, module.Version, UserController.GetCurrentUserInfo().UserID);
+                    Response.Redirect(Globals.NavigateURL(tabId), false);
+                }
+                catch (Exception)
+                {
+                    container.Controls.AddAt(0, new LiteralControl("<p class=\"error\">The content could not be imported.</p>"));
+                }
             };
             container.Controls.Add(content);
             container.Controls.Add(import);
@@ -167,6 +174,8 @@
     protected void Page_Load(object sender, EventArgs e)
     {
         if (settingsControl != null) settingsControl.LoadSettings();
+        // DNN's page always has ASP.NET's __doPostBack, which the actions of __dnn_KeyDown call
+        ClientScript.GetPostBackEventReference(this, "");
     }
 
     protected void cmdUpdate_Click(object sender, EventArgs e)
@@ -179,6 +188,9 @@
 <html>
 <head runat="server">
     <meta charset="utf-8" />
+    <meta id="MetaDescription" runat="server" name="DESCRIPTION" />
+    <meta id="MetaKeywords" runat="server" name="KEYWORDS" />
+    <asp:PlaceHolder ID="CSS" runat="server" />
     <style>
         body { font-family: sans-serif; margin: 0; }
         #top { background: #234; color: #fff; padding: 8px 16px; }
@@ -186,6 +198,13 @@
         #pane { padding: 16px; } .module { border: 1px solid #ccc; margin-bottom: 16px; padding: 8px; }
         .dnnFormItem label { display: inline-block; min-width: 200px; }
     </style>
+    <script>
+        // DNN's client script: a text box's onkeydown runs the action (an escaped script) on that key
+        function __dnn_KeyDown(keyCode, action, e) {
+            if ((e || window.event).keyCode == keyCode) { eval(unescape(action)); return false; }
+            return true;
+        }
+    </script>
 </head>
 <body>
     <form id="Form" runat="server">

@@ -40,6 +40,7 @@ namespace NorteNor.Modules.PhotoAlbums.Tests
             string page = Host.Get("Default.aspx?tabid=2&ID=" + album.ID, "");
             Assert.Contains("shown album", page);
             Assert.Contains("ID=" + older.ID + "\">", page);
+            Assert.Contains("<meta property=\"og:title\" content=\"shown album\" />", page);
             Assert.Equal(1, NorteNor_PhotoAlbums_Album.FindByID(album.ID).ViewCount);
             Assert.Contains("You may not view this album.", Host.Get("Default.aspx?tabid=2&ID=" + hidden.ID, "user"));
             Assert.Contains("<h2 class=\"pa-title\">hidden album", Host.Get("Default.aspx?tabid=2&ID=" + hidden.ID, "admin"));

@@ -104,6 +104,7 @@ namespace NorteNor.Modules.PhotoAlbums.Tests
             string xml = HttpUtility.HtmlDecode(Regex.Match(export, "<textarea id=\"export\"[^>]*>([^<]*)</textarea>").Groups[1].Value);
             Assert.Contains(title, xml);
             Host.Post("Default.aspx?tabid=4&ctl=ImportModule&mid=6", "admin", new Dictionary<string, string> { { "txtImport", xml }, { "cmdImport", "Import" } });
+            Assert.Contains("The content could not be imported.", Host.Post("Default.aspx?tabid=4&ctl=ImportModule&mid=6", "admin", new Dictionary<string, string> { { "txtImport", "not xml" }, { "cmdImport", "Import" } }));
 
             Host.Request(6, 1);
             NorteNor_PhotoAlbums_Album imported = NorteNor_PhotoAlbums_Album.FindAll("ModuleId", 6).Single(a => a.Title == title);
