@@ -186,7 +186,7 @@ namespace NorteNor.Modules.PhotoAlbums
                 System.Collections.Generic.List<string> qs = new System.Collections.Generic.List<string>();
                 // The keep list is lowercased, and incoming keys are lowercased before comparison,
                 // so matching ignores case. IsParameter skips this list and keeps every key.
-                string[] keepKeys = ("calendar,archive,categoryid,search,searchtag,token,AlbumID,ID," + new DotNetNuke.Entities.Modules.ModuleController().GetModuleSettings(this.ModuleId)["PhotoAlbums_Seo_UrlParameterName"]).ToLower().Split(',');
+                string[] keepKeys = ("calendar,archive,categoryid,search,searchtag,author,token,AlbumID,ID," + new DotNetNuke.Entities.Modules.ModuleController().GetModuleSettings(this.ModuleId)["PhotoAlbums_Seo_UrlParameterName"]).ToLower().Split(',');
 
                 foreach (string key in localQs.AllKeys)
                 {

@@ -42,6 +42,7 @@ namespace NorteNor.Modules.PhotoAlbums.Tests
             string second = Host.Get("Default.aspx?tabid=2&PageIndex1=2&Search=" + word, "");
             Assert.Contains(word + " 02", second);
             Assert.DoesNotContain(word + " 12", second);
+            Assert.Contains("Author=1&pageindex1=2", Host.Get("Default.aspx?tabid=2&Search=" + word + "&Author=1", ""));
 
             DotNetNuke.Entities.Modules.ModuleController settings = new DotNetNuke.Entities.Modules.ModuleController();
             settings.UpdateModuleSetting(1, "PhotoAlbums_Sortby", "2");
