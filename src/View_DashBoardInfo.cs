@@ -145,6 +145,7 @@ namespace NorteNor.Modules.PhotoAlbums
                 qp.Where.Add(new SearchParam("Status", 1, SearchType.Equal));
                 qp.Where.Add(new SearchParam("PublishTime", DateTime.Now, SearchType.LtEqual));
                 qp.Where.Add(new SearchParam("EndTime", DateTime.Now, SearchType.GtEqual));
+                qp.Where.Add(Convert.ToInt32(Settings["PhotoAlbums_DashBoard_AlbumsDisplay"]) == (int)EnumAlbumsDisplay.Only_you ? new SearchParam("CreateUser", UserId, SearchType.Equal) : new SearchParam("ViewStatus", (int)EnumAlbumsDisplay.Public, SearchType.Equal));
                 qp.OrderType = 1;
                 //排序
                 if (AlbumSequence == 1)

@@ -45,7 +45,8 @@ namespace NorteNor.Modules.PhotoAlbums.Tests
         public void TheDashboardShowsTheGallerysDataThroughEachEffect()
         {
             string word = "d" + Guid.NewGuid().ToString("N").Substring(0, 8);
-            NorteNor_PhotoAlbums_Album album = Host.Album(word + " album", a => { a.Tags = word + "tag"; a.PublishTime = DateTime.Today.AddHours(1); });
+            NorteNor_PhotoAlbums_Album album = Host.Album(word + " album", a => { a.Tags = word + "tag"; a.PublishTime = DateTime.Today.AddHours(1); a.PhotoCount = 3; });
+            Host.Album(word + " hidden", a => a.ViewStatus = 2);
             NorteNor_PhotoAlbums_Tags.Update(album);
             NorteNor_PhotoAlbums_Categorys category = new NorteNor_PhotoAlbums_Categorys { ModuleId = 1, PortalId = 0, Name = word + " category", Sort = 99 };
             category.Insert();
@@ -74,6 +75,9 @@ namespace NorteNor.Modules.PhotoAlbums.Tests
             {
                 Settings.UpdateModuleSetting(3, "PhotoAlbums_EffectName", "Effect_01_PhotoList");
             }
+            string photoList = Host.Get("Default.aspx?tabid=1", "admin");
+            Assert.Matches(word + " album</a>\\s*<span class=\"pa-count\">0<", photoList);
+            Assert.DoesNotContain(word + " hidden", photoList);
         }
     }
 }
