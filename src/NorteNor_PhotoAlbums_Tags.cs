@@ -1,7 +1,7 @@
 /*
  * Maps one tag of a module to an entity and adds static queries for it.
- * ContentText is the tag text and QuoteCount how many times albums have been saved with it. The two
- * Update overloads make sure every tag of a comma list exists for the module and bump its QuoteCount;
+ * ContentText is the tag text and QuoteCount the number of the module's albums that carry it. The two
+ * Update overloads make sure every tag of a comma list exists for the module and set the QuoteCounts;
  * tags are matched by their trimmed text. Lookups build a QueryParam with SearchParam conditions.
  */
 using System;
@@ -80,14 +80,13 @@ namespace NorteNor.Modules.PhotoAlbums
 		}
 
 		/// <summary>
-		/// Makes sure every tag of a comma list exists for the module and adds one to its QuoteCount: a
-		/// new tag is inserted with QuoteCount 1. A tag listed twice counts once. Returns the number of
-		/// tags inserted or updated.
+		/// Makes sure every tag of a comma list exists for the module (a tag listed twice is made once),
+		/// then sets the QuoteCount of each tag of the module to the number of the module's albums that
+		/// carry it. Returns the number of tags inserted or updated.
 		/// </summary>
 		public static Int32 Update(string TagList, int ModuleId, int PortalId)
 		{
 			Int32 flag = 0;
-			if (String.IsNullOrEmpty(TagList)) return flag;
 
 			List<String> doneList = new List<String>();
 			foreach (String item in WebHelper.GetList(TagList))
@@ -107,14 +106,17 @@ namespace NorteNor.Modules.PhotoAlbums
 					entity.ContentText = tag;
 					entity.ModuleId = ModuleId;
 					entity.PortalId = PortalId;
-					entity.QuoteCount = 1;
 					if (entity.Insert() > 0) flag++;
 				}
-				else
-				{
-					entity.QuoteCount += 1;
-					if (entity.Update() > 0) flag++;
-				}
+			}
+
+			List<NorteNor_PhotoAlbums_Album> albums = NorteNor_PhotoAlbums_Album.FindAll(NorteNor_PhotoAlbums_Album._.ModuleId, ModuleId);
+			foreach (NorteNor_PhotoAlbums_Tags entity in FindAll(_.ModuleId, ModuleId))
+			{
+				int count = albums.FindAll(a => WebHelper.GetList(a.Tags).Exists(t => t.Trim() == entity.ContentText)).Count;
+				if (entity.QuoteCount == count) continue;
+				entity.QuoteCount = count;
+				if (entity.Update() > 0) flag++;
 			}
 
 			return flag;

@@ -47,6 +47,8 @@ namespace NorteNor.Modules.PhotoAlbums.Tests
             NorteNor_PhotoAlbums_Album album = NorteNor_PhotoAlbums_Album.FindAll("Title", title).Single();
             Eventually(() => NorteNor_PhotoAlbums_Category_Relationships.BuilderAlbumIDs(category.ID), ids => ids != "");
             Assert.Equal(1, Eventually(() => NorteNor_PhotoAlbums_Tags.FindAll("ContentText", tag).Single().QuoteCount, n => n > 0));
+            NorteNor_PhotoAlbums_Tags.Update(album);
+            Assert.Equal(1, NorteNor_PhotoAlbums_Tags.FindAll("ContentText", tag).Single().QuoteCount);
 
             Assert.Contains(title, Host.Get("Default.aspx?tabid=2&CategoryID=" + category.ID, ""));
             Assert.Contains(title, Host.Get("Default.aspx?tabid=2&SearchTag=" + tag, ""));
