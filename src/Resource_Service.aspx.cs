@@ -522,9 +522,9 @@ namespace NorteNor.Modules.PhotoAlbums
                     {
                         TabCount++;
                         URL = Globals.NavigateURL(TabId, "", "CategoryID=" + item.ID);
-                        if (URL.ToLower().IndexOf(Request.Url.Host.ToLower()) == -1)
+                        if (URL.ToLower().IndexOf(Request.Url.Authority.ToLower()) == -1)
                         {
-                            URL = Globals.AddHTTP(Request.Url.Host) + URL;
+                            URL = Globals.AddHTTP(Request.Url.Authority) + URL;
                         }
                         BuildURL(writer, URL, this.SitemapPriority, this.SitemapChangefreq, item.LastTime);
                     }
@@ -548,9 +548,9 @@ namespace NorteNor.Modules.PhotoAlbums
                     {
                         ArticleCount++;
                         URL = ArticleFriendlyUrl(item);
-                        if (URL.ToLower().IndexOf(Request.Url.Host.ToLower()) == -1)
+                        if (URL.ToLower().IndexOf(Request.Url.Authority.ToLower()) == -1)
                         {
-                            URL = Globals.AddHTTP(Request.Url.Host) + URL;
+                            URL = Globals.AddHTTP(Request.Url.Authority) + URL;
                         }
                         //权重
                         string priority = TemplateFormat.ViewItemSettingByStatic(item, "Sitemap_Priority", this.SitemapPriority).ToString();
