@@ -136,7 +136,7 @@ namespace NorteNor.Modules.PhotoAlbums
                 if (photo.Delete() > 0)
                 {
                     NorteNor_PhotoAlbums_AlbumPhoto.DeleteByPhotoID(photo.ID);
-                    string filename = string.Format("{0}NorteNor_PhotoAlbums\\{1}\\{2}\\{3}", PortalSettings.HomeDirectoryMapPath, album.ModuleId, photo.AlbumID, photo.FileName);
+                    string filename = string.Format("{0}NorteNor_PhotoAlbums\\{1}\\{2}\\{3}", PortalSettings.HomeDirectoryMapPath, photo.ModuleId, photo.AlbumID, photo.FileName);
                     if(File.Exists(filename)){
                         try
                         {
