@@ -46,7 +46,8 @@ namespace NorteNor.Modules.PhotoAlbums
                 return;
             }
             url = ModuleSettingsFacade.PhotoPath(ps, photo);
-            thumbnail_url = string.Format("{0}Resource_Service.aspx?Token=thumbnail&PortalId={1}&ID={2}&width=80&height=80&mode=Cut", modulePath, ps.PortalId, photo.ID);
+            thumbnail_url = !ModuleSettingsFacade.IsPicture(photo.FileSuffix) ? ModuleSettingsFacade.FileTypeIcon(modulePath, photo.FileSuffix)
+                : string.Format("{0}Resource_Service.aspx?Token=thumbnail&PortalId={1}&ID={2}&width=80&height=80&mode=Cut", modulePath, ps.PortalId, photo.ID);
             delete_url = string.Format("{0}Resource_jQueryFileUploadHandler.ashx?PortalId={1}&ModuleId={2}&PhotoID={3}", modulePath, ps.PortalId, photo.ModuleId, photo.ID);
             delete_type = "DELETE";
         }

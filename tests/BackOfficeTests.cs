@@ -108,6 +108,7 @@ namespace NorteNor.Modules.PhotoAlbums.Tests
             Assert.Equal(new Size(200, 150), Thumbnail(photos[0].ID, "AUTO"));
             Assert.Equal(new Size(133, 200), Thumbnail(photos[1].ID, "AUTO"));
             Assert.Equal(new Size(200, 200), Thumbnail(photos[1].ID, "Cut"));
+            Assert.Contains("\"thumbnail_url\":\"/" + Module + "Resource/images/filetypes/doc.png\"", Upload(0, "notes.txt", 8, 8));
         }
 
         [Fact]
