@@ -308,6 +308,21 @@ namespace NorteNor.Modules.PhotoAlbums
             }
         }
 
+        /// <summary>
+        /// While anti-spam is on, tells the module's filter (the FilterServices row of its settings) of a
+        /// comment approved (ham) or marked spam
+        /// </summary>
+        private void ReportToFilter(NorteNor_PhotoAlbums_Comments comment)
+        {
+            NorteNor_PhotoAlbums_FilterServices FilterItem = NorteNor_PhotoAlbums_FilterServices.FindByID(Convert.ToInt32(Settings["PhotoAlbums_FilterServices"]));
+            if (Convert.ToString(Settings["PhotoAlbums_EnabledAnti_spamServices"]) == "1" && FilterItem != null && FilterItem.ID > 0)
+            {
+                Filter.ICustomFilter filter = (Filter.ICustomFilter)Activator.CreateInstance(FilterItem.DllName, FilterItem.ClassName).Unwrap();
+                filter.ModuleID = ModuleId;
+                filter.Report(comment);
+            }
+        }
+
         protected void btnApply_Click(object sender, EventArgs e)
         {
             try
@@ -336,6 +351,8 @@ namespace NorteNor.Modules.PhotoAlbums
                                     modelEdit.Status = ddlStatusValue;
 
                                     modelEdit.Update();
+                                    if (ddlStatusValue == (int)EnumCommentStatus.Approved || ddlStatusValue == (int)EnumCommentStatus.Spam)
+                                        ReportToFilter(modelEdit);
                                 }
                                 NorteNor_PhotoAlbums_Comments.UpdateAlbumCommentCount(modelEdit.AlbumID);
                             }

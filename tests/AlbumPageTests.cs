@@ -116,6 +116,8 @@ namespace NorteNor.Modules.PhotoAlbums.Tests
                 Assert.Contains("From: hal@localhost\r\nTo: admin@localhost", all);
                 Assert.Contains("From: hal@localhost\r\nTo: fay@localhost", all);
                 Assert.Contains("guarded album", all);
+                Host.Post("DesktopModules/NorteNor_PhotoAlbums/Index_Manager.aspx?PortalId=0&TabId=2&ModuleId=1&Token=Comments", "admin", new Dictionary<string, string> { { "Checkbox", ham.ID.ToString() }, { "Comments$ddlStatus", "2" }, { "Comments$btnApply", "Apply" } });
+                Assert.Equal(2, Comment(album, "Ivo", "Nice light in these").Status);
             }
             finally
             {
