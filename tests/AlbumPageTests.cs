@@ -47,6 +47,7 @@ namespace NorteNor.Modules.PhotoAlbums.Tests
             Assert.Contains("shown album", page);
             Assert.Contains("ID=" + older.ID + "\">", page);
             Assert.Equal(new[] { "related album", "older album" }, Regex.Matches(page, "class=\"pa-title\" href=\"[^\"]*\">([^<]*)</a>").Cast<Match>().Select(m => m.Groups[1].Value));
+            Assert.Contains("<meta property=\"og:title\" content=\"shown album\" />", page);
             Assert.Equal(1, NorteNor_PhotoAlbums_Album.FindByID(album.ID).ViewCount);
             Assert.Contains("You may not view this album.", Host.Get("Default.aspx?tabid=2&ID=" + hidden.ID, "user"));
             Assert.Contains("<h2 class=\"pa-title\">hidden album", Host.Get("Default.aspx?tabid=2&ID=" + hidden.ID, "admin"));
@@ -132,6 +133,8 @@ namespace NorteNor.Modules.PhotoAlbums.Tests
                 Assert.Contains("From: hal@localhost\r\nTo: admin@localhost", all);
                 Assert.Contains("From: hal@localhost\r\nTo: fay@localhost", all);
                 Assert.Contains("guarded album", all);
+                Host.Post("DesktopModules/NorteNor_PhotoAlbums/Index_Manager.aspx?PortalId=0&TabId=2&ModuleId=1&Token=Comments", "admin", new Dictionary<string, string> { { "Checkbox", ham.ID.ToString() }, { "Comments$ddlStatus", "2" }, { "Comments$btnApply", "Apply" } });
+                Assert.Equal(2, Comment(album, "Ivo", "Nice light in these").Status);
             }
             finally
             {

@@ -47,6 +47,8 @@ namespace NorteNor.Modules.PhotoAlbums.Tests
             NorteNor_PhotoAlbums_Album album = NorteNor_PhotoAlbums_Album.FindAll("Title", title).Single();
             Eventually(() => NorteNor_PhotoAlbums_Category_Relationships.BuilderAlbumIDs(category.ID), ids => ids != "");
             Assert.Equal(1, Eventually(() => NorteNor_PhotoAlbums_Tags.FindAll("ContentText", tag).Single().QuoteCount, n => n > 0));
+            NorteNor_PhotoAlbums_Tags.Update(album);
+            Assert.Equal(1, NorteNor_PhotoAlbums_Tags.FindAll("ContentText", tag).Single().QuoteCount);
 
             Assert.Contains(title, Host.Get("Default.aspx?tabid=2&CategoryID=" + category.ID, ""));
             Assert.DoesNotContain(title, Host.Get("Default.aspx?tabid=2&CategoryID=" + parent.ID, ""));
@@ -118,6 +120,8 @@ namespace NorteNor.Modules.PhotoAlbums.Tests
             Assert.Null(NorteNor_PhotoAlbums_Photo.FindByID(photos[0].ID));
             Assert.False(File.Exists(stored));
             Assert.NotNull(NorteNor_PhotoAlbums_Photo.FindByID(photos[1].ID));
+            Host.Post("DesktopModules/NorteNor_PhotoAlbums/Resource_jQueryFileUploadHandler.ashx?PortalId=0&ModuleId=1&type=DELETE&PhotoID=" + photos[1].ID, "admin", new Dictionary<string, string>());
+            Assert.False(File.Exists(Host.Root + "Portals/0/NorteNor_PhotoAlbums/1/0/" + names[1]));
         }
 
         [Fact]
@@ -134,6 +138,7 @@ namespace NorteNor.Modules.PhotoAlbums.Tests
             string xml = HttpUtility.HtmlDecode(Regex.Match(export, "<textarea id=\"export\"[^>]*>([^<]*)</textarea>").Groups[1].Value);
             Assert.Contains(title, xml);
             Host.Post("Default.aspx?tabid=4&ctl=ImportModule&mid=6", "admin", new Dictionary<string, string> { { "txtImport", xml }, { "cmdImport", "Import" } });
+            Assert.Contains("The content could not be imported.", Host.Post("Default.aspx?tabid=4&ctl=ImportModule&mid=6", "admin", new Dictionary<string, string> { { "txtImport", "not xml" }, { "cmdImport", "Import" } }));
 
             Host.Request(6, 1);
             NorteNor_PhotoAlbums_Album imported = NorteNor_PhotoAlbums_Album.FindAll("ModuleId", 6).Single(a => a.Title == title);
