@@ -102,8 +102,9 @@ namespace NorteNor.Modules.PhotoAlbums.Tests
             Assert.Contains(title, shown);
             Assert.Contains("Token=thumbnail&PortalId=0&TabId=2&ID=" + photos[1].ID, shown);
             Assert.Contains(title, Host.Get(Module + "Resource_Service.aspx?Token=rss&" + Gallery, ""));
-            Assert.Contains("ID=" + album.ID, Host.Get(Module + "Resource_Service.aspx?Token=sitemap&" + Gallery, ""));
-            Assert.Contains("<loc>" + Host.Url + "Default.aspx?tabid=2&amp;ID=" + album.ID + "</loc>", Host.Get(Module + "Resource_Service.aspx?Token=sitemap&" + Gallery, ""));
+            string sitemap = Host.Get(Module + "Resource_Service.aspx?Token=sitemap&" + Gallery, "");
+            Assert.Contains("ID=" + album.ID, sitemap);
+            Assert.Contains("<loc>" + Host.Url + "Default.aspx?tabid=2&amp;ID=" + album.ID + "</loc>", sitemap);
 
             Assert.Equal(new Size(200, 150), Thumbnail(photos[0].ID, "AUTO"));
             Assert.Equal(new Size(133, 200), Thumbnail(photos[1].ID, "AUTO"));
