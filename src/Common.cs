@@ -170,8 +170,8 @@ namespace NorteNor.Modules.PhotoAlbums
         /// <summary>
         /// Notice of a newer version of the package, with its download link and number, from the update
         /// server that the appSetting UpdateServer names: an XML list of packages (name, version, link
-        /// relative to the list). When it can't be reached or knows no newer version: "", an empty link,
-        /// and the current version as the latest
+        /// relative to the list). When it can't be reached, gives an answer that can't be read, or knows no
+        /// newer version: "", an empty link, and the current version as the latest
         /// </summary>
         public static string LoadUpdateVersionBy2(string packageName, string version, out string link, out string updateVersion)
         {
@@ -187,16 +187,16 @@ namespace NorteNor.Modules.PhotoAlbums
                 request.Timeout = 3000;
                 using (WebResponse response = request.GetResponse())
                     packages.Load(response.GetResponseStream());
+                XmlElement package = packages.SelectNodes("/packages/package").Cast<XmlElement>().FirstOrDefault(p => p.GetAttribute("name") == packageName);
+                if (package == null || new Version(package.GetAttribute("version")) <= new Version(version))
+                    return "";
+                link = new Uri(new Uri(server), package.GetAttribute("link")).ToString();
+                updateVersion = package.GetAttribute("version");
             }
-            catch (WebException)
+            catch (Exception)
             {
                 return "";
             }
-            XmlElement package = packages.SelectNodes("/packages/package").Cast<XmlElement>().FirstOrDefault(p => p.GetAttribute("name") == packageName);
-            if (package == null || new Version(package.GetAttribute("version")) <= new Version(version))
-                return "";
-            link = new Uri(new Uri(server), package.GetAttribute("link")).ToString();
-            updateVersion = package.GetAttribute("version");
             return string.Format(Localization.GetString("update_version", UpdateResourceFile), updateVersion);
         }
 

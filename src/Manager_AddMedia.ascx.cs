@@ -1,7 +1,8 @@
 /*
  * Media editor (token AddMedia, opened from the media library with ID): the file's name, title and
- * description are saved and the page returns to the library with a message. An unknown file goes
- * back to the library.
+ * description are saved and the page returns to the library with a message. A file the library does
+ * not show (another portal's, or for a non-administrator another user's) is unknown and goes back to
+ * the library.
  */
 using System;
 using System.Web;
@@ -20,7 +21,7 @@ namespace NorteNor.Modules.PhotoAlbums
                 if (!IsPostBack)
                 {
                     NorteNor_PhotoAlbums_Photo item = NorteNor_PhotoAlbums_Photo.FindByKeyForEdit(MediaID);
-                    if (item.ID <= 0)
+                    if (!IsInLibraryScope(item))
                     {
                         mTips.LoadMessage("LoadingMediaLibraryError", EnumTips.Error, this, "");
                         Response.Redirect(xUrl("Library"), false);
@@ -45,7 +46,7 @@ namespace NorteNor.Modules.PhotoAlbums
                 item.Name = txtName.Text;
                 item.Title = txtTitle.Text;
                 item.Description = txtDescription.Text;
-                if (item.ID > 0 && item.Update() > 0)
+                if (IsInLibraryScope(item) && item.Update() > 0)
                 {
                     mTips.LoadMessage("SaveMediaLibrarySuccess", EnumTips.Success, this, item.Title);
                 }
@@ -59,6 +60,15 @@ namespace NorteNor.Modules.PhotoAlbums
             {
                 ProcessModuleLoadException(exc);
             }
+        }
+
+        /// <summary>
+        /// Whether the library shows the file: one of the portal's, and for a non-administrator only his
+        /// own (Manager_Library.IsInLibraryScope)
+        /// </summary>
+        private bool IsInLibraryScope(NorteNor_PhotoAlbums_Photo item)
+        {
+            return item.ID > 0 && item.PortalId == PortalId && (IsAdministrator || IsAdmin || item.LastUser == UserId);
         }
 
         protected void cmdCancel_Click(object sender, EventArgs e)

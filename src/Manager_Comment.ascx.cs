@@ -1,7 +1,8 @@
 /*
  * Comment editor (token Comment, opened from the comment list with CommentID): the comment's title,
  * text, name, e-mail, web site and status are saved, the album's count of approved comments follows,
- * and the page returns to the comment list with a message. An unknown comment goes back to the list.
+ * and the page returns to the comment list with a message. A comment the list does not show (another
+ * module's, or for a non-administrator one on another user's album) is unknown and goes back to the list.
  */
 using System;
 using System.Web;
@@ -20,7 +21,7 @@ namespace NorteNor.Modules.PhotoAlbums
                 if (!IsPostBack)
                 {
                     NorteNor_PhotoAlbums_Comments comment = NorteNor_PhotoAlbums_Comments.FindByKeyForEdit(CommentID);
-                    if (comment.ID <= 0)
+                    if (!IsInCommentScope(comment))
                     {
                         mTips.LoadMessage("LoadingCommentError", EnumTips.Error, this, "");
                         Response.Redirect(xUrl("Comments"), false);
@@ -52,7 +53,7 @@ namespace NorteNor.Modules.PhotoAlbums
                 comment.Email = txtEmail.Text;
                 comment.WebSite = txtWebSite.Text;
                 comment.Status = Convert.ToInt32(ddlStatus.SelectedValue);
-                if (comment.ID > 0 && comment.Update() > 0)
+                if (IsInCommentScope(comment) && comment.Update() > 0)
                 {
                     NorteNor_PhotoAlbums_Comments.UpdateAlbumCommentCount(comment.AlbumID);
                     mTips.LoadMessage("SaveCommentSuccess", EnumTips.Success, this, comment.Title);
@@ -67,6 +68,16 @@ namespace NorteNor.Modules.PhotoAlbums
             {
                 ProcessModuleLoadException(exc);
             }
+        }
+
+        /// <summary>
+        /// Whether the comment list shows the comment: one of the module's, and for a non-administrator
+        /// only one on his own albums (Manager_CommentList.BindSearch)
+        /// </summary>
+        private bool IsInCommentScope(NorteNor_PhotoAlbums_Comments comment)
+        {
+            return comment.ID > 0 && comment.ModuleId == ModuleId
+                && (IsAdministrator || IsAdmin || NorteNor_PhotoAlbums_Album.FindByKeyForEdit(comment.AlbumID).CreateUser == UserId);
         }
 
         protected void cmdCancel_Click(object sender, EventArgs e)

@@ -1,7 +1,7 @@
 <%@ Control Language="C#" AutoEventWireup="true" CodeBehind="Manager_Skin_Install.ascx.cs" Inherits="NorteNor.Modules.PhotoAlbums.Manager_Skin_Install" %>
 <div class="PhotoAlbums_SkinInstall">
     <h4>Install a skin</h4>
-    <p>Choose a skin package (.zip) holding one skin folder, such as <code>Skin_02_Name/SkinDB.xml</code>, its templates and its <code>Themes</code>. It is unpacked into the folder Skins and then listed among the skins. A package whose files would leave that folder, or whose file types the site refuses, is refused.</p>
+    <p>Choose a skin package (.zip) holding one skin folder, such as <code>Skin_02_Name/SkinDB.xml</code>, its templates and its <code>Themes</code>. It is unpacked into the folder Skins and then listed among the skins. A package whose files would leave that folder is refused; files of types the site refuses are left out and the rest is installed.</p>
     <p><asp:FileUpload ID="fuThemeFile" runat="server" accept=".zip" /></p>
     <p>
         <asp:Button ID="cmdUpdate" runat="server" CssClass="btn btn-primary" OnClick="cmdUpdate_Click" Text="Install" />

@@ -11,7 +11,7 @@
     <div id="PictureList"></div>
     <div id="PicturePager"></div>
     <script type="text/javascript">
-        // The pictures come from the service; the one clicked goes into the album editor (this page's parent) and the box closes.
+        // The pictures come from the service (a cover only from pictures, Insert from every file); the one clicked goes into the album editor (this page's parent) and the box closes.
         var AlbumCover = {
             ServiceUrl: '<%= ServiceUrl %>',
             Insert: <%= Insert ? "true" : "false" %>,
@@ -26,6 +26,8 @@
                     var list = document.getElementById('PictureList'), pager = document.getElementById('PicturePager'), pages = 0;
                     list.innerHTML = ''; pager.innerHTML = '';
                     for (var i = 0; data[i]; i++) {
+                        pages = data[i].Pages;
+                        if (!AlbumCover.Insert && !data[i].IsPicture) continue;
                         var a = document.createElement('a');
                         a.href = '#';
                         a.innerHTML = data[i].Thumbnail;
@@ -33,7 +35,6 @@
                         a.appendChild(document.createTextNode(data[i].Name));
                         a.onclick = (function (id) { return function () { AlbumCover.Choose(id); return false; }; })(data[i].ID);
                         list.appendChild(a);
-                        pages = data[i].Pages;
                     }
                     for (var p = 1; pages > 1 && p <= pages; p++) {
                         var b = document.createElement('a');

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Globalization;
+using System.Linq;
 using System.Web;
 using System.Web.UI.WebControls;
 
@@ -58,11 +59,11 @@ namespace NorteNor.Modules.PhotoAlbums
         }
 
         /// <summary>
-        /// Splits a comma separated text; empty entries are dropped, so "" and null give an empty list
+        /// Splits a comma separated text into trimmed items; empty entries are dropped, so "" and null give an empty list
         /// </summary>
         public static List<string> GetList(string text)
         {
-            return new List<string>((text ?? "").Split(new char[] { ',' }, StringSplitOptions.RemoveEmptyEntries));
+            return (text ?? "").Split(',').Select(item => item.Trim()).Where(item => item != "").ToList();
         }
 
         /// <summary>

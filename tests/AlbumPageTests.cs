@@ -40,7 +40,7 @@ namespace NorteNor.Modules.PhotoAlbums.Tests
             string tag = "t" + Guid.NewGuid().ToString("N").Substring(0, 8);
             NorteNor_PhotoAlbums_Album older = Host.Album("older album", a => a.Tags = tag + "a");
             Host.Album("related album", a => a.Tags = "sea," + tag + "b");
-            NorteNor_PhotoAlbums_Album album = Host.Album("shown album", a => a.Tags = tag + "a," + tag + "b");
+            NorteNor_PhotoAlbums_Album album = Host.Album("shown album", a => a.Tags = tag + "a, " + tag + "b");
             NorteNor_PhotoAlbums_Album hidden = Host.Album("hidden album", a => a.ViewStatus = 2);
 
             string page = Host.Get("Default.aspx?tabid=2&ID=" + album.ID, "");
@@ -48,6 +48,7 @@ namespace NorteNor.Modules.PhotoAlbums.Tests
             Assert.Contains("ID=" + older.ID + "\">", page);
             Assert.Equal(new[] { "related album", "older album" }, Regex.Matches(page, "class=\"pa-title\" href=\"[^\"]*\">([^<]*)</a>").Cast<Match>().Select(m => m.Groups[1].Value));
             Assert.Contains("<meta property=\"og:title\" content=\"shown album\" />", page);
+            Assert.Contains("related album", Host.Get(System.Web.HttpUtility.HtmlDecode(Regex.Match(page, "href=\"/([^\"]*SearchTag=[^\"]*)\"[^>]*>\\s*" + tag + "b<").Groups[1].Value), ""));
             Assert.Equal(1, NorteNor_PhotoAlbums_Album.FindByID(album.ID).ViewCount);
             Assert.Contains("You may not view this album.", Host.Get("Default.aspx?tabid=2&ID=" + hidden.ID, "user"));
             Assert.Contains("<h2 class=\"pa-title\">hidden album", Host.Get("Default.aspx?tabid=2&ID=" + hidden.ID, "admin"));

@@ -82,6 +82,7 @@ namespace NorteNor.Modules.PhotoAlbums.Tests
             Assert.EndsWith("Token=Comments&language=en-US", back);
             Assert.Contains(word + " edited", Host.Get("Default.aspx?tabid=2&ID=" + album.ID, ""));
             Assert.Equal(back, Host.Get(Manager + "Comment&CommentID=999", "admin"));
+            Assert.EndsWith("ModuleId=2&Token=Comments&language=en-US", Host.Get(Manager.Replace("TabId=2&ModuleId=1", "TabId=3&ModuleId=2") + "Comment&CommentID=" + comment.ID, "user"));
         }
 
         [Fact]
