@@ -142,11 +142,10 @@ namespace NorteNor.Modules.PhotoAlbums
 			// One query a tag, its value a parameter; the newest Top of their union are the albums that match any tag.
 			foreach (String tag in WebHelper.GetList(DataItem.Tags))
 			{
-				if (String.IsNullOrEmpty(tag.Trim())) continue;
 				Int32 TotalCount = 0;
 				QueryParam QPR = PublishedQuery(ModuleId);
 				QPR.Where.Add(new SearchParam(_.ID, DataItem.ID, SearchType.Ne));
-				QPR.Where.Add(new SearchParam(_.Tags, tag.Trim(), SearchType.Like));
+				QPR.Where.Add(new SearchParam(_.Tags, tag, SearchType.Like));
 				QPR.Orderfld = _.ID;
 				QPR.OrderType = 1;
 				QPR.PageSize = Top;

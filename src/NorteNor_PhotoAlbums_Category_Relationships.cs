@@ -69,7 +69,7 @@ namespace NorteNor.Modules.PhotoAlbums
 				foreach (String item in WebHelper.GetList(CategoryIDs))
 				{
 					int id = 0;
-					if (int.TryParse(item.Trim(), out id) && !ids.Contains(id.ToString()))
+					if (int.TryParse(item, out id) && !ids.Contains(id.ToString()))
 					{
 						ids.Add(id.ToString());
 					}
@@ -197,7 +197,7 @@ namespace NorteNor.Modules.PhotoAlbums
 				foreach (String item in WebHelper.GetList(CategoryIDs))
 				{
 					int id = 0;
-					if (int.TryParse(item.Trim(), out id) && !newCategoryList.Contains(id))
+					if (int.TryParse(item, out id) && !newCategoryList.Contains(id))
 					{
 						newCategoryList.Add(id);
 					}

@@ -125,7 +125,7 @@ namespace NorteNor.Modules.PhotoAlbums
 				foreach (String s in WebHelper.GetList(AlbumIDs))
 				{
 					int id = 0;
-					if (int.TryParse(s.Trim(), out id)) ids.Add(id.ToString());
+					if (int.TryParse(s, out id)) ids.Add(id.ToString());
 				}
 			}
 

@@ -89,10 +89,9 @@ namespace NorteNor.Modules.PhotoAlbums
 			Int32 flag = 0;
 
 			List<String> doneList = new List<String>();
-			foreach (String item in WebHelper.GetList(TagList))
+			foreach (String tag in WebHelper.GetList(TagList))
 			{
-				String tag = item.Trim();
-				if (String.IsNullOrEmpty(tag) || doneList.Contains(tag)) continue;
+				if (doneList.Contains(tag)) continue;
 				doneList.Add(tag);
 
 				QueryParam QPR = new QueryParam();
@@ -113,7 +112,7 @@ namespace NorteNor.Modules.PhotoAlbums
 			List<NorteNor_PhotoAlbums_Album> albums = NorteNor_PhotoAlbums_Album.FindAll(NorteNor_PhotoAlbums_Album._.ModuleId, ModuleId);
 			foreach (NorteNor_PhotoAlbums_Tags entity in FindAll(_.ModuleId, ModuleId))
 			{
-				int count = albums.FindAll(a => WebHelper.GetList(a.Tags).Exists(t => t.Trim() == entity.ContentText)).Count;
+				int count = albums.FindAll(a => WebHelper.GetList(a.Tags).Contains(entity.ContentText)).Count;
 				if (entity.QuoteCount == count) continue;
 				entity.QuoteCount = count;
 				if (entity.Update() > 0) flag++;
