@@ -264,7 +264,7 @@ namespace NorteNor.Modules.PhotoAlbums
             foreach (OptionItem o in iconList)
             {
                 string isDisabled = string.IsNullOrEmpty(o.Value) ? "disabled=\"disabled\"" : "";
-                string IsSelected = !string.IsNullOrEmpty(o.Value) && FieldItem.DefaultValue.IndexOf(o.Value, StringComparison.CurrentCultureIgnoreCase) >= 0 ? "selected=\"selected\"" : "";
+                string IsSelected = !string.IsNullOrEmpty(o.Value) && FieldItem.DefaultValue.Equals(o.Value, StringComparison.CurrentCultureIgnoreCase) ? "selected=\"selected\"" : "";
                 sbHtml.AppendFormat("<option value=\"{0}\" {2} {3}> {1}</option>", o.Value, o.Text, IsSelected, isDisabled).AppendLine();
             }
 
@@ -293,7 +293,7 @@ namespace NorteNor.Modules.PhotoAlbums
                             Text = partOpt[0];
                             Value = partOpt[1];
                         }
-                        string IsSelected = FieldItem.DefaultValue.IndexOf(Value, StringComparison.CurrentCultureIgnoreCase) >= 0 ? "selected=\"selected\"" : "";
+                        string IsSelected = FieldItem.DefaultValue.Equals(Value, StringComparison.CurrentCultureIgnoreCase) ? "selected=\"selected\"" : "";
                         sbHtml.AppendFormat("<option {0} value=\"{1}\">{2}</option>", IsSelected, Value, Text);
                     }
                 }
@@ -406,7 +406,7 @@ namespace NorteNor.Modules.PhotoAlbums
                             Value = partOpt[1];
                             Text = FormatIcon(Text);
                         }
-                        string IsSelected = FieldItem.DefaultValue.IndexOf(Value, StringComparison.CurrentCultureIgnoreCase) >= 0 ? "checked=\"checked\"" : "";
+                        string IsSelected = FieldItem.DefaultValue.Equals(Value, StringComparison.CurrentCultureIgnoreCase) ? "checked=\"checked\"" : "";
 
                         sbHtml.AppendFormat("<label  class=\"radio-inline\" for=\"{1}_{2}\" ><input id=\"{1}_{2}\"  type=\"radio\" name=\"{0}\" value=\"{3}\" {4} /> {5}</label>", ControlName, ControlID, i, Value, IsSelected, Text);
                         if (FieldItem.Direction == EnumControlDirection.Vertical.ToString())

@@ -199,7 +199,7 @@ namespace NorteNor.Modules.PhotoAlbums
                             // one added below.
                             if (pageindex != key.ToLower())
                             {
-                                qs.Add(string.Format("{0}={1}", key, localQs[key]));
+                                qs.Add(string.Format("{0}={1}", key, System.Web.HttpUtility.UrlEncode(localQs[key])));
                             }
                         }
                     }

@@ -56,9 +56,9 @@ namespace NorteNor.Modules.PhotoAlbums
             PortalModuleBase objPortalModuleBase = new PortalModuleBase();
             string UserControlSrc = "View_DashBoardInfo.ascx";
 
-            objPortalModuleBase.ID = Token;
             string strPath = ResolveClientUrl(string.Format("{0}/{1}", TemplateSourceDirectory, UserControlSrc));
             objPortalModuleBase = (basePortalModule)LoadControl(strPath);
+            objPortalModuleBase.ID = Token;
             objPortalModuleBase.ModuleConfiguration = ModuleConfiguration;
             objPortalModuleBase.LocalResourceFile = Localization.GetResourceFile(this, string.Format("{0}.resx", UserControlSrc));
             phContainer.Controls.Add(objPortalModuleBase);

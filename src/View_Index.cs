@@ -134,9 +134,9 @@ namespace NorteNor.Modules.PhotoAlbums
                 }
             }
             
-            ModuleBase.ID = Token;
             var phContainerPath = ResolveClientUrl(string.Format("{0}/{1}", TemplateSourceDirectory, ViewContainerName));
             ModuleBase = (basePortalModule)LoadControl(phContainerPath);
+            ModuleBase.ID = Token;
             ModuleBase.ModuleConfiguration = ModuleConfiguration;
             ModuleBase.LocalResourceFile = Localization.GetResourceFile(this, string.Format("{0}.resx", ViewContainerName));
             phContainer.Controls.Add(ModuleBase);

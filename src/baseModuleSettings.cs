@@ -44,14 +44,14 @@ namespace NorteNor.Modules.PhotoAlbums
 				if (_settings == null)
 				{
 					_settings = new Hashtable();
-					foreach (string key in TabModuleSettings.Keys)
-					{
-						_settings[key] = TabModuleSettings[key];
-					}
-
 					foreach (string key in ModuleSettings.Keys)
 					{
 						_settings[key] = ModuleSettings[key];
+					}
+
+					foreach (string key in TabModuleSettings.Keys)
+					{
+						_settings[key] = TabModuleSettings[key];
 					}
 				}
 				return _settings;

@@ -23,12 +23,12 @@ namespace NorteNor.Modules.PhotoAlbums.Tests
             {
                 { "CtlTextArea1", replyTo != null && mention ? "@" + replyTo.UserName + " " + text : text },
                 { "CtlTextUserName1", name }, { "CtlTextEmail1", name.ToLower() + "@localhost" },
-                { "ctr1$ctl00$SubmitButton", "Submit comment" }
+                { "ctr1$list$SubmitButton", "Submit comment" }
             };
             if (replyTo != null)
             {
-                fields["ctr1$ctl00$hfReply_ID"] = replyTo.ID.ToString();
-                fields["ctr1$ctl00$hfReply_UserName"] = replyTo.UserName;
+                fields["ctr1$list$hfReply_ID"] = replyTo.ID.ToString();
+                fields["ctr1$list$hfReply_UserName"] = replyTo.UserName;
             }
             Host.Post("Default.aspx?tabid=2&ID=" + album.ID, "", fields);
             return NorteNor_PhotoAlbums_Comments.FindAll("AlbumID", album.ID).Last();
