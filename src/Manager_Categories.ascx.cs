@@ -36,7 +36,7 @@ namespace NorteNor.Modules.PhotoAlbums
         public int ArticleStatus = WebHelper.GetIntParam(HttpContext.Current.Request, "Status", -1);
         public string Search_Title = WebHelper.GetStringParam(HttpContext.Current.Request, "SearchText", "");
         public string Orderfld = WebHelper.GetStringParam(HttpContext.Current.Request, "sort_f", "Sort");
-        public int OrderType = WebHelper.GetIntParam(HttpContext.Current.Request, "sort_t", 1);
+        public int OrderType = WebHelper.GetIntParam(HttpContext.Current.Request, "sort_t", 0);
         
         private MessageTips mTips = new MessageTips();
 
@@ -58,7 +58,7 @@ namespace NorteNor.Modules.PhotoAlbums
                 {
                     urlParam.Add(string.Format("sort_f={0}", Orderfld));
                 }
-                if (OrderType == 0)
+                if (OrderType == 1)
                 {
                     urlParam.Add(string.Format("sort_t={0}", OrderType));
                 }
@@ -92,7 +92,7 @@ namespace NorteNor.Modules.PhotoAlbums
             //查询参数
             QueryParam qParam = new QueryParam();
             qParam.Orderfld = Orderfld;
-            qParam.OrderType = 0;
+            qParam.OrderType = OrderType;
             int totalRecords = 0;
             qParam.Where = BindSearch();
             List<NorteNor_PhotoAlbums_Categorys> list = Entity<NorteNor_PhotoAlbums_Categorys>.FindAll(qParam, out totalRecords);
@@ -350,7 +350,7 @@ namespace NorteNor.Modules.PhotoAlbums
             }
             else
             {
-                ID = Convert.ToInt32(DataBinder.Eval(e.Row.DataItem, "ID"));
+                if (e.Row.DataItem != null) ID = Convert.ToInt32(DataBinder.Eval(e.Row.DataItem, "ID"));
                 //加入checkbox
                 TableCell tc = new TableCell();
                 tc.Width = Unit.Pixel(5);

@@ -202,7 +202,7 @@ namespace NorteNor.Modules.PhotoAlbums
             else
             {
 
-                ID = Convert.ToInt32(DataBinder.Eval(e.Row.DataItem, "ID"));
+                if (e.Row.DataItem != null) ID = Convert.ToInt32(DataBinder.Eval(e.Row.DataItem, "ID"));
                 TableCell tc = new TableCell();
                 tc.Width = Unit.Pixel(5);
                 tc.Text = String.Format("<label> <input name='Checkbox' id='Checkbox' value='{0}' type='checkbox' type-item=\"true\" class=\"input_text\" /></label>", ID);
@@ -228,16 +228,16 @@ namespace NorteNor.Modules.PhotoAlbums
 
                     hlEdit.NavigateUrl = hlMobileEdit.NavigateUrl = xUrl("CommentID", modelRow.ID.ToString(), "Comment");
 
-                    e.Row.Cells[2].Text = String.Format("{0}<br />{1}", modelRow.UserName, modelRow.Email);
+                    e.Row.Cells[2].Text = String.Format("{0}<br />{1}", System.Web.HttpUtility.HtmlEncode(modelRow.UserName), System.Web.HttpUtility.HtmlEncode(modelRow.Email));
 
                     e.Row.Cells[3].Text = modelRow.CreateTime.ToShortDateString();
                     e.Row.Cells[4].Text = EnumHelper.GetEnumTextVal(modelRow.Status, typeof(EnumCommentStatus));
 
                     Label lblContent = e.Row.FindControl("lblContent") as Label;
-                    lblContent.Text = modelRow.ContentText;
+                    lblContent.Text = System.Web.HttpUtility.HtmlEncode(modelRow.ContentText);
 
                     HyperLink HLCommentTitle = e.Row.FindControl("HLCommentTitle") as HyperLink;
-                    HLCommentTitle.Text = modelRow.Title;
+                    HLCommentTitle.Text = System.Web.HttpUtility.HtmlEncode(modelRow.Title);
                     HLCommentTitle.NavigateUrl = xUrl("ID", modelRow.AlbumID.ToString(), "Album");
                 }
             }
@@ -340,7 +340,8 @@ namespace NorteNor.Modules.PhotoAlbums
                         if (int.TryParse(arrValueList[i], out tempValue))
                         {
                             NorteNor_PhotoAlbums_Comments modelEdit = NorteNor_PhotoAlbums_Comments.FindByKeyForEdit(tempValue);
-                            if (modelEdit != null && modelEdit.ID > 0)
+                            if (modelEdit != null && modelEdit.ID > 0 && modelEdit.ModuleId == ModuleId
+                                && (IsAdministrator || IsAdmin || NorteNor_PhotoAlbums_Album.FindByKeyForEdit(modelEdit.AlbumID).CreateUser == UserId))
                             {
                                 if (ddlStatusValue == 3)
                                 {

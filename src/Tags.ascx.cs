@@ -234,7 +234,7 @@ namespace NorteNor.Modules.PhotoAlbums
                 // Deletes the tag open in the edit form, then redirects to the Tags view without
                 // ID, which returns the form to add mode.
                 NorteNor_PhotoAlbums_Tags tag = NorteNor_PhotoAlbums_Tags.FindByKeyForEdit(TagID);
-                if (tag.ID > 0 && tag.Delete() > 0)
+                if (tag.ID > 0 && tag.ModuleId == ModuleId && tag.Delete() > 0)
                 {
                     this.mTips.LoadMessage("DeleteTagSuccess", EnumTips.Success, this, tag.ContentText);
 
@@ -341,7 +341,7 @@ namespace NorteNor.Modules.PhotoAlbums
             }
             else
             {
-                TagID = Convert.ToInt32(DataBinder.Eval(e.Row.DataItem, "ID"));
+                if (e.Row.DataItem != null) TagID = Convert.ToInt32(DataBinder.Eval(e.Row.DataItem, "ID"));
                 TableCell newTc = new TableCell();
                 newTc.Width = Unit.Pixel(5);
                 // Every item checkbox shares the name Checkbox and carries the tag ID, so
@@ -429,8 +429,8 @@ namespace NorteNor.Modules.PhotoAlbums
                         {
 
                             NorteNor_PhotoAlbums_Tags tag = NorteNor_PhotoAlbums_Tags.FindByKeyForEdit(id);
-                            // Missing tags are skipped rather than stopping the loop.
-                            if(tag!=null && tag.ID>0)
+                            // Missing tags and other modules' tags are skipped rather than stopping the loop.
+                            if(tag!=null && tag.ID>0 && tag.ModuleId == ModuleId)
                             { 
                                 //删除
                                 mTips.IsPostBack = true;

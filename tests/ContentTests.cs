@@ -33,10 +33,14 @@ namespace NorteNor.Modules.PhotoAlbums.Tests
             Host.Post(Manager + "Categories", "admin", new Dictionary<string, string> { { "Categories$txtName", root }, { "Categories$cmdUpdate", "Save" } });
             Host.Request(1, 1);
             NorteNor_PhotoAlbums_Categorys parent = NorteNor_PhotoAlbums_Categorys.FindAll("Name", root).Single();
+            new NorteNor_PhotoAlbums_Categorys { ModuleId = 1, PortalId = 0, Name = root + "b", Sort = 1 }.Insert();
+            Assert.Matches(new Regex(">" + root + "b<.*>" + root + "<", RegexOptions.Singleline), Host.Get(Manager + "Categories&sort_f=Name&sort_t=1", "admin"));
             Host.Post(Manager + "Categories", "admin", new Dictionary<string, string> { { "Categories$txtName", child }, { "Categories$ddlParent", parent.ID.ToString() }, { "Categories$cmdUpdate", "Save" } });
             NorteNor_PhotoAlbums_Categorys category = NorteNor_PhotoAlbums_Categorys.FindAll("Name", child).Single();
             Assert.Equal(parent.ID, category.ParentID);
             Host.Post(Manager + "Tags", "admin", new Dictionary<string, string> { { "Tags$txtName", tag }, { "Tags$cmdUpdate", "Save" } });
+            Assert.Single(NorteNor_PhotoAlbums_Tags.FindAll("ContentText", tag));
+            Host.Post(Manager.Replace("TabId=2&ModuleId=1", "TabId=3&ModuleId=2") + "Tags", "admin", new Dictionary<string, string> { { "Checkbox", NorteNor_PhotoAlbums_Tags.FindAll("ContentText", tag).Single().ID.ToString() }, { "Tags$ddlStatus", "1" }, { "Tags$btnApply", "Apply" } });
             Assert.Single(NorteNor_PhotoAlbums_Tags.FindAll("ContentText", tag));
 
             string title = Unique("filed");
@@ -60,6 +64,12 @@ namespace NorteNor.Modules.PhotoAlbums.Tests
             NorteNor_PhotoAlbums_Album album = Host.Album(Unique("moderated"));
             NorteNor_PhotoAlbums_Comments comment = new NorteNor_PhotoAlbums_Comments { ModuleId = 1, PortalId = 0, AlbumID = album.ID, Title = album.Title, ContentText = "please approve", UserName = "Ivy", Email = "ivy@localhost", Status = 0, CreateTime = DateTime.Now };
             comment.Insert();
+            // the registered user, who may edit gallery 2, changes no comment on another user's album there
+            NorteNor_PhotoAlbums_Album others = Host.Album(Unique("others"), a => a.ModuleId = 2);
+            NorteNor_PhotoAlbums_Comments foreign = new NorteNor_PhotoAlbums_Comments { ModuleId = 2, PortalId = 0, AlbumID = others.ID, Title = others.Title, ContentText = "not his", UserName = "Ivy", Email = "ivy@localhost", Status = 0, CreateTime = DateTime.Now };
+            foreign.Insert();
+            Host.Post(Manager.Replace("TabId=2&ModuleId=1", "TabId=3&ModuleId=2") + "Comments", "user", new Dictionary<string, string> { { "Checkbox", foreign.ID.ToString() }, { "Comments$ddlStatus", "1" }, { "Comments$btnApply", "Apply" } });
+            Assert.Equal(0, NorteNor_PhotoAlbums_Comments.FindByID(foreign.ID).Status);
 
             Host.Post(Manager + "Comments", "admin", new Dictionary<string, string> { { "Checkbox", comment.ID.ToString() }, { "Comments$ddlStatus", "1" }, { "Comments$btnApply", "Apply" } });
             Assert.Equal(1, NorteNor_PhotoAlbums_Comments.FindByID(comment.ID).Status);
@@ -74,9 +84,13 @@ namespace NorteNor.Modules.PhotoAlbums.Tests
         {
             NorteNor_PhotoAlbums_Album album = Host.Album(Unique("discussed"));
             string word = Unique("word");
-            NorteNor_PhotoAlbums_Comments comment = new NorteNor_PhotoAlbums_Comments { ModuleId = 1, PortalId = 0, AlbumID = album.ID, Title = album.Title, ContentText = word, UserName = "Ivy", Email = "ivy@localhost", Status = 0, CreateTime = DateTime.Now };
+            NorteNor_PhotoAlbums_Comments comment = new NorteNor_PhotoAlbums_Comments { ModuleId = 1, PortalId = 0, AlbumID = album.ID, Title = "<b>" + album.Title, ContentText = "<b>" + word, UserName = "<b>Ivy", Email = "ivy@localhost", Status = 0, CreateTime = DateTime.Now };
             comment.Insert();
-            string editor = HttpUtility.HtmlDecode(Regex.Match(Host.Get(Manager + "Comments&Status=-1&SearchText=" + word, "admin"), "href=\"/([^\"]*Token=Comment&[^\"]*)\"").Groups[1].Value);
+            string list = Host.Get(Manager + "Comments&Status=-1&SearchText=" + word, "admin");
+            Assert.Contains("&lt;b&gt;" + album.Title + "</a>", list);
+            Assert.Contains("&lt;b&gt;" + word + "</span>", list);
+            Assert.Contains("&lt;b&gt;Ivy<br />", list);
+            string editor = HttpUtility.HtmlDecode(Regex.Match(list, "href=\"/([^\"]*Token=Comment&[^\"]*)\"").Groups[1].Value);
 
             string back = Host.Submit(editor, "admin", new Dictionary<string, string> { { "Comment$txtContentText", word + " edited" }, { "Comment$ddlStatus", "1" }, { "Comment$cmdUpdate", "Save" } });
             Assert.EndsWith("Token=Comments&language=en-US", back);
