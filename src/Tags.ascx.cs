@@ -272,9 +272,9 @@ namespace NorteNor.Modules.PhotoAlbums
                 }
                 int iResult = 0;
 
-                // Update for an existing tag, Insert for a new one; a result above 0 is treated as
+                // Update for an existing tag of this module (another module's is left as it is), Insert for a new one; a result above 0 is treated as
                 // success.
-                if (tag.ID > 0) iResult= tag.Update();
+                if (tag.ID > 0) iResult = tag.ModuleId == ModuleId ? tag.Update() : 0;
                 else iResult = tag.Insert();
                 if (iResult>0)
             {
@@ -283,7 +283,7 @@ namespace NorteNor.Modules.PhotoAlbums
             }
             else
             {
-                this.mTips.LoadMessage("SaveTagError", EnumTips.Success, this, tag.ContentText);
+                this.mTips.LoadMessage("SaveTagError", EnumTips.Error, this, tag.ContentText);
             }
                 //提交保存
                 Response.Redirect(this.xUrl("Tags"), false);

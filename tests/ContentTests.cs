@@ -42,6 +42,8 @@ namespace NorteNor.Modules.PhotoAlbums.Tests
             Assert.Single(NorteNor_PhotoAlbums_Tags.FindAll("ContentText", tag));
             Host.Post(Manager.Replace("TabId=2&ModuleId=1", "TabId=3&ModuleId=2") + "Tags", "admin", new Dictionary<string, string> { { "Checkbox", NorteNor_PhotoAlbums_Tags.FindAll("ContentText", tag).Single().ID.ToString() }, { "Tags$ddlStatus", "1" }, { "Tags$btnApply", "Apply" } });
             Assert.Single(NorteNor_PhotoAlbums_Tags.FindAll("ContentText", tag));
+            Host.Post(Manager.Replace("TabId=2&ModuleId=1", "TabId=3&ModuleId=2") + "Tags&ID=" + NorteNor_PhotoAlbums_Tags.FindAll("ContentText", tag).Single().ID, "admin", new Dictionary<string, string> { { "Tags$txtName", tag + "x" }, { "Tags$cmdUpdate", "Save" } });
+            Assert.Single(NorteNor_PhotoAlbums_Tags.FindAll("ContentText", tag));
 
             string title = Unique("filed");
             Host.Post(Manager + "Album", "admin", new Dictionary<string, string>
