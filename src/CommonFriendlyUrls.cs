@@ -74,9 +74,9 @@ namespace NorteNor.Modules.PhotoAlbums
                 FriendlyUrlKey = Common.CreateFriendlySlugTitle(DataItem.Title);
             }
             if (bPage.PortalSettings != null && bPage.PortalSettings.DefaultLanguage != Common.GetCurrentCulture())
-                CommonUrl = "~/default.aspx?tabid=" + bPage.TabId + "&language=" + Common.GetCurrentCulture() + QueryString;
+                CommonUrl = "~/default.aspx?tabid=" + bPage.Settings_TabID + "&language=" + Common.GetCurrentCulture() + QueryString;
             else
-                CommonUrl = "~/default.aspx?tabid=" + bPage.TabId + QueryString;
+                CommonUrl = "~/default.aspx?tabid=" + bPage.Settings_TabID + QueryString;
             return DotNetNuke.Common.Globals.FriendlyUrl(bPage.Settings_TabInfo, CommonUrl, string.Format("{0}.aspx", FriendlyUrlKey));
         }
 

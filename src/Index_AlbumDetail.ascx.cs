@@ -120,7 +120,7 @@ namespace NorteNor.Modules.PhotoAlbums
         }
 
         /// <summary>
-        /// 评论状态初始化方式  0评论后直接发布评论  1评论后审核
+        /// 评论状态初始化方式 (EnumCommentStatus)  0评论后待审核(Pending)  1评论后直接发布(Approved)
         /// </summary>
         public int CommentInitialstate
         {
@@ -226,13 +226,13 @@ namespace NorteNor.Modules.PhotoAlbums
                     #endregion
 
                     xf.ViewButton = SubmitButton;
-                    string strHtmlt = HttpUtility.HtmlDecode(ViewTemplate(XmlDB, "Skin_AlbumDetail.html", ht, xf));
+                    string strHtmlt = ViewTemplate(XmlDB, "Skin_AlbumDetail.html", ht, xf);
                     #region 相关文章处理
                     if (xf.ViewSkinSettingT<bool>("EnableRelationList", true))
                     {
                         if (strHtmlt.IndexOf("[RelationDataList]", System.StringComparison.CurrentCultureIgnoreCase) >= 0)
                         {
-                            strHtmlt = Common.ReplaceNoCase(strHtmlt, "[RelationDataList]", HttpUtility.HtmlDecode(ViewTemplate(XmlDB, "Skin_RelationList.html", ht, xf)));
+                            strHtmlt = Common.ReplaceNoCase(strHtmlt, "[RelationDataList]", ViewTemplate(XmlDB, "Skin_RelationList.html", ht, xf));
                         }
                     }
                     #endregion
@@ -240,7 +240,7 @@ namespace NorteNor.Modules.PhotoAlbums
                     #region 特效处理
                     if (strHtmlt.IndexOf("[Effect]", System.StringComparison.CurrentCultureIgnoreCase) >= 0)
                     {
-                        strHtmlt = Common.ReplaceNoCase(strHtmlt, "[Effect]", HttpUtility.HtmlDecode(ViewTemplate(Setting_SkinEffectDB, "Effect.html", ht, xf)));
+                        strHtmlt = Common.ReplaceNoCase(strHtmlt, "[Effect]", ViewTemplate(Setting_SkinEffectDB, "Effect.html", ht, xf));
                     }
                     #endregion
 
@@ -585,13 +585,14 @@ namespace NorteNor.Modules.PhotoAlbums
                 int RID = WebHelper.GetIntParam(Request, hfReply_ID.UniqueID, 0);
                 string RName = WebHelper.GetStringParam(Request, hfReply_UserName.UniqueID, "");
                 
-                if (!string.IsNullOrEmpty(Text))
+                NorteNor_PhotoAlbums_Album DataItem = AlbumItem;
+                //the rules the album page shows the comment form by: the album may be viewed, comments are on, and a login is had where one is asked for
+                if (!string.IsNullOrEmpty(Text) && DataItem != null && DataItem.ID > 0 && VerificationDisplay(DataItem) && EnabledComment == 1 && (LoginComment != 1 || UserId > 0))
                 {
                     if (Text.IndexOf("@" + RName) < 0)
                     {
                         RID = 0;
                     }
-                    NorteNor_PhotoAlbums_Album DataItem = AlbumItem;
                     NorteNor_PhotoAlbums_Comments Comment = new NorteNor_PhotoAlbums_Comments();
                     Comment.AlbumID = AlbumID;
                     Comment.ContentText = Text;

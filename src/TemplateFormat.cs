@@ -241,7 +241,7 @@ namespace NorteNor.Modules.PhotoAlbums
             }
             else if (!string.IsNullOrEmpty(DataItem.ContentText))
             {
-                _Value = Common.LostHTML(DataItem.ContentText);
+                _Value = Common.LostHTML(HttpUtility.HtmlDecode(DataItem.ContentText));
                 _Value = WebHelper.leftx(_Value, Length, Suffix);
             }
             return _Value;
@@ -779,7 +779,7 @@ namespace NorteNor.Modules.PhotoAlbums
         /// <returns></returns>
         public int ViewEffect6VelocityCount(ArrayList arr, int VelocityCount)
         {
-            return (arr.Count >= VelocityCount) ? VelocityCount : VelocityCount % arr.Count;
+            return (arr.Count >= VelocityCount) ? VelocityCount : arr.Count;
         }
         #endregion
 
@@ -1805,7 +1805,7 @@ namespace NorteNor.Modules.PhotoAlbums
             Title = ViewResourceText(Title, "Reply");
 
             //返回格式化信息
-            return string.Format("<a href=\"#comment_form\" onclick=\"Reply('{0}',{1})\">{2}</a>", Comment.UserName, Comment.ID, Title);
+            return string.Format("<a href=\"#comment_form\" onclick=\"Reply('{0}',{1})\">{2}</a>", HttpUtility.HtmlAttributeEncode(HttpUtility.JavaScriptStringEncode(Comment.UserName)), Comment.ID, Title);
         }
 
         /// <summary>

@@ -219,7 +219,7 @@ namespace NorteNor.Modules.PhotoAlbums
         public string ViewSharingParameter(NorteNor_PhotoAlbums_Album DataItem,int TabId, TemplateFormat xf)
         {
             string URL = DotNetNuke.Common.Globals.NavigateURL(TabId, "", new string[] { "Token=Info" ,"ID=" + DataItem.ID.ToString()});
-            if (URL.IndexOf("http://") < 0)
+            if (URL.IndexOf("://") < 0)
             {
                 URL = string.Format("http://{0}{1}", WebHelper.GetHomeUrl(),URL);
             }
@@ -236,7 +236,7 @@ namespace NorteNor.Modules.PhotoAlbums
         public string ViewSharingJSParameter(NorteNor_PhotoAlbums_Album DataItem, int TabId ,TemplateFormat xf)
         {
             string URL = DotNetNuke.Common.Globals.NavigateURL(TabId, "", new string[] { "Token=Info" ,"ID=" + DataItem.ID.ToString()});
-            if (URL.IndexOf("http://") < 0)
+            if (URL.IndexOf("://") < 0)
             {
                 URL = string.Format("http://{0}{1}", WebHelper.GetHomeUrl(),URL);
             }

@@ -144,7 +144,7 @@ namespace NorteNor.Modules.PhotoAlbums
             }
             context.Add("Navigation", Navigation);
 
-            liContent.Text = HttpUtility.HtmlDecode(ViewTemplate(XmlDB, "Skin_AlbumList.html", context, tf));
+            liContent.Text = ViewTemplate(XmlDB, "Skin_AlbumList.html", context, tf);
         }
         #endregion
 

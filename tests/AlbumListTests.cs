@@ -27,6 +27,7 @@ namespace NorteNor.Modules.PhotoAlbums.Tests
             Assert.Contains(word + " private", Host.Get("Default.aspx?tabid=2&Search=" + word, "user"));
             Assert.Contains(word + " seaside", Host.Get("Default.aspx?tabid=2&SearchTag=beach", ""));
             Assert.DoesNotContain(word + " seaside", Host.Get("Default.aspx?tabid=2&SearchTag=snow", ""));
+            Assert.Contains("<strong>&lt;b&gt;sun&lt;/b&gt;</strong>", Host.Get("Default.aspx?tabid=2&SearchTag=%3Cb%3Esun%3C/b%3E", ""));
         }
 
         [Fact]
@@ -42,7 +43,7 @@ namespace NorteNor.Modules.PhotoAlbums.Tests
             string second = Host.Get("Default.aspx?tabid=2&PageIndex1=2&Search=" + word, "");
             Assert.Contains(word + " 02", second);
             Assert.DoesNotContain(word + " 12", second);
-            Assert.Contains("Author=1&pageindex1=2", Host.Get("Default.aspx?tabid=2&Search=" + word + "&Author=1", ""));
+            Assert.Contains("Author=1&amp;pageindex1=2", Host.Get("Default.aspx?tabid=2&Search=" + word + "&Author=1", ""));
 
             DotNetNuke.Entities.Modules.ModuleController settings = new DotNetNuke.Entities.Modules.ModuleController();
             settings.UpdateModuleSetting(1, "PhotoAlbums_Sortby", "2");

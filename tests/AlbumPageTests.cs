@@ -93,13 +93,29 @@ namespace NorteNor.Modules.PhotoAlbums.Tests
                 Assert.Equal(root.ID, replyToReply.ParentID);
                 Assert.Equal(0, notAReply.ParentID);
                 Assert.Equal(4, NorteNor_PhotoAlbums_Album.FindByID(album.ID).CommentCount);
+                NorteNor_PhotoAlbums_Comments marked = Comment(album, "O'Neil", "a <b>bold</b> word");
                 string page = Host.Get("Default.aspx?tabid=2&ID=" + album.ID, "");
                 Assert.Contains("Shown comment", page);
                 Assert.Contains("second reply", page);
+                Assert.Contains("a &lt;b&gt;bold&lt;/b&gt; word", page);
+                Assert.Contains("Reply('O\\u0027Neil'," + marked.ID + ")", page);
+
+                // the page's own rules hold for a posted comment too: a login where one is asked, comments on, an album the poster may view
+                Settings.UpdateModuleSetting(1, "PhotoAlbums_LoginComment", "1");
+                Assert.Equal(marked.ID, Comment(album, "Kim", "no login").ID);
+                Settings.UpdateModuleSetting(1, "PhotoAlbums_LoginComment", "0");
+                Settings.UpdateModuleSetting(1, "PhotoAlbums_EnabledComment", "0");
+                Assert.Equal(marked.ID, Comment(album, "Kim", "comments off").ID);
+                Settings.UpdateModuleSetting(1, "PhotoAlbums_EnabledComment", "1");
+                album.ViewStatus = 2;
+                album.Update();
+                Assert.Equal(marked.ID, Comment(album, "Kim", "hidden album").ID);
             }
             finally
             {
                 Settings.UpdateModuleSetting(1, "PhotoAlbums_CommentInitialstate", "0");
+                Settings.UpdateModuleSetting(1, "PhotoAlbums_LoginComment", "0");
+                Settings.UpdateModuleSetting(1, "PhotoAlbums_EnabledComment", "1");
             }
         }
 

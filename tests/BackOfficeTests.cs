@@ -113,6 +113,15 @@ namespace NorteNor.Modules.PhotoAlbums.Tests
         }
 
         [Fact]
+        public void TheAlbumServiceLinksToTheGallerysTab()
+        {
+            NorteNor_PhotoAlbums_Album album = Host.Album("served " + Guid.NewGuid().ToString("N").Substring(0, 8));
+            new DotNetNuke.Entities.Modules.ModuleController().UpdateModuleSetting(1, "PhotoAlbums_TabID", "2");
+            string json = Host.Get(Module + "Resource_Service.aspx?Token=ajaxalbums&PortalId=0&TabId=1&ModuleId=1&PageIndex=1&PageSize=100000", "");
+            Assert.Contains("\"AlbumUrl\":\"/Default.aspx?tabid=2&ID=" + album.ID + "\"", json);
+        }
+
+        [Fact]
         public void APictureChosenInThePickerBecomesTheCoverAndGoesIntoTheContent()
         {
             string name = "pick" + Guid.NewGuid().ToString("N").Substring(0, 8), editor = Module + "Index_Manager.aspx?" + Gallery + "&Token=Album&ID=";

@@ -29,9 +29,10 @@ namespace NorteNor.Modules.PhotoAlbums.WebControls
         {
             // Binding first puts the placeholder ahead of the bound items. When a data source is
             // bound and AppendDataBoundItems is false, the base list clears its items, which also
-            // drops the placeholder added in OnInit.
+            // drops the placeholder added in OnInit; otherwise the first item is kept and not added again.
+            ListItem first = (this.Items.Count > 0) ? this.Items[0] : null;
             base.DataBind();
-            AddDefaultItem();
+            if (this.Items.Count == 0 || this.Items[0] != first) AddDefaultItem();
         }
 
         private void AddDefaultItem()
@@ -69,7 +70,7 @@ namespace NorteNor.Modules.PhotoAlbums.WebControls
                 // empty string covers a list with no items.
                 string strSelectText = (this.SelectedItem == null) ? "" : this.SelectedItem.Text;
                 System.Web.UI.WebControls.Label label = new Label();
-                label.Text = strSelectText;
+                label.Text = System.Web.HttpUtility.HtmlEncode(strSelectText);
                 label.RenderControl(writer);
             }
         }
