@@ -280,7 +280,7 @@ namespace NorteNor.Modules.PhotoAlbums
 
             if (!String.IsNullOrEmpty(XmlContent))
             {
-                res = Import(new MemoryStream(Encoding.ASCII.GetBytes(XmlContent)));
+                res = Import(new MemoryStream(Encoding.UTF8.GetBytes(XmlContent)));
             }
             return res;
         }
@@ -611,6 +611,7 @@ namespace NorteNor.Modules.PhotoAlbums
                 }
                 else
                 {                    
+                    PhotoItem.AlbumID = AlbumItem.ID;
                     string path = String.Format(@"{0}NorteNor_PhotoAlbums\{1}\{2}\{3}", PhotoAlbums_PortalSettings.HomeDirectoryMapPath, PhotoItem.ModuleId, PhotoItem.AlbumID, PhotoItem.FileName);
                     FileInfo fl = new FileInfo(path);
                     int i = 1;
@@ -630,6 +631,13 @@ namespace NorteNor.Modules.PhotoAlbums
 
                     try
                     {
+                        // an export writes http or https addresses; other schemes, such as file:, are not fetched
+                        Uri url = new Uri(PhotoItem.FileUrl);
+                        if (url.Scheme != Uri.UriSchemeHttp && url.Scheme != Uri.UriSchemeHttps)
+                        {
+                            return res;
+                        }
+
                         if (!fl.Directory.Exists)
                         {
                             fl.Directory.Create();
@@ -637,11 +645,13 @@ namespace NorteNor.Modules.PhotoAlbums
 
                         //通过客户端连接Web服务器获得相片文件,直接写文件流到物理文件
                         WebClientX wc = new WebClientX();
-                        wc.DownloadFile(new Uri(PhotoItem.FileUrl), path);
+                        wc.DownloadFile(url, path);
 
                     }
                     catch (Exception)
                     {
+                        // the photo was not fetched, so no record is added
+                        return res;
                     }
 
 

@@ -21,21 +21,24 @@ namespace NorteNor.Modules.PhotoAlbums
 
             public int Count
             {
-                get { return queueMessage.Count; }
+                get { lock (this) { return queueMessage == null ? 0 : queueMessage.Count; } }
             }
 
             public Worker() { }
 
             public void Start()
             {
-                if (!working)
+                lock (this)
                 {
-                    working = true;
-                    queueMessage = new Queue<EmailInfo>();
-                    worker = new Thread(new ThreadStart(WorkerHandler));
-                    worker.IsBackground = true;
-                    worker.Priority = ThreadPriority.BelowNormal;
-                    worker.Start();
+                    if (!working)
+                    {
+                        working = true;
+                        queueMessage = new Queue<EmailInfo>();
+                        worker = new Thread(new ThreadStart(WorkerHandler));
+                        worker.IsBackground = true;
+                        worker.Priority = ThreadPriority.BelowNormal;
+                        worker.Start();
+                    }
                 }
             }
 
@@ -50,9 +53,12 @@ namespace NorteNor.Modules.PhotoAlbums
 
             public int AssignMessage(EmailInfo message)
             {
-                Start();
-                queueMessage.Enqueue(message);
-                return Count;
+                lock (this)
+                {
+                    Start();
+                    queueMessage.Enqueue(message);
+                    return Count;
+                }
             }
 
             ~Worker()
@@ -65,11 +71,12 @@ namespace NorteNor.Modules.PhotoAlbums
                 working = true;
                 while (working)
                 {
-                    while (queueMessage.Count > 0)
+                    while (Count > 0)
                     {
                         try
                         {
-                            EmailInfo message = queueMessage.Dequeue();
+                            EmailInfo message;
+                            lock (this) { message = queueMessage.Dequeue(); }
                             NetHelper.SendMail(message);
                         }
                         finally

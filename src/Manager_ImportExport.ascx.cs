@@ -91,7 +91,7 @@ namespace NorteNor.Modules.PhotoAlbums
                 else
                 {
                     mTips.IsPostBack = true;
-                    mTips.LoadMessage("ExportContentError", EnumTips.Success, this, "");
+                    mTips.LoadMessage("ExportContentError", EnumTips.Error, this, "");
                 }
             }
             catch (Exception exc)            //模块失败时给出提示
@@ -112,7 +112,7 @@ namespace NorteNor.Modules.PhotoAlbums
                 var uploadfile = fuImportFormXml.PostedFile;
                 if (uploadfile.ContentLength > 0)
                 {
-                    if (Path.GetExtension(uploadfile.FileName).IndexOf(".xml",StringComparison.CurrentCultureIgnoreCase) >= 0)
+                    if (Path.GetExtension(uploadfile.FileName).Equals(".xml",StringComparison.CurrentCultureIgnoreCase))
                     {
                         var import_export = new ImportExportHelper();
                         import_export.ModuleID = ModuleId;
@@ -124,13 +124,13 @@ namespace NorteNor.Modules.PhotoAlbums
                     }
                     else {
                         mTips.IsPostBack = true;
-                        mTips.LoadMessage("ImportContentExtensionError", EnumTips.Success, this, "");
+                        mTips.LoadMessage("ImportContentExtensionError", EnumTips.Error, this, "");
                     }
                 }
                 else
                 {
                     mTips.IsPostBack = true;
-                    mTips.LoadMessage("ImportContentNullError", EnumTips.Success, this, "");
+                    mTips.LoadMessage("ImportContentNullError", EnumTips.Error, this, "");
                 }
             }
             catch (Exception exc)            //模块失败时给出提示

@@ -525,10 +525,10 @@ namespace NorteNor.Modules.PhotoAlbums
                     PropertyInfo ProInfo = ProInfoList.Find(r => r.Name == PropertyName);
                     if (ProInfo != null && ProInfo.Name == PropertyName)
                     {
-                        // Convert.ChangeType converts the value to the property type using the
-                        // current culture and throws on text it cannot convert, such as abc for an
-                        // int property.
-                        Type.GetProperty(PropertyName).SetValue(t, Convert.ChangeType(PropertyValue, ProInfo.PropertyType), null);
+                        // Convert.ChangeType converts the value to the property type (a nullable
+                        // property to its underlying type) using the current culture and throws on
+                        // text it cannot convert, such as abc for an int property.
+                        Type.GetProperty(PropertyName).SetValue(t, Convert.ChangeType(PropertyValue, Nullable.GetUnderlyingType(ProInfo.PropertyType) ?? ProInfo.PropertyType), null);
                     }
                 }
             }

@@ -134,10 +134,26 @@ namespace NorteNor.Modules.PhotoAlbums.Tests
             category.Insert();
             NorteNor_PhotoAlbums_Category_Relationships.Update(album.ID, category.ID.ToString());
             new DotNetNuke.Entities.Modules.ModuleController().UpdateModuleSetting(1, "PhotoAlbums_PageSize", "7");
+            // the cover and a linked photo have their files, a second linked photo has none
+            string folder = Host.Root + "Portals/0/NorteNor_PhotoAlbums/1/" + album.ID + "/";
+            Directory.CreateDirectory(folder);
+            string[] photoNames = { Unique("cover"), Unique("local"), Unique("missing") };
+            foreach (string name in photoNames)
+            {
+                NorteNor_PhotoAlbums_Photo photo = new NorteNor_PhotoAlbums_Photo { ModuleId = 1, PortalId = 0, AlbumID = album.ID, Name = name, FileName = name + ".jpg", FileSuffix = "jpg", LastUser = 1, CreateTime = DateTime.Now, LastTime = DateTime.Now };
+                photo.Insert();
+                if (name != photoNames[2])
+                    using (Bitmap bitmap = new Bitmap(40, 30)) bitmap.Save(folder + photo.FileName, System.Drawing.Imaging.ImageFormat.Jpeg);
+                if (name == photoNames[0]) { album.AdditionalPicture = photo.ID; album.Update(); }
+                else new NorteNor_PhotoAlbums_AlbumPhoto { AlbumID = album.ID, PhotoID = photo.ID }.Insert();
+            }
 
             string export = Host.Get("Default.aspx?tabid=2&ctl=ExportModule&mid=1", "admin");
             string xml = HttpUtility.HtmlDecode(Regex.Match(export, "<textarea id=\"export\"[^>]*>([^<]*)</textarea>").Groups[1].Value);
             Assert.Contains(title, xml);
+            // the linked photo's address is given as a local file
+            xml = Regex.Replace(xml, "http://[^<\\]]*/(" + photoNames[1] + ".jpg)", "file://" + folder + "$1");
+            Assert.Contains("file://", xml);
             Host.Post("Default.aspx?tabid=4&ctl=ImportModule&mid=6", "admin", new Dictionary<string, string> { { "txtImport", xml }, { "cmdImport", "Import" } });
             Assert.Contains("The content could not be imported.", Host.Post("Default.aspx?tabid=4&ctl=ImportModule&mid=6", "admin", new Dictionary<string, string> { { "txtImport", "not xml" }, { "cmdImport", "Import" } }));
 
@@ -147,8 +163,18 @@ namespace NorteNor.Modules.PhotoAlbums.Tests
             Assert.Contains(imported.ID.ToString(), NorteNor_PhotoAlbums_Category_Relationships.BuilderAlbumIDs(importedCategory.ID).Split(','));
             Assert.Equal("7", new DotNetNuke.Entities.Modules.ModuleController().GetModuleSettings(6)["PhotoAlbums_PageSize"]);
             Assert.Contains(title, Host.Get("Default.aspx?tabid=4", ""));
+            // the cover is fetched over http and stored; the local file and the missing photo add no record
+            NorteNor_PhotoAlbums_Photo cover = NorteNor_PhotoAlbums_Photo.FindAll("Name", photoNames[0]).Single(p => p.ModuleId == 6);
+            Assert.True(File.Exists(Host.Root + "Portals/0/NorteNor_PhotoAlbums/6/" + cover.AlbumID + "/" + cover.FileName));
+            Assert.DoesNotContain(NorteNor_PhotoAlbums_Photo.FindAll("Name", photoNames[1]), p => p.ModuleId == 6);
+            Assert.DoesNotContain(NorteNor_PhotoAlbums_Photo.FindAll("Name", photoNames[2]), p => p.ModuleId == 6);
 
             Assert.Contains("ID=" + album.ID, Host.Get("Default.aspx?tabid=2&ctl=SearchItems&mid=1", "admin"));
+
+            // the helper's import of an XML string keeps a Chinese title
+            Host.Request(6, 1);
+            Assert.Equal(1, new ImportExportHelper { ModuleID = 6, UserId = 1 }.Import(xml.Replace(title, "相册" + title)));
+            Assert.Single(NorteNor_PhotoAlbums_Album.FindAll("Title", "相册" + title));
         }
     }
 }

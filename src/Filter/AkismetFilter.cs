@@ -60,12 +60,18 @@ namespace NorteNor.Modules.PhotoAlbums.Filter
                 Akismet api  = null;
                 // Leaves api null when the module has no client yet, which tells callers to run
                 // Initialize.
-                blogsApi.TryGetValue(ModuleID, out api);
+                lock (syncRoot)
+                {
+                    blogsApi.TryGetValue(ModuleID, out api);
+                }
                 return api;
             }
             set
             {
-                blogsApi[ModuleID] = value;
+                lock (syncRoot)
+                {
+                    blogsApi[ModuleID] = value;
+                }
             }
         }
 
