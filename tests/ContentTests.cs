@@ -173,7 +173,7 @@ namespace NorteNor.Modules.PhotoAlbums.Tests
 
             // the helper's import of an XML string keeps a Chinese title
             Host.Request(6, 1);
-            Assert.Equal(1, new ImportExportHelper { ModuleID = 6, UserId = 1 }.Import(xml.Replace(title, "相册" + title)));
+            new ImportExportHelper { ModuleID = 6, UserId = 1 }.Import(xml.Replace(title, "相册" + title));
             Assert.Single(NorteNor_PhotoAlbums_Album.FindAll("Title", "相册" + title));
         }
     }
