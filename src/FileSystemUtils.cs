@@ -72,9 +72,11 @@ namespace NorteNor.Modules.PhotoAlbums
         public static string UploadFile(HttpPostedFile httpFile, basePortalModule pmb)
         {
             string FileName = httpFile.FileName;
-            if (FileName.IndexOf("\\") >= 0) FileName = FileName.Substring(FileName.LastIndexOf("\\"), FileName.Length - FileName.LastIndexOf("\\")).Replace("\\", "");
+            FileName = Path.GetFileName(FileName.Replace("\\", "/"));
 
             string cExt = System.IO.Path.GetExtension(FileName).Replace(".", "");
+            if ((("," + Host.FileExtensions.ToLower() + ",")).IndexOf("," + cExt.ToLower() + ",") == -1)
+                throw new InvalidDataException(string.Format(Localization.GetString("RestrictedFileType"), FileName, Host.FileExtensions.Replace(",", ", *.")));
             string newFileName = FileName;
 
             FileInfo fi = new FileInfo(pmb.MapPath(string.Format("~/Portals/{0}/PhotoAlbums/{1}/{2}", pmb.PortalId, pmb.ModuleId, FileName)));
@@ -96,9 +98,11 @@ namespace NorteNor.Modules.PhotoAlbums
         public static string UploadFile(HttpPostedFile httpFile, BasePage pmb)
         {
             string FileName = httpFile.FileName;
-            if (FileName.IndexOf("\\") >= 0) FileName = FileName.Substring(FileName.LastIndexOf("\\"), FileName.Length - FileName.LastIndexOf("\\")).Replace("\\", "");
+            FileName = Path.GetFileName(FileName.Replace("\\", "/"));
 
             string cExt = System.IO.Path.GetExtension(FileName).Replace(".", "");
+            if ((("," + Host.FileExtensions.ToLower() + ",")).IndexOf("," + cExt.ToLower() + ",") == -1)
+                throw new InvalidDataException(string.Format(Localization.GetString("RestrictedFileType"), FileName, Host.FileExtensions.Replace(",", ", *.")));
             string newFileName = FileName;
 
             FileInfo fi = new FileInfo(pmb.MapPath(string.Format("~/Portals/{0}/PhotoAlbums/{1}/{2}", pmb.PortalId, pmb.ModuleId, FileName)));
@@ -207,6 +211,7 @@ namespace NorteNor.Modules.PhotoAlbums
 
                 #region 创建文件
                 //第三次循环，创建文件
+                s.Close();
                 s = new ZipInputStream(new FileStream(FullFiName, FileMode.Open, FileAccess.Read, FileShare.Read));   
 
                 string FileName = "";
@@ -221,7 +226,7 @@ namespace NorteNor.Modules.PhotoAlbums
                         //
                         if (!objPortals.HasSpaceAvailable(intPortalId, theEntry.Size))
                         {
-                            strResult += string.Concat("<br>", string.Format(Localization.GetString("DiskSpaceExceeded"), FileName));                             
+                            strResult += string.Concat("<br>", string.Format(Localization.GetString("DiskSpaceExceeded"), Path.GetFileName(theEntry.Name)));                             
                         }
                         else
                         {
@@ -235,6 +240,7 @@ namespace NorteNor.Modules.PhotoAlbums
                                 if (((("," + Host.FileExtensions.ToLower() + ",")).IndexOf("," + FileExtension.ToLower() + ",") != -1 || blnSuperUser))
                                 {
                                     //在 DestFolder 内创建路径
+                                    FileStream strmStreamer = null;
                                     try
                                     {
                                         if (!IsInsideFolder(DestFolder, DestFolder + theEntry.Name.Replace("/", "\\")))
@@ -251,7 +257,7 @@ namespace NorteNor.Modules.PhotoAlbums
 
                                         //创建文件
                                         string filePart = DestFolder + theEntry.Name.Replace("/", "\\");
-                                        FileStream strmStreamer = File.Create(filePart);
+                                        strmStreamer = File.Create(filePart);
                                         int obLength = 2048;
                                         byte[] obBuffer = new byte[2048];
                                         while (true)
@@ -280,6 +286,10 @@ namespace NorteNor.Modules.PhotoAlbums
                                         //
                                         // close our streams
                                         //
+                                        if (strmStreamer != null)
+                                        {
+                                            strmStreamer.Close();
+                                        }
                                         if (s != null)
                                         {
                                             s.Close();

@@ -12,8 +12,10 @@ using System.Xml.Serialization;
 using DotNetNuke;
 using DotNetNuke.Common.Utilities;
 using DotNetNuke.Security;
+using DotNetNuke.Security.Permissions;
 using DotNetNuke.Services.Exceptions;
 using DotNetNuke.Entities.Controllers;
+using DotNetNuke.Entities.Host;
 using DotNetNuke.Entities.Tabs;
 using DotNetNuke.Services.Localization;
 namespace NorteNor.Modules.PhotoAlbums
@@ -70,6 +72,19 @@ namespace NorteNor.Modules.PhotoAlbums
             }
         }
 
+        /// <summary>
+        /// Whether the current user may change this module's photos: by the rule of the upload page
+        /// (BasePage.VerificationAuthor) an administrator, a manager named in the settings or an editor of the
+        /// module, and as in the back office an editor who is neither of the first two only what ownerId says is his
+        /// </summary>
+        private bool MayEdit(int ownerId)
+        {
+            ModuleInfo module = new ModuleController().GetModule(ModuleId);
+            if (module == null || module.PortalID != PortalId) return false;
+            if (UserInfo.IsSuperUser || UserInfo.IsInRole("Administrators") || ModuleSettingsFacade.IsManager(PhotoAlbums_Settings, UserInfo)) return true;
+            return ModulePermissionController.HasModuleAccess(SecurityAccessLevel.Edit, "CONTENT", module) && ownerId == UserInfo.UserID;
+        }
+
         public bool IsReusable {
             get {
                 return false;
@@ -122,7 +137,9 @@ namespace NorteNor.Modules.PhotoAlbums
         private void DeleteFile(HttpContext context) {
             int photoId =  WebHelper.GetIntParam(context.Request, "PhotoID", 0);
             NorteNor_PhotoAlbums_Photo photo = NorteNor_PhotoAlbums_Photo.FindByKeyForEdit(photoId);
-            if (photo != null && photo.ID > 0)
+            if (photo != null && photo.ID > 0 && (photo.ModuleId != ModuleId || !MayEdit(photo.LastUser)))
+                context.Response.StatusCode = 403;
+            else if (photo != null && photo.ID > 0)
             {
                 NorteNor_PhotoAlbums_Album album = NorteNor_PhotoAlbums_Album.FindByKeyForEdit(photo.AlbumID);
                 album.AlbumSize -= photo.FileSize;
@@ -160,6 +177,12 @@ namespace NorteNor.Modules.PhotoAlbums
                 DeleteFile(context);
                 return;
             }
+            NorteNor_PhotoAlbums_Album target = NorteNor_PhotoAlbums_Album.FindByKeyForEdit(WebHelper.GetIntParam(context.Request, "AlbumID", 0));
+            if (target.ID > 0 ? target.ModuleId != ModuleId || !MayEdit(target.CreateUser) : !MayEdit(UserInfo.UserID))
+            {
+                context.Response.StatusCode = 403;
+                return;
+            }
 
             if (string.IsNullOrEmpty(headers["X-File-Name"])) {
                 UploadWholeFile(context, statuses);
@@ -181,6 +204,11 @@ namespace NorteNor.Modules.PhotoAlbums
             pPhoto.FileName = Path.GetFileName(inputStream.FileName);
             pPhoto.FileSize = inputStream.ContentLength / 1024;
             pPhoto.FileMeta = FileSystemUtils.GetContentType(Path.GetExtension(pPhoto.FileName).Replace(".", ""));
+            if (("," + Host.FileExtensions.ToLower() + ",").IndexOf("," + Path.GetExtension(pPhoto.FileName).Replace(".", "").ToLower() + ",") == -1)
+            {
+                statuses.Add(new Resource_FilesStatus(pPhoto, PortalSettings));
+                return;
+            }
             pPhoto.Name = pPhoto.FileName.Remove(pPhoto.FileName.LastIndexOf("."));
             pPhoto.FileSuffix = Path.GetExtension(pPhoto.FileName).Replace(".", "");
             pPhoto.Status = 1;
@@ -257,6 +285,12 @@ namespace NorteNor.Modules.PhotoAlbums
                 pPhoto.FileSize = file.ContentLength / 1024;
                 pPhoto.FileSuffix = Path.GetExtension(pPhoto.FileName).Replace(".","");
                 pPhoto.FileMeta = FileSystemUtils.GetContentType(pPhoto.FileSuffix);
+                if (("," + Host.FileExtensions.ToLower() + ",").IndexOf("," + pPhoto.FileSuffix.ToLower() + ",") == -1)
+                {
+                    // a file type the portal refuses is not saved; its status carries the error
+                    statuses.Add(new Resource_FilesStatus(pPhoto, PortalSettings));
+                    continue;
+                }
                 pPhoto.Name = pPhoto.FileName.Remove(pPhoto.FileName.LastIndexOf("."));
                 pPhoto.Status = 1;
 

@@ -34,8 +34,8 @@ namespace NorteNor.Modules.PhotoAlbums.Tests
             return NorteNor_PhotoAlbums_Album.FindAll("Title", title).Single();
         }
 
-        /// <summary>A JPEG of that size, posted to the upload handler as the upload form does.</summary>
-        private static string Upload(int albumId, string name, int width, int height)
+        /// <summary>A JPEG of that size, posted to the upload handler as the upload form does (by the administrator unless a user is given, "" for anonymous).</summary>
+        private static string Upload(int albumId, string name, int width, int height, string user = "admin")
         {
             byte[] jpeg;
             using (Bitmap bitmap = new Bitmap(width, height))
@@ -47,7 +47,7 @@ namespace NorteNor.Modules.PhotoAlbums.Tests
             }
             using (WebClient client = new WebClient())
             {
-                client.Headers[HttpRequestHeader.Cookie] = "signin=admin";
+                client.Headers[HttpRequestHeader.Cookie] = "signin=" + user;
                 string boundary = "----photos" + Guid.NewGuid().ToString("N");
                 client.Headers[HttpRequestHeader.ContentType] = "multipart/form-data; boundary=" + boundary;
                 byte[] head = System.Text.Encoding.UTF8.GetBytes(string.Format("--{0}\r\nContent-Disposition: form-data; name=\"files[]\"; filename=\"{1}\"\r\nContent-Type: image/jpeg\r\n\r\n", boundary, name));
@@ -80,6 +80,8 @@ namespace NorteNor.Modules.PhotoAlbums.Tests
 
             Assert.Contains("\"name\":\"first.jpg\"", Upload(album.ID, "first.jpg", 800, 600));
             Upload(album.ID, "second.jpg", 600, 900);
+            Assert.Throws<WebException>(() => Upload(album.ID, "third.jpg", 8, 8, ""));
+            Assert.Contains("\"error\":\"The file could not be saved.\"", Upload(album.ID, "page.aspx", 8, 8));
             List<NorteNor_PhotoAlbums_Photo> photos = NorteNor_PhotoAlbums_Photo.FindAll("AlbumID", album.ID);
             Assert.Equal(new[] { "first.jpg", "second.jpg" }, photos.Select(p => p.FileName));
             Assert.True(File.Exists(Host.Root + "Portals/0/NorteNor_PhotoAlbums/1/" + album.ID + "/second.jpg"));

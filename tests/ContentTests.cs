@@ -121,6 +121,8 @@ namespace NorteNor.Modules.PhotoAlbums.Tests
             Assert.Null(NorteNor_PhotoAlbums_Photo.FindByID(photos[0].ID));
             Assert.False(File.Exists(stored));
             Assert.NotNull(NorteNor_PhotoAlbums_Photo.FindByID(photos[1].ID));
+            Assert.Throws<System.Net.WebException>(() => Host.Post("DesktopModules/NorteNor_PhotoAlbums/Resource_jQueryFileUploadHandler.ashx?PortalId=0&ModuleId=1&type=DELETE&PhotoID=" + photos[1].ID, "", new Dictionary<string, string>()));
+            Assert.True(File.Exists(Host.Root + "Portals/0/NorteNor_PhotoAlbums/1/0/" + names[1]));
             Host.Post("DesktopModules/NorteNor_PhotoAlbums/Resource_jQueryFileUploadHandler.ashx?PortalId=0&ModuleId=1&type=DELETE&PhotoID=" + photos[1].ID, "admin", new Dictionary<string, string>());
             Assert.False(File.Exists(Host.Root + "Portals/0/NorteNor_PhotoAlbums/1/0/" + names[1]));
         }

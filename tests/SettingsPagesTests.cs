@@ -66,6 +66,8 @@ namespace NorteNor.Modules.PhotoAlbums.Tests
                 Assert.False(File.Exists(Skins + "Skin_08_Bad/evil.aspx"));
                 Host.Submit(Manager + "Skin_Install", "admin", new Dictionary<string, string> { { "Skin_Install$cmdUpdate", "Install" } }, "Skin_Install$fuThemeFile", "Skin_07_Escape.zip", SkinZip("Skin_07_Escape", "../../escaped.css"));
                 Assert.False(File.Exists(Skins + "../escaped.css"));
+                Host.Submit(Manager + "Skin_Install", "admin", new Dictionary<string, string> { { "Skin_Install$cmdUpdate", "Install" } }, "Skin_Install$fuThemeFile", "Skin_10_Page.aspx", SkinZip("Skin_10_Page"));
+                Assert.False(Directory.Exists(Skins + "Skin_10_Page"));
 
                 Host.Submit(Manager + "Skin_Install", "admin", new Dictionary<string, string> { { "Skin_Install$cmdUpdate", "Install" } }, "Skin_Install$fuThemeFile", "Skin_09_Test.zip", SkinZip("Skin_09_Test"));
                 Assert.True(File.Exists(Skins + "Skin_09_Test/Skin_AlbumList.html"));
@@ -83,7 +85,7 @@ namespace NorteNor.Modules.PhotoAlbums.Tests
             {
                 settings.UpdateModuleSetting(1, "PhotoAlbums_SkinName", "Skin_01_AnythingSlider");
                 settings.UpdateModuleSetting(1, "PhotoAlbums_SkinThemeName", "Default");
-                foreach (string folder in new[] { "Skin_07_Escape", "Skin_08_Bad", "Skin_09_Test" })
+                foreach (string folder in new[] { "Skin_07_Escape", "Skin_08_Bad", "Skin_09_Test", "Skin_10_Page" })
                     if (Directory.Exists(Skins + folder)) Directory.Delete(Skins + folder, true);
             }
         }
