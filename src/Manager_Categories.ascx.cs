@@ -350,7 +350,7 @@ namespace NorteNor.Modules.PhotoAlbums
             }
             else
             {
-                if (e.Row.DataItem != null) ID = Convert.ToInt32(DataBinder.Eval(e.Row.DataItem, "ID"));
+                ID = Convert.ToInt32(DataBinder.Eval(e.Row.DataItem, "ID"));
                 //加入checkbox
                 TableCell tc = new TableCell();
                 tc.Width = Unit.Pixel(5);

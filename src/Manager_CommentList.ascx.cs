@@ -202,7 +202,7 @@ namespace NorteNor.Modules.PhotoAlbums
             else
             {
 
-                if (e.Row.DataItem != null) ID = Convert.ToInt32(DataBinder.Eval(e.Row.DataItem, "ID"));
+                ID = Convert.ToInt32(DataBinder.Eval(e.Row.DataItem, "ID"));
                 TableCell tc = new TableCell();
                 tc.Width = Unit.Pixel(5);
                 tc.Text = String.Format("<label> <input name='Checkbox' id='Checkbox' value='{0}' type='checkbox' type-item=\"true\" class=\"input_text\" /></label>", ID);

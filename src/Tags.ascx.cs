@@ -341,7 +341,7 @@ namespace NorteNor.Modules.PhotoAlbums
             }
             else
             {
-                if (e.Row.DataItem != null) TagID = Convert.ToInt32(DataBinder.Eval(e.Row.DataItem, "ID"));
+                TagID = Convert.ToInt32(DataBinder.Eval(e.Row.DataItem, "ID"));
                 TableCell newTc = new TableCell();
                 newTc.Width = Unit.Pixel(5);
                 // Every item checkbox shares the name Checkbox and carries the tag ID, so
