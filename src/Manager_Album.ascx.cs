@@ -184,7 +184,7 @@ namespace NorteNor.Modules.PhotoAlbums
                 NorteNor_PhotoAlbums_Album Album = NorteNor_PhotoAlbums_Album.FindByKeyForEdit(AlbumID);
 
                 Album.Status = (int)EnumAlbumStatus.RecycleBin;
-                if (Album != null && Album.ID > 0 && Album.Update() > 0)
+                if (Album != null && Album.ID > 0 && (IsAdministrator || IsAdmin || Album.CreateUser == UserId) && Album.Update() > 0)
                 {
                     mTips.LoadMessage("DeleteAlbumSuccess", EnumTips.Success, this, Album.Title);
                     Response.Redirect(xUrl("AlbumList"), false);
@@ -308,6 +308,7 @@ namespace NorteNor.Modules.PhotoAlbums
             {
                 mTips.LoadMessage("NoPermissionAlbumAlert", EnumTips.Warning, this, Album.Title);
                 Response.Redirect(xUrl("AlbumList"), false);
+                Visible = false; // the redirect goes on rendering the page: show nothing of the album
             }
 
             
@@ -387,6 +388,8 @@ namespace NorteNor.Modules.PhotoAlbums
         {
             bool Result = false;
             Album = AlbumItem;
+            if (Album.ID > 0 && !IsAdministrator && !IsAdmin && Album.CreateUser != UserId)
+                return false;
             Album.Title = this.txtTitle.Text;
             Album.Summary = this.txtSummary.Text;
             Album.ContentText = Server.HtmlEncode(this.txtContentText.Text);
@@ -460,7 +463,7 @@ namespace NorteNor.Modules.PhotoAlbums
             }
             #endregion
 
-            Album.CreateUser = WebHelper.GetIntParam(Request, hfAlbumAuthor.UniqueID, UserId);
+            Album.CreateUser = IsAdministrator || IsAdmin ? WebHelper.GetIntParam(Request, hfAlbumAuthor.UniqueID, UserId) : UserId;
 
             if (Album.ID > 0)
             {

@@ -329,7 +329,7 @@ namespace NorteNor.Modules.PhotoAlbums
 
                     btnEdit.NavigateUrl = btnMobileEdit.NavigateUrl = tempV = this.xUrl("ID", item.ID.ToString(), "Album");
 
-                    hlTitle.Text = item.Title;
+                    hlTitle.Text = HttpUtility.HtmlEncode(item.Title);
                     hlTitle.NavigateUrl = CommonFriendlyUrls.ArticleFriendlyUrl(item, this);
 
 
@@ -443,7 +443,7 @@ namespace NorteNor.Modules.PhotoAlbums
             try
             {
                 int state = WebHelper.GetIntParam(Request, ddlStatus.UniqueID, -1);
-                if (state >= 0)
+                if (state >= 0 && (this.IsAdministrator || this.IsAdmin || state != (int)EnumAlbumStatus.Published))
                 {
                     string val = WebHelper.GetStringParam(Request, "Checkbox", "");
                     string[] valid = val.Split(new char[] { ',' });

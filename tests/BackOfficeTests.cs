@@ -150,6 +150,24 @@ namespace NorteNor.Modules.PhotoAlbums.Tests
             Assert.Equal(2, album.CreateUser);
             Assert.Contains("You are not permitted", Host.Get(Module + "Index_Manager.aspx?" + team + "&Token=Setting", "user"));
             Assert.StartsWith("Location: ", Host.Get(Module + "Index_Manager.aspx?" + Gallery + "&Token=AlbumList", "user"));
+
+            // the list does not let the user publish it; another's album is neither shown, saved nor deleted; the author stays the user
+            Host.Post(Module + "Index_Manager.aspx?" + team + "&Token=AlbumList&Status=-1", "user", new Dictionary<string, string> { { "AlbumList$ddlStatus", "1" }, { "Checkbox", album.ID.ToString() }, { "AlbumList$btnApply", "Apply" } });
+            Assert.Equal((int)EnumAlbumStatus.Pending, NorteNor_PhotoAlbums_Album.FindByID(album.ID).Status);
+            string editor = Module + "Index_Manager.aspx?" + team + "&Token=Album&ID=";
+            NorteNor_PhotoAlbums_Album other = Host.Album("theirs " + Guid.NewGuid().ToString("N").Substring(0, 8), a => a.ModuleId = 2);
+            HttpWebRequest request = (HttpWebRequest)WebRequest.Create(Host.Url + editor + other.ID);
+            request.AllowAutoRedirect = false;
+            request.Headers[HttpRequestHeader.Cookie] = "signin=user";
+            using (WebResponse response = request.GetResponse())
+                Assert.DoesNotContain(other.Title, new StreamReader(response.GetResponseStream()).ReadToEnd());
+            string viewState = Regex.Match(Host.Get(editor + album.ID, "user"), "name=\"__VIEWSTATE\" id=\"[^\"]*\" value=\"([^\"]*)\"").Groups[1].Value;
+            Host.Post(editor + other.ID, "user", new Dictionary<string, string> { { "__VIEWSTATE", viewState }, { "Album$txtTitle", "taken" }, { "Album$cmdPublish", "Publish" } });
+            Assert.Equal(other.Title, NorteNor_PhotoAlbums_Album.FindByID(other.ID).Title);
+            Host.Post(editor + other.ID, "user", new Dictionary<string, string> { { "__VIEWSTATE", viewState }, { "Album$cmdDelete", "Delete" } });
+            Assert.Equal(1, NorteNor_PhotoAlbums_Album.FindByID(other.ID).Status);
+            Host.Submit(editor + album.ID, "user", new Dictionary<string, string> { { "Album$hfAlbumAuthor", "1" }, { "Album$cmdPublish", "Publish" } });
+            Assert.Equal(2, NorteNor_PhotoAlbums_Album.FindByID(album.ID).CreateUser);
         }
 
         [Fact]
@@ -177,8 +195,10 @@ namespace NorteNor.Modules.PhotoAlbums.Tests
             int[] before = counts();
             NorteNor_PhotoAlbums_Album first = Publish(Gallery, "admin", "moved a " + Guid.NewGuid().ToString("N").Substring(0, 8));
             NorteNor_PhotoAlbums_Album second = Publish(Gallery, "admin", "moved b " + Guid.NewGuid().ToString("N").Substring(0, 8));
-            Host.Album("draft " + Guid.NewGuid().ToString("N").Substring(0, 8), a => a.Status = 0);
+            string draft = Guid.NewGuid().ToString("N").Substring(0, 8);
+            Host.Album("draft <b>" + draft + "</b>", a => a.Status = 0);
             Assert.Equal(new[] { before[0] + 3, before[1] + 2, before[2] + 1 }, counts());
+            Assert.Contains(">draft &lt;b&gt;" + draft + "&lt;/b&gt;</a>", Host.Get(list + "&Status=0", "admin"));
 
             DotNetNuke.Entities.Modules.ModuleController settings = new DotNetNuke.Entities.Modules.ModuleController();
             settings.UpdateModuleSetting(1, "PhotoAlbums_Sortby", "1");
