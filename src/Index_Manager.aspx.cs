@@ -285,10 +285,10 @@ namespace NorteNor.Modules.PhotoAlbums
         {
             try
             {
+                VerificationAuthor();
                 if (!IsPostBack)
                 {
 
-                    VerificationAuthor();
                     //效验版本号
                     ModuleInfo objModule = ModuleConfiguration;
                     litModuleTitle.Text = objModule.ModuleName;

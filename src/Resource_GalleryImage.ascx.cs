@@ -44,7 +44,7 @@ namespace NorteNor.Modules.PhotoAlbums
         if (ArticleStatus >= 0) { searchList.Add(string.Format("Status={0}", ArticleStatus)); }
         if (!string.IsNullOrEmpty(Orderfld)) { searchList.Add(string.Format("sort_f={0}", Orderfld)); }
         if(OrderType==0){searchList.Add(string.Format("sort_t={0}", OrderType));}
-        if (!string.IsNullOrEmpty(Search_Title)) { searchList.Add(string.Format("SearchText={0}", Search_Title)); }
+        if (!string.IsNullOrEmpty(Search_Title)) { searchList.Add(string.Format("SearchText={0}", System.Web.HttpUtility.UrlEncode(Search_Title))); }
 
         StringBuilder sb = new StringBuilder();
         sb.AppendFormat("{0}?PortalId={1}&TabId={2}&ModuleId={3}&language={4}&AlbumID={5}",
@@ -105,8 +105,8 @@ namespace NorteNor.Modules.PhotoAlbums
       //关键字
       if (!string.IsNullOrEmpty(Search_Title))
       {
-        txtSearch.Text = System.Web.HttpUtility.UrlDecode(Search_Title);
-        list.Add(new SearchParam("Name", System.Web.HttpUtility.UrlDecode(Search_Title), SearchType.Like));
+        txtSearch.Text = Search_Title;
+        list.Add(new SearchParam("Name", Search_Title, SearchType.Like));
       }
       return list;
     }
@@ -231,7 +231,7 @@ namespace NorteNor.Modules.PhotoAlbums
       try
       {
         //模糊查找只能在页面的索引值中绑定传参
-        Search_Title = System.Web.HttpUtility.UrlEncode(txtSearch.Text.Trim());
+        Search_Title = txtSearch.Text.Trim();
         Response.Redirect(CurrentUrl);
       }
       catch (Exception exc)

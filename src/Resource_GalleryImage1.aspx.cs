@@ -12,10 +12,7 @@ namespace NorteNor.Modules.PhotoAlbums
   {
     protected void Page_Load(object sender, EventArgs e)
     {
-      if (!IsPostBack)
-      {
-        VerificationAuthor();
-      }
+      VerificationAuthor();
       LoadModule("Resource_GalleryImage.ascx", ref phGalleryImage);
     }
   }

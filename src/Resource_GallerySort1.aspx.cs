@@ -13,9 +13,9 @@ namespace NorteNor.Modules.PhotoAlbums
     public int AlbumID = WebHelper.GetIntParam(HttpContext.Current.Request, "AlbumID", 0);
     protected void Page_Load(object sender, EventArgs e)
     {
+      VerificationAuthor();
       if (!IsPostBack)
       {
-        VerificationAuthor();
         this.hlNavigation_sort.NavigateUrl = string.Format("{0}Resource_GallerySort.aspx?PortalId={1}&TabId={2}&ModuleId={3}&language={4}&AlbumID={5}&Display=sort", ModulePath, PortalId, TabId, ModuleId, language,AlbumID);
       }
       panel_tab3_example3.CssClass = "tab-pane in active";

@@ -88,6 +88,7 @@ namespace NorteNor.Modules.PhotoAlbums
                 {
                     try
                     {
+                        VerificationAuthor();
                         sessionId = WebHelper.GetStringParam(Request, "sessionId", "");
                         Response.Write(FileUpload());
                     }
@@ -164,6 +165,9 @@ namespace NorteNor.Modules.PhotoAlbums
                 DataItem.FileMeta = FileSystemUtils.GetContentType(Path.GetExtension(DataItem.FileName).Replace(".", ""));
                 DataItem.Name = DataItem.FileName.Remove(DataItem.FileName.LastIndexOf("."));
                 DataItem.FileSuffix = Path.GetExtension(DataItem.FileName).Replace(".", "");
+                // a file type the portal refuses is not saved
+                if (("," + DotNetNuke.Entities.Host.Host.FileExtensions.ToLower() + ",").IndexOf("," + DataItem.FileSuffix.ToLower() + ",") == -1)
+                    return string.Format("error: {0} Upload error!", DataItem.FileName);
                 DataItem.Status = (int)Photo_Status.Normal;
                 try
                 {
@@ -248,7 +252,7 @@ namespace NorteNor.Modules.PhotoAlbums
                     string sourcePath = string.Format("{0}NorteNor_PhotoAlbums\\{1}\\{2}\\{3}", PortalSettings.HomeDirectoryMapPath, PhotoItem.ModuleId, PhotoItem.AlbumID, PhotoItem.FileName);
                     if (width > 0 || height > 0)
                     {
-                        string thumbnailPath = string.Format("{0}NorteNor_PhotoAlbums\\thumbnails\\{1}\\{2}_{3}_{4}_{5}.{6}", PortalSettings.HomeDirectoryMapPath, PhotoItem.ModuleId, PhotoItem.ID, width, height, mode, PhotoItem.FileSuffix);
+                        string thumbnailPath = string.Format("{0}NorteNor_PhotoAlbums\\thumbnails\\{1}\\{2}_{3}_{4}_{5}.{6}", PortalSettings.HomeDirectoryMapPath, PhotoItem.ModuleId, PhotoItem.ID, width, height, Path.GetFileName(mode.Replace("\\", "/")), PhotoItem.FileSuffix);
                         FileInfo fi = new FileInfo(thumbnailPath);
                         if (!fi.Directory.Exists)
                         {
@@ -340,7 +344,7 @@ namespace NorteNor.Modules.PhotoAlbums
                     {
                         sb.Append(",");
                     }
-                    sb.AppendFormat("{{ \"id\": \"{0}\", \"label\": \"{1}\", \"value\": \"{1}\" }}", Tags[i].ID, Tags[i].ContentText);
+                    sb.AppendFormat("{{ \"id\": \"{0}\", \"label\": \"{1}\", \"value\": \"{1}\" }}", Tags[i].ID, HttpUtility.JavaScriptStringEncode(Tags[i].ContentText));
                     list.Add(Tags[i].ContentText);
                 }
                 sb.Append("]");

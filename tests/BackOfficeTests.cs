@@ -99,6 +99,9 @@ namespace NorteNor.Modules.PhotoAlbums.Tests
             string sortPage = Host.Get(sorter, "admin");
             Host.Post(sorter, "admin", new Dictionary<string, string> { { Button(sortPage, "nestable_output"), order }, { Button(sortPage, "cmdUpdate"), "Save" } });
             Assert.Equal(new[] { photos[1].ID, photos[0].ID }, NorteNor_PhotoAlbums_AlbumPhoto.FindAllByAlbumID(album.ID, 0).Select(l => l.PhotoID));
+            // a visitor's postback to the sorter changes nothing
+            Host.Post(sorter, "", new Dictionary<string, string> { { "__EVENTTARGET", "" }, { Button(sortPage, "nestable_output"), string.Format("[{{\"ID\":{0}}},{{\"ID\":{1}}}]", links[0].ID, links[1].ID) }, { Button(sortPage, "cmdUpdate"), "Save" } });
+            Assert.Equal(new[] { photos[1].ID, photos[0].ID }, NorteNor_PhotoAlbums_AlbumPhoto.FindAllByAlbumID(album.ID, 0).Select(l => l.PhotoID));
 
             string shown = Host.Get("Default.aspx?tabid=2&ID=" + album.ID, "");
             Assert.Contains(title, shown);
@@ -111,6 +114,13 @@ namespace NorteNor.Modules.PhotoAlbums.Tests
             Assert.Equal(new Size(200, 150), Thumbnail(photos[0].ID, "AUTO"));
             Assert.Equal(new Size(133, 200), Thumbnail(photos[1].ID, "AUTO"));
             Assert.Equal(new Size(200, 200), Thumbnail(photos[1].ID, "Cut"));
+            Thumbnail(photos[0].ID, "AUTO/../../kept");
+            Assert.True(File.Exists(Host.Root + "Portals/0/NorteNor_PhotoAlbums/thumbnails/1/" + photos[0].ID + "_200_200_kept.jpg"));
+            // the service's upload takes the portal's file types from those who may manage the module
+            string service = Module + "Resource_Service.aspx?Token=fileupload&" + Gallery + "&AlbumID=" + album.ID;
+            Assert.StartsWith("error:", Host.Submit(service, "admin", new Dictionary<string, string>(), "FileData", "script.aspx", new byte[8]));
+            Assert.StartsWith("Location:", Host.Submit(service, "", new Dictionary<string, string>(), "FileData", "visitor.jpg", new byte[8]));
+            Assert.Equal(2, NorteNor_PhotoAlbums_Photo.FindAll("AlbumID", album.ID).Count);
             Assert.Contains("\"thumbnail_url\":\"/" + Module + "Resource/images/filetypes/doc.png\"", Upload(0, "notes.txt", 8, 8));
         }
 

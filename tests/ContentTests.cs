@@ -40,6 +40,8 @@ namespace NorteNor.Modules.PhotoAlbums.Tests
             Assert.Equal(parent.ID, category.ParentID);
             Host.Post(Manager + "Tags", "admin", new Dictionary<string, string> { { "Tags$txtName", tag }, { "Tags$cmdUpdate", "Save" } });
             Assert.Single(NorteNor_PhotoAlbums_Tags.FindAll("ContentText", tag));
+            Host.Post(Manager + "Tags", "admin", new Dictionary<string, string> { { "Tags$txtName", tag + " \"quoted\"" }, { "Tags$cmdUpdate", "Save" } });
+            Assert.Contains("\"label\": \"" + tag + " \\\"quoted\\\"\"", Host.Get("DesktopModules/NorteNor_PhotoAlbums/Resource_Service.aspx?Token=autotag&PortalId=0&TabId=2&ModuleId=1&term=" + tag, "admin"));
             Host.Post(Manager.Replace("TabId=2&ModuleId=1", "TabId=3&ModuleId=2") + "Tags", "admin", new Dictionary<string, string> { { "Checkbox", NorteNor_PhotoAlbums_Tags.FindAll("ContentText", tag).Single().ID.ToString() }, { "Tags$ddlStatus", "1" }, { "Tags$btnApply", "Apply" } });
             Assert.Single(NorteNor_PhotoAlbums_Tags.FindAll("ContentText", tag));
             Host.Post(Manager.Replace("TabId=2&ModuleId=1", "TabId=3&ModuleId=2") + "Tags&ID=" + NorteNor_PhotoAlbums_Tags.FindAll("ContentText", tag).Single().ID, "admin", new Dictionary<string, string> { { "Tags$txtName", tag + "x" }, { "Tags$cmdUpdate", "Save" } });
