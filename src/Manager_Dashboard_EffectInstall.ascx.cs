@@ -34,6 +34,8 @@ namespace NorteNor.Modules.PhotoAlbums
         protected void cmdUpdate_Click ( object sender, EventArgs e )
         {
             try {
+                if (!this.fuThemeFile.HasFile)
+                    return;
                 ZipHelper zh = new ZipHelper();
                 String msg = String.Empty;
                 HttpPostedFile hpf = this.fuThemeFile.PostedFile;

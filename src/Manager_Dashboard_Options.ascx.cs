@@ -85,9 +85,9 @@ namespace NorteNor.Modules.PhotoAlbums
                 {
                     imgThemeThumbnails.Attributes.Add("onError", string.Format("this.src='{0}Resource/images/no_image.png'", ModulePath));
                     imgThemeThumbnails.ToolTip = Settings_EffectThemeName;
-                    // The preview is the first theme whose folder name contains the stored name,
+                    // The preview is the theme whose folder name equals the stored name,
                     // ignoring case; with no match the image URL is empty.
-                    KeyValueEntity item = TempList.Find(r1 => r1.Key.IndexOf(Settings_EffectThemeName, StringComparison.CurrentCultureIgnoreCase) >= 0);
+                    KeyValueEntity item = TempList.Find(r1 => r1.Key.Equals(Settings_EffectThemeName, StringComparison.CurrentCultureIgnoreCase));
                     imgThemeThumbnails.ImageUrl = item != null ? item.Value.ToString(): "";
                     imgThemeThumbnails.Visible = true;
                 }
@@ -105,8 +105,10 @@ namespace NorteNor.Modules.PhotoAlbums
             // posted with this request.
             SetThemeSettings();
             // The theme is saved by the selected item's text, which is the folder name, not by its
-            // value, which is the preview path.
-            UpdateModuleSetting("PhotoAlbums_EffectThemeName", ddlThemeName.Items[ddlThemeName.SelectedIndex].Text);
+            // value, which is the preview path; with no theme folders nothing is selected and the
+            // stored theme is kept.
+            if (ddlThemeName.SelectedIndex >= 0)
+                UpdateModuleSetting("PhotoAlbums_EffectThemeName", ddlThemeName.Items[ddlThemeName.SelectedIndex].Text);
         }
         private void SetThemeSettings()
         {

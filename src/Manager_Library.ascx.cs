@@ -358,7 +358,7 @@ namespace NorteNor.Modules.PhotoAlbums
                         }
                         else
                         {
-                            mTips.LoadMessage("DeleteMediaLibraryError", EnumTips.Success, this,item.FileName);
+                            mTips.LoadMessage("DeleteMediaLibraryError", EnumTips.Error, this,item.FileName);
                         }
                         BindDataList();
                     }
@@ -423,7 +423,7 @@ namespace NorteNor.Modules.PhotoAlbums
                                 }
                                 else
                                 {
-                                    mTips.LoadMessage("DeleteMediaLibraryError", EnumTips.Success, this,item.FileName);
+                                    mTips.LoadMessage("DeleteMediaLibraryError", EnumTips.Error, this,item.FileName);
                                 }
                             }
                         }

@@ -75,7 +75,7 @@ namespace NorteNor.Modules.PhotoAlbums
 
                 Image imgPicture = e.Row.FindControl("imgPicture") as Image;
                 imgPicture.Attributes.Add("onError", string.Format("this.src='{0}Resource/images/no_image.png'", ModulePath));
-                if(dr.Thumbnails.IndexOf("http://", StringComparison.CurrentCultureIgnoreCase) >= 0)
+                if(dr.Thumbnails.IndexOf("http://", StringComparison.CurrentCultureIgnoreCase) >= 0 || dr.Thumbnails.IndexOf("https://", StringComparison.CurrentCultureIgnoreCase) >= 0)
                     imgPicture.ImageUrl = dr.Thumbnails;
                 else
                     imgPicture.ImageUrl = string.Format("{0}SkinEffects/{1}/{2}", ModulePath,dr.Name,dr.Thumbnails);

@@ -147,7 +147,7 @@ namespace NorteNor.Modules.PhotoAlbums
             {
                 //获取数据模型
                 XmlDBEntity dataModel = Setting_SkinDB;
-                if (dataModel != null && string.IsNullOrEmpty(dataModel.Name))
+                if (dataModel == null || string.IsNullOrEmpty(dataModel.Name))
                 {
                     
                     return;

@@ -37,7 +37,7 @@ namespace NorteNor.Modules.PhotoAlbums
         {
             //初始化数据模型
             XmlDBEntity model = Setting_SkinDB;
-            if (model != null && string.IsNullOrEmpty(model.Name))
+            if (model == null || string.IsNullOrEmpty(model.Name))
             {
 
                 return;
@@ -82,7 +82,7 @@ namespace NorteNor.Modules.PhotoAlbums
             {
                 imgThemeThumbnails.Attributes.Add("onError", string.Format("this.src='{0}Resource/images/no_image.png'", ModulePath));
                 imgThemeThumbnails.ToolTip = Settings_SkinThemeName;
-                var filevalue = keyValues.Find(r1 => r1.Key.IndexOf(Settings_SkinThemeName, StringComparison.CurrentCultureIgnoreCase) >= 0);
+                var filevalue = keyValues.Find(r1 => r1.Key.Equals(Settings_SkinThemeName, StringComparison.CurrentCultureIgnoreCase));
                 imgThemeThumbnails.ImageUrl = filevalue != null ? filevalue.Value.ToString() : "";
                 imgThemeThumbnails.Visible = true;
             }
@@ -112,7 +112,8 @@ namespace NorteNor.Modules.PhotoAlbums
             SetThemeSettings();
 
             //保存当前信息
-            UpdateModuleSetting("PhotoAlbums_SkinThemeName", ddlThemeName.Items[ddlThemeName.SelectedIndex].Text);
+            if (ddlThemeName.SelectedIndex >= 0)
+                UpdateModuleSetting("PhotoAlbums_SkinThemeName", ddlThemeName.Items[ddlThemeName.SelectedIndex].Text);
         }
 
         /// <summary>

@@ -96,7 +96,7 @@ namespace NorteNor.Modules.PhotoAlbums
 
                 imgPicture.Attributes.Add("onError", string.Format("this.src='{0}Resource/images/no_image.png'", ModulePath));
                 //图片路径
-                if (modelItem.Thumbnails.IndexOf("http://", StringComparison.CurrentCultureIgnoreCase) >= 0)
+                if (modelItem.Thumbnails.IndexOf("http://", StringComparison.CurrentCultureIgnoreCase) >= 0 || modelItem.Thumbnails.IndexOf("https://", StringComparison.CurrentCultureIgnoreCase) >= 0)
                     imgPicture.ImageUrl = modelItem.Thumbnails;
                 else
                     imgPicture.ImageUrl = string.Format("{0}Skins/{1}/{2}", ModulePath, row.Name, modelItem.Thumbnails);
@@ -160,6 +160,10 @@ namespace NorteNor.Modules.PhotoAlbums
                 if (themes != null && themes.Length > 0)
                 {
                     UpdateModuleSetting("PhotoAlbums_SkinThemeName", themes[0].Name);
+                }
+                else
+                {
+                    UpdateModuleSetting("PhotoAlbums_SkinThemeName", "");
                 }
 
                 UpdateModuleSetting("PhotoAlbums_SkinName", btnApply.CommandArgument);

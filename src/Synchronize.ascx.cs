@@ -55,7 +55,7 @@ namespace NorteNor.Modules.PhotoAlbums
                 }
                 else
                 {
-                    mTips.LoadMessage("SynchronizeFilesError", EnumTips.Success, this);
+                    mTips.LoadMessage("SynchronizeFilesError", EnumTips.Error, this);
                     Response.Redirect(xUrl("Synchronize"), false);
                 }
             }
@@ -168,13 +168,13 @@ namespace NorteNor.Modules.PhotoAlbums
             md.FileSize = Convert.ToInt32(SynchronizeFile.Length / 1024);
             md.FileMeta = FileSystemUtils.GetContentType(Path.GetExtension(md.FileName).Replace(".", ""));
             md.FileSuffix = Path.GetExtension(md.FileName).Replace(".", "");
-            md.Name = Path.GetFileName(md.FileName).Replace(Path.GetExtension(md.FileName), "");
+            md.Name = Path.GetFileNameWithoutExtension(md.FileName);
             md.Status = (int)EnumFileStatus.Approved;
 
             //EXIF解析
             try
             {
-                if ("png,gif,jpg,jpeg,bmp".IndexOf(md.FileSuffix) >= 0)
+                if ("png,gif,jpg,jpeg,bmp".IndexOf(md.FileSuffix.ToLower()) >= 0)
                 {
                     using (System.Drawing.Image img = System.Drawing.Image.FromFile(SynchronizeFile.FullName))
                     {

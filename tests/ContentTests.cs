@@ -106,14 +106,17 @@ namespace NorteNor.Modules.PhotoAlbums.Tests
         {
             string drop = Host.Root + "Portals/0/NorteNor_PhotoAlbums/SynchronizeFiles/";
             Directory.CreateDirectory(drop);
-            string[] names = { Unique("drop") + ".jpg", Unique("drop") + ".jpg" };
+            string[] names = { Unique("drop") + ".jpg", Unique("drop") + ".JPG" };
             foreach (string name in names)
                 using (Bitmap bitmap = new Bitmap(40, 30)) bitmap.Save(drop + name, System.Drawing.Imaging.ImageFormat.Jpeg);
+            string bare = Unique("bare");
+            File.WriteAllText(drop + bare, "notes");
 
             Host.Post(Manager + "Synchronize", "admin", new Dictionary<string, string> { { "Synchronize$cmdSynchronizeFiles", "Synchronize" } });
             Host.Request(1, 1);
             List<NorteNor_PhotoAlbums_Photo> photos = names.Select(n => Eventually(() => NorteNor_PhotoAlbums_Photo.FindAll("FileName", n).SingleOrDefault(), p => p != null)).ToList();
             Assert.All(photos, p => Assert.Equal(40, p.ImageWidth));
+            Assert.Single(NorteNor_PhotoAlbums_Photo.FindAll("Name", bare));
             string stored = Host.Root + "Portals/0/NorteNor_PhotoAlbums/1/0/" + names[0];
             Assert.True(Eventually(() => File.Exists(stored), e => e));
 

@@ -78,6 +78,9 @@ namespace NorteNor.Modules.PhotoAlbums.Tests
 
                 Host.Submit(Manager + "Skin_Style", "admin", new Dictionary<string, string> { { "Skin_Style$txtContent", ".pa-title { color: teal; }" }, { "Skin_Style$cmdUpdate", "Save" } });
                 Assert.Equal(".pa-title { color: teal; }", File.ReadAllText(Skins + "Skin_09_Test/Themes/Default/Style.css").Trim());
+
+                Directory.Delete(Skins + "Skin_09_Test/Themes", true);
+                Assert.StartsWith("Location: ", Host.Submit(Manager + "Skin_Options", "admin", new Dictionary<string, string> { { "Skin_Options$cmdUpdate", "Update" } }));
             }
             finally
             {
