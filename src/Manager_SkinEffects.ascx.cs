@@ -138,6 +138,10 @@ namespace NorteNor.Modules.PhotoAlbums
                 {
                     UpdateModuleSetting("PhotoAlbums_SkinEffectThemeName", dirs[0].Name);
                 }
+                else
+                {
+                    UpdateModuleSetting("PhotoAlbums_SkinEffectThemeName", "");
+                }
 
                 UpdateModuleSetting("PhotoAlbums_SkinEffectName", btnApply.CommandArgument);
                 mTips.LoadMessage("SaveEffectSuccess", EnumTips.Success, this, btnApply.CommandArgument);
