@@ -75,7 +75,7 @@ namespace NorteNor.Modules.PhotoAlbums
 
                 Image imgPicture = e.Row.FindControl("imgPicture") as Image;
                 imgPicture.Attributes.Add("onError", string.Format("this.src='{0}Resource/images/no_image.png'", ModulePath));
-                if(dr.Thumbnails.IndexOf("http://", StringComparison.CurrentCultureIgnoreCase) >= 0)
+                if(dr.Thumbnails.IndexOf("http://", StringComparison.CurrentCultureIgnoreCase) >= 0 || dr.Thumbnails.IndexOf("https://", StringComparison.CurrentCultureIgnoreCase) >= 0)
                     imgPicture.ImageUrl = dr.Thumbnails;
                 else
                     imgPicture.ImageUrl = string.Format("{0}SkinEffects/{1}/{2}", ModulePath,dr.Name,dr.Thumbnails);
@@ -137,6 +137,10 @@ namespace NorteNor.Modules.PhotoAlbums
                 if (dirs != null && dirs.Length > 0)
                 {
                     UpdateModuleSetting("PhotoAlbums_SkinEffectThemeName", dirs[0].Name);
+                }
+                else
+                {
+                    UpdateModuleSetting("PhotoAlbums_SkinEffectThemeName", "");
                 }
 
                 UpdateModuleSetting("PhotoAlbums_SkinEffectName", btnApply.CommandArgument);
