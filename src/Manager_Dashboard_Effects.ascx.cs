@@ -86,11 +86,11 @@ namespace NorteNor.Modules.PhotoAlbums
                 XmlDBEntity ST = e.Row.DataItem as XmlDBEntity;
                 Image imgPicture = e.Row.FindControl("imgPicture") as Image;
                 imgPicture.Attributes.Add("onError", string.Format("this.src='{0}Resource/images/no_image.png'", ModulePath));
-                // A thumbnail holding an absolute http address is used as is; otherwise it is
+                // A thumbnail holding an absolute http or https address is used as is; otherwise it is
                 // resolved inside the effect's folder. For example, Name "Slider" and Thumbnails
                 // "thumb.png" give ModulePath + "Effects/Slider/thumb.png", and onError swaps in
                 // no_image.png if it fails to load.
-                if (ST.Thumbnails.IndexOf("http://", StringComparison.CurrentCultureIgnoreCase) >= 0)
+                if (ST.Thumbnails.IndexOf("http://", StringComparison.CurrentCultureIgnoreCase) >= 0 || ST.Thumbnails.IndexOf("https://", StringComparison.CurrentCultureIgnoreCase) >= 0)
                     imgPicture.ImageUrl = ST.Thumbnails;
                 else
                     imgPicture.ImageUrl = string.Format("{0}Effects/{1}/{2}", ModulePath, ST.Name, ST.Thumbnails);
@@ -143,11 +143,15 @@ namespace NorteNor.Modules.PhotoAlbums
                     Plugin.Create();
 
                 DirectoryInfo[] dirs = Plugin.GetDirectories();
-                // When the effect has no theme folders, the stored theme name is left unchanged
-                // and only the effect name is replaced.
+                // When the effect has no theme folders, the stored theme name is cleared, as it
+                // belongs to the previous effect.
                 if (dirs != null && dirs.Length > 0)
                 {
                     UpdateModuleSetting("PhotoAlbums_EffectThemeName", dirs[0].Name);
+                }
+                else
+                {
+                    UpdateModuleSetting("PhotoAlbums_EffectThemeName", "");
                 }
                 UpdateModuleSetting("PhotoAlbums_EffectName", btnApply.CommandArgument);
 
