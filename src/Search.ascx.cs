@@ -48,7 +48,7 @@ namespace NorteNor.Modules.PhotoAlbums
                     Hashtable ht = new Hashtable();                    
                     TemplateFormat xf = new TemplateFormat(this);
                     xf.ViewButton = SearchButton;
-                    liContent.Text = HttpUtility.HtmlDecode(ViewTemplate(XmlDB, "Skin_Search.html", ht, xf));
+                    liContent.Text = ViewTemplate(XmlDB, "Skin_Search.html", ht, xf);
                 }
                 else
                 {

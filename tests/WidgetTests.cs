@@ -23,6 +23,7 @@ namespace NorteNor.Modules.PhotoAlbums.Tests
             Assert.Contains("Bind this search box", Host.Get("Default.aspx?tabid=1", ""));
             Bind(4);
             Assert.Contains("SctlText1", Host.Get("Default.aspx?tabid=1", ""));
+            Assert.Contains("SctlText1\" Value=\"&quot;red&quot; boat\"", Host.Get("Default.aspx?tabid=1&Search=%22red%22+boat", ""));
 
             string sent = Host.Post("Default.aspx?tabid=1", "", new Dictionary<string, string> { { "SctlText1", "red boat" }, { "ctr4$SearchButton", "Search" } });
             Assert.Equal("Location: /Default.aspx?tabid=2&Search=red+boat", sent);
