@@ -143,13 +143,15 @@ namespace NorteNor.Modules.PhotoAlbums.Tests
                 NorteNor_PhotoAlbums_FilterServices counted = NorteNor_PhotoAlbums_FilterServices.FindByID(filter.ID);
                 Assert.Equal(new[] { 2, 1, 0 }, new[] { counted.CheckCount, counted.SpamCount, counted.ErrorCount });
 
-                Comment(album, "Hal", "Agreed", ham);
+                Comment(album, "Hal", "Agreed <b>so</b>", ham);
                 string all = "";
                 for (int i = 0; i < 50 && !all.Contains("From: hal@localhost\r\nTo: admin@localhost"); i++, System.Threading.Thread.Sleep(100))
                     all = string.Join("\n", Directory.GetFiles(mail, "*.eml").Select(File.ReadAllText));
                 Assert.Contains("From: hal@localhost\r\nTo: admin@localhost", all);
                 Assert.Contains("From: hal@localhost\r\nTo: fay@localhost", all);
                 Assert.Contains("guarded album", all);
+                // the mails' bodies (base64) carry the commenter's text encoded
+                Assert.Contains("Agreed &lt;b&gt;so&lt;/b&gt;", string.Join("\n", Directory.GetFiles(mail, "*.eml").Select(f => System.Text.Encoding.UTF8.GetString(Convert.FromBase64String(File.ReadAllText(f).Split(new[] { "\r\n\r\n" }, 2, StringSplitOptions.None)[1])))));
                 Host.Post("DesktopModules/NorteNor_PhotoAlbums/Index_Manager.aspx?PortalId=0&TabId=2&ModuleId=1&Token=Comments", "admin", new Dictionary<string, string> { { "Checkbox", ham.ID.ToString() }, { "Comments$ddlStatus", "2" }, { "Comments$btnApply", "Apply" } });
                 Assert.Equal(2, Comment(album, "Ivo", "Nice light in these").Status);
             }
