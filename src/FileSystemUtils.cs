@@ -64,6 +64,14 @@ namespace NorteNor.Modules.PhotoAlbums
             }
         }
 
+        /// <summary>
+        /// A file type the portal accepts: its extension (no dot) is one of DNN's Host.FileExtensions
+        /// </summary>
+        public static bool IsAllowedExtension(string extension)
+        {
+            return ("," + Host.FileExtensions.ToLower() + ",").IndexOf("," + extension.ToLower() + ",") != -1;
+        }
+
 		/// <summary>
         /// 文件上传
         /// </summary>
@@ -75,7 +83,7 @@ namespace NorteNor.Modules.PhotoAlbums
             FileName = Path.GetFileName(FileName.Replace("\\", "/"));
 
             string cExt = System.IO.Path.GetExtension(FileName).Replace(".", "");
-            if ((("," + Host.FileExtensions.ToLower() + ",")).IndexOf("," + cExt.ToLower() + ",") == -1)
+            if (!IsAllowedExtension(cExt))
                 throw new InvalidDataException(string.Format(Localization.GetString("RestrictedFileType"), FileName, Host.FileExtensions.Replace(",", ", *.")));
             string newFileName = FileName;
 
@@ -101,7 +109,7 @@ namespace NorteNor.Modules.PhotoAlbums
             FileName = Path.GetFileName(FileName.Replace("\\", "/"));
 
             string cExt = System.IO.Path.GetExtension(FileName).Replace(".", "");
-            if ((("," + Host.FileExtensions.ToLower() + ",")).IndexOf("," + cExt.ToLower() + ",") == -1)
+            if (!IsAllowedExtension(cExt))
                 throw new InvalidDataException(string.Format(Localization.GetString("RestrictedFileType"), FileName, Host.FileExtensions.Replace(",", ", *.")));
             string newFileName = FileName;
 
@@ -237,7 +245,7 @@ namespace NorteNor.Modules.PhotoAlbums
                             if (!string.IsNullOrEmpty(FileName))
                             {
                                 string FileExtension = Path.GetExtension(FileName).Replace(".", "");
-                                if (((("," + Host.FileExtensions.ToLower() + ",")).IndexOf("," + FileExtension.ToLower() + ",") != -1 || blnSuperUser))
+                                if (IsAllowedExtension(FileExtension) || blnSuperUser)
                                 {
                                     //在 DestFolder 内创建路径
                                     FileStream strmStreamer = null;

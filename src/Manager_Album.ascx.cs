@@ -184,7 +184,7 @@ namespace NorteNor.Modules.PhotoAlbums
                 NorteNor_PhotoAlbums_Album Album = NorteNor_PhotoAlbums_Album.FindByKeyForEdit(AlbumID);
 
                 Album.Status = (int)EnumAlbumStatus.RecycleBin;
-                if (Album != null && Album.ID > 0 && (IsAdministrator || IsAdmin || Album.CreateUser == UserId) && Album.Update() > 0)
+                if (Album != null && Album.ID > 0 && CanManageAlbum(Album) && Album.Update() > 0)
                 {
                     mTips.LoadMessage("DeleteAlbumSuccess", EnumTips.Success, this, Album.Title);
                     Response.Redirect(xUrl("AlbumList"), false);
@@ -388,7 +388,7 @@ namespace NorteNor.Modules.PhotoAlbums
         {
             bool Result = false;
             Album = AlbumItem;
-            if (Album.ID > 0 && !IsAdministrator && !IsAdmin && Album.CreateUser != UserId)
+            if (Album.ID > 0 && !CanManageAlbum(Album))
                 return false;
             Album.Title = this.txtTitle.Text;
             Album.Summary = this.txtSummary.Text;

@@ -200,11 +200,6 @@ namespace NorteNor.Modules.PhotoAlbums
             return QParams;
         }
 
-        private bool CanManageAlbum(NorteNor_PhotoAlbums_Album aObj)
-        {
-            return this.IsAdministrator || this.IsAdmin || aObj.CreateUser == this.UserId;
-        }
-
 
         #region 事件
         /// <summary>

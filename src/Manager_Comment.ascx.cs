@@ -70,16 +70,6 @@ namespace NorteNor.Modules.PhotoAlbums
             }
         }
 
-        /// <summary>
-        /// Whether the comment list shows the comment: one of the module's, and for a non-administrator
-        /// only one on his own albums (Manager_CommentList.BindSearch)
-        /// </summary>
-        private bool IsInCommentScope(NorteNor_PhotoAlbums_Comments comment)
-        {
-            return comment.ID > 0 && comment.ModuleId == ModuleId
-                && (IsAdministrator || IsAdmin || NorteNor_PhotoAlbums_Album.FindByKeyForEdit(comment.AlbumID).CreateUser == UserId);
-        }
-
         protected void cmdCancel_Click(object sender, EventArgs e)
         {
             Response.Redirect(xUrl("Comments"), false);

@@ -340,8 +340,7 @@ namespace NorteNor.Modules.PhotoAlbums
                         if (int.TryParse(arrValueList[i], out tempValue))
                         {
                             NorteNor_PhotoAlbums_Comments modelEdit = NorteNor_PhotoAlbums_Comments.FindByKeyForEdit(tempValue);
-                            if (modelEdit != null && modelEdit.ID > 0 && modelEdit.ModuleId == ModuleId
-                                && (IsAdministrator || IsAdmin || NorteNor_PhotoAlbums_Album.FindByKeyForEdit(modelEdit.AlbumID).CreateUser == UserId))
+                            if (modelEdit != null && IsInCommentScope(modelEdit))
                             {
                                 if (ddlStatusValue == 3)
                                 {

@@ -204,7 +204,7 @@ namespace NorteNor.Modules.PhotoAlbums
             pPhoto.FileName = Path.GetFileName(inputStream.FileName);
             pPhoto.FileSize = inputStream.ContentLength / 1024;
             pPhoto.FileMeta = FileSystemUtils.GetContentType(Path.GetExtension(pPhoto.FileName).Replace(".", ""));
-            if (("," + Host.FileExtensions.ToLower() + ",").IndexOf("," + Path.GetExtension(pPhoto.FileName).Replace(".", "").ToLower() + ",") == -1)
+            if (!FileSystemUtils.IsAllowedExtension(Path.GetExtension(pPhoto.FileName).Replace(".", "")))
             {
                 statuses.Add(new Resource_FilesStatus(pPhoto, PortalSettings));
                 return;
@@ -285,7 +285,7 @@ namespace NorteNor.Modules.PhotoAlbums
                 pPhoto.FileSize = file.ContentLength / 1024;
                 pPhoto.FileSuffix = Path.GetExtension(pPhoto.FileName).Replace(".","");
                 pPhoto.FileMeta = FileSystemUtils.GetContentType(pPhoto.FileSuffix);
-                if (("," + Host.FileExtensions.ToLower() + ",").IndexOf("," + pPhoto.FileSuffix.ToLower() + ",") == -1)
+                if (!FileSystemUtils.IsAllowedExtension(pPhoto.FileSuffix))
                 {
                     // a file type the portal refuses is not saved; its status carries the error
                     statuses.Add(new Resource_FilesStatus(pPhoto, PortalSettings));

@@ -166,7 +166,7 @@ namespace NorteNor.Modules.PhotoAlbums
                 DataItem.Name = DataItem.FileName.Remove(DataItem.FileName.LastIndexOf("."));
                 DataItem.FileSuffix = Path.GetExtension(DataItem.FileName).Replace(".", "");
                 // a file type the portal refuses is not saved
-                if (("," + DotNetNuke.Entities.Host.Host.FileExtensions.ToLower() + ",").IndexOf("," + DataItem.FileSuffix.ToLower() + ",") == -1)
+                if (!FileSystemUtils.IsAllowedExtension(DataItem.FileSuffix))
                     return string.Format("error: {0} Upload error!", DataItem.FileName);
                 DataItem.Status = (int)Photo_Status.Normal;
                 try

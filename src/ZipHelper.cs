@@ -7,7 +7,6 @@
  */
 using System;
 using System.IO;
-using DotNetNuke.Entities.Host;
 using DotNetNuke.Entities.Portals;
 using ICSharpCode.SharpZipLib.Zip;
 
@@ -90,8 +89,7 @@ namespace NorteNor.Modules.PhotoAlbums
             PortalSettings settings = PortalController.GetCurrentPortalSettings();
             if (settings != null && settings.ActiveTab != null && settings.ActiveTab.ParentId == settings.SuperTabId)
                 return true;
-            string extension = Path.GetExtension(fileName).Replace(".", "").ToLower();
-            return ("," + Host.FileExtensions.ToLower() + ",").IndexOf("," + extension + ",") != -1;
+            return FileSystemUtils.IsAllowedExtension(Path.GetExtension(fileName).Replace(".", ""));
         }
 
         /// <summary>

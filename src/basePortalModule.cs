@@ -381,6 +381,24 @@ namespace NorteNor.Modules.PhotoAlbums
         }
 
         /// <summary>
+        /// Whether the current user may manage the album: an administrator, a manager, or its author
+        /// </summary>
+        public bool CanManageAlbum(NorteNor_PhotoAlbums_Album aObj)
+        {
+            return this.IsAdministrator || this.IsAdmin || aObj.CreateUser == this.UserId;
+        }
+
+        /// <summary>
+        /// Whether the comment lies in the comment list's scope: one of the module's, and for a non-administrator
+        /// only one on his own albums (Manager_CommentList.BindSearch)
+        /// </summary>
+        public bool IsInCommentScope(NorteNor_PhotoAlbums_Comments comment)
+        {
+            return comment.ID > 0 && comment.ModuleId == ModuleId
+                && (IsAdministrator || IsAdmin || NorteNor_PhotoAlbums_Album.FindByKeyForEdit(comment.AlbumID).CreateUser == UserId);
+        }
+
+        /// <summary>
         /// The licence record, read once for the control
         /// </summary>
         public AuthorizationEntity Authorization
