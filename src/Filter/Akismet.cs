@@ -2,8 +2,7 @@
  * Client of the Akismet comment spam service, speaking its public REST protocol (version 1.1): each
  * call is a form-encoded POST to "1.1/verify-key", "1.1/comment-check", "1.1/submit-spam" or
  * "1.1/submit-ham" under the service address, carrying api_key, blog and the fields of an
- * AkismetComment. The service address is the appSetting "AkismetServer" (the host points it at a
- * stand-in of the service on this machine); the four-argument constructor takes it directly.
+ * AkismetComment. The service address is the appSetting "AkismetServer".
  * verify-key answers "valid" or "invalid"; comment-check answers "true" (spam) or "false"; the submit
  * calls answer a thank-you line. Any other answer, such as "invalid" for a refused key, raises an
  * AkismetException carrying the service's X-akismet-debug-help text, as do HTTP errors; a service
