@@ -516,8 +516,8 @@ namespace NorteNor.Modules.PhotoAlbums
     }
 
     /// <summary>
-    /// January is 1, so each value equals its calendar month number: for example, 8 is the member
-    /// Aguest, labelled "August". No member has value 0.
+    /// January is 1, so each value equals its calendar month number: for example, 8 is August.
+    /// No member has value 0.
     /// </summary>
     public enum EnumMonth
     {
@@ -557,10 +557,10 @@ namespace NorteNor.Modules.PhotoAlbums
         [TextAttribute("July")]
         July,
         /// <summary>
-        /// Agust
+        /// August
         /// </summary>
         [TextAttribute("August")]
-        Aguest,
+        August,
         /// <summary>
         /// September
         /// </summary>

@@ -195,9 +195,9 @@ namespace NorteNor.Modules.PhotoAlbums
             string res = string.Empty;
             QueryParam qp = new QueryParam();
             qp.OrderType = 0;
-            int pagecount = 0;
+            int recordCount = 0;
             qp.Where.Add(new SearchParam("ModuleId", ModuleID, SearchType.Equal));
-            List<NorteNor_PhotoAlbums_Album> AlbumList = NorteNor_PhotoAlbums_Album.FindAll(qp, out pagecount);
+            List<NorteNor_PhotoAlbums_Album> AlbumList = NorteNor_PhotoAlbums_Album.FindAll(qp, out recordCount);
 
             if (AlbumList != null && AlbumList.Count > 0)
             {

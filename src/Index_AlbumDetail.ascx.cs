@@ -353,25 +353,25 @@ namespace NorteNor.Modules.PhotoAlbums
                     {
                         TemplateFormat xf = new TemplateFormat(this);
                         Literal liStructured = new Literal();
-                        StringBuilder body2 = new StringBuilder();
-                        body2.AppendFormat("<meta property=\"og:title\" content=\"{0}\" />", HttpUtility.HtmlAttributeEncode(DataItem.Title.Trim())).AppendLine();
-                        body2.AppendFormat("<meta property=\"og:url\" content=\"{0}\" />", HttpUtility.HtmlAttributeEncode(xf.GoUrl(DataItem))).AppendLine();
-                        body2.AppendFormat("<meta property=\"og:image\" content=\"{0}\" />", HttpUtility.HtmlAttributeEncode(xf.ViewPicture(DataItem))).AppendLine();
-                        body2.AppendFormat("<meta property=\"og:type\" content=\"article\" />").AppendLine();
-                        body2.AppendFormat("<meta property=\"og:site_name\" content=\"{0}\" />", HttpUtility.HtmlAttributeEncode(PortalSettings.PortalName)).AppendLine();
+                        StringBuilder sbStructured = new StringBuilder();
+                        sbStructured.AppendFormat("<meta property=\"og:title\" content=\"{0}\" />", HttpUtility.HtmlAttributeEncode(DataItem.Title.Trim())).AppendLine();
+                        sbStructured.AppendFormat("<meta property=\"og:url\" content=\"{0}\" />", HttpUtility.HtmlAttributeEncode(xf.GoUrl(DataItem))).AppendLine();
+                        sbStructured.AppendFormat("<meta property=\"og:image\" content=\"{0}\" />", HttpUtility.HtmlAttributeEncode(xf.ViewPicture(DataItem))).AppendLine();
+                        sbStructured.AppendFormat("<meta property=\"og:type\" content=\"article\" />").AppendLine();
+                        sbStructured.AppendFormat("<meta property=\"og:site_name\" content=\"{0}\" />", HttpUtility.HtmlAttributeEncode(PortalSettings.PortalName)).AppendLine();
 
-                        body2.AppendFormat("<meta itemprop=\"ratingCount\" content=\"{0}\" />", DataItem.ViewCount).AppendLine();
-                        body2.AppendFormat("<meta property=\"og:reviewcount\" content=\"{0}\" />", DataItem.ViewCount).AppendLine();
+                        sbStructured.AppendFormat("<meta itemprop=\"ratingCount\" content=\"{0}\" />", DataItem.ViewCount).AppendLine();
+                        sbStructured.AppendFormat("<meta property=\"og:reviewcount\" content=\"{0}\" />", DataItem.ViewCount).AppendLine();
 
-                        body2.AppendFormat("<meta property=\"og:description\" content=\"{0}\" />", HttpUtility.HtmlAttributeEncode(xf.ViewSummary(DataItem, 250,"").Trim())).AppendLine();
+                        sbStructured.AppendFormat("<meta property=\"og:description\" content=\"{0}\" />", HttpUtility.HtmlAttributeEncode(xf.ViewSummary(DataItem, 250,"").Trim())).AppendLine();
 
-                        body2.AppendFormat("<meta name=\"twitter:card\" content=\"{0}\" />", "summary").AppendLine();
-                        body2.AppendFormat("<meta name=\"twitter:title\" content=\"{0}\" />", HttpUtility.HtmlAttributeEncode(DataItem.Title.Trim())).AppendLine();
-                        body2.AppendFormat("<meta name=\"twitter:url\" content=\"{0}\" />", HttpUtility.HtmlAttributeEncode(xf.GoUrl(DataItem))).AppendLine();
-                        body2.AppendFormat("<meta name=\"twitter:description\" content=\"{0}\" />", HttpUtility.HtmlAttributeEncode(xf.ViewSummary(DataItem, 250, "").Trim())).AppendLine();
-                        body2.AppendFormat("<meta name=\"twitter:image\" content=\"{0}\" />", HttpUtility.HtmlAttributeEncode(xf.ViewPicture(DataItem))).AppendLine();
+                        sbStructured.AppendFormat("<meta name=\"twitter:card\" content=\"{0}\" />", "summary").AppendLine();
+                        sbStructured.AppendFormat("<meta name=\"twitter:title\" content=\"{0}\" />", HttpUtility.HtmlAttributeEncode(DataItem.Title.Trim())).AppendLine();
+                        sbStructured.AppendFormat("<meta name=\"twitter:url\" content=\"{0}\" />", HttpUtility.HtmlAttributeEncode(xf.GoUrl(DataItem))).AppendLine();
+                        sbStructured.AppendFormat("<meta name=\"twitter:description\" content=\"{0}\" />", HttpUtility.HtmlAttributeEncode(xf.ViewSummary(DataItem, 250, "").Trim())).AppendLine();
+                        sbStructured.AppendFormat("<meta name=\"twitter:image\" content=\"{0}\" />", HttpUtility.HtmlAttributeEncode(xf.ViewPicture(DataItem))).AppendLine();
 
-                        liStructured.Text = body2.ToString();
+                        liStructured.Text = sbStructured.ToString();
                         HttpContext.Current.Items.Add("Structured", "true");
                         CSS.Controls.Add(liStructured);
                     }
@@ -456,7 +456,7 @@ namespace NorteNor.Modules.PhotoAlbums
         #endregion
 
         #region 根据排序规则获区当前对象的上一篇和下一篇
-        public NorteNor_PhotoAlbums_Album PreviousAndNext(NorteNor_PhotoAlbums_Album DataItem, string AlbumType)
+        public NorteNor_PhotoAlbums_Album PreviousAndNext(NorteNor_PhotoAlbums_Album DataItem, string Direction)
         {
             QueryParam qp = new QueryParam();
             qp.Orderfld = "ID";
@@ -484,7 +484,7 @@ namespace NorteNor.Modules.PhotoAlbums
                 qp.Where.Add(new SearchParam("ViewStatus", 0, SearchType.Equal));
             }
             NorteNor_PhotoAlbums_Album ArticleItem = new NorteNor_PhotoAlbums_Album();
-            if (AlbumType.ToLower() == "next")
+            if (Direction.ToLower() == "next")
             {
                 qp.OrderType = 1;
                 qp.Where.Add(new SearchParam("ID", DataItem.ID, SearchType.Lt));

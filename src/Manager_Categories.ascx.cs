@@ -126,8 +126,8 @@ namespace NorteNor.Modules.PhotoAlbums
         private int Compare(NorteNor_PhotoAlbums_Categorys info1, NorteNor_PhotoAlbums_Categorys info2)
         {
             int result;
-            CaseInsensitiveComparer reverse = new CaseInsensitiveComparer();
-            result = reverse.Compare(info1.Sort, info2.Sort);
+            CaseInsensitiveComparer comparer = new CaseInsensitiveComparer();
+            result = comparer.Compare(info1.Sort, info2.Sort);
             return result;
         }
         private void BindDataItem()

@@ -77,12 +77,12 @@ namespace NorteNor.Modules.PhotoAlbums
 
             lblRecordCount.Text = String.Format("{0} {2} / {1} {3}", recordCount, RecordPages, ViewResourceText("Title_Items", "Items"), ViewResourceText("Title_Pages", "Pages"));
 
-            bool isAdmin = (!IsAdministrator && !IsAdmin);
+            bool onlyOwnAlbums = (!IsAdministrator && !IsAdmin);
 
-            hlAllComments.Text = String.Format("{1} ({0})", NorteNor_PhotoAlbums_Comments.FindCountByStatus(ModuleId, -1, isAdmin, UserId), ViewResourceText("hlAllComments", "All"));
-            hlApprovedComment.Text = String.Format("{1} ({0})", NorteNor_PhotoAlbums_Comments.FindCountByStatus(ModuleId, (int)EnumCommentStatus.Approved, isAdmin, UserId), ViewResourceText("hlApprovedComment", "Approved"));
-            hlPendingComment.Text = String.Format("{1} ({0})", NorteNor_PhotoAlbums_Comments.FindCountByStatus(ModuleId, (int)EnumCommentStatus.Pending, isAdmin, UserId), ViewResourceText("hlPendingComment", "Pending"));
-            hlSpamComment.Text = String.Format("{1} ({0})", NorteNor_PhotoAlbums_Comments.FindCountByStatus(ModuleId, (int)EnumCommentStatus.Spam, isAdmin, UserId), ViewResourceText("hlSpamComment", "Spam"));
+            hlAllComments.Text = String.Format("{1} ({0})", NorteNor_PhotoAlbums_Comments.FindCountByStatus(ModuleId, -1, onlyOwnAlbums, UserId), ViewResourceText("hlAllComments", "All"));
+            hlApprovedComment.Text = String.Format("{1} ({0})", NorteNor_PhotoAlbums_Comments.FindCountByStatus(ModuleId, (int)EnumCommentStatus.Approved, onlyOwnAlbums, UserId), ViewResourceText("hlApprovedComment", "Approved"));
+            hlPendingComment.Text = String.Format("{1} ({0})", NorteNor_PhotoAlbums_Comments.FindCountByStatus(ModuleId, (int)EnumCommentStatus.Pending, onlyOwnAlbums, UserId), ViewResourceText("hlPendingComment", "Pending"));
+            hlSpamComment.Text = String.Format("{1} ({0})", NorteNor_PhotoAlbums_Comments.FindCountByStatus(ModuleId, (int)EnumCommentStatus.Spam, onlyOwnAlbums, UserId), ViewResourceText("hlSpamComment", "Spam"));
 
             gvCommentList.DataSource = list;
             gvCommentList.DataBind();

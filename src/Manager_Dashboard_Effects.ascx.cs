@@ -83,37 +83,37 @@ namespace NorteNor.Modules.PhotoAlbums
         {
             if (e.Row.RowType == DataControlRowType.DataRow)
             {
-                XmlDBEntity ST = e.Row.DataItem as XmlDBEntity;
+                XmlDBEntity effect = e.Row.DataItem as XmlDBEntity;
                 Image imgPicture = e.Row.FindControl("imgPicture") as Image;
                 imgPicture.Attributes.Add("onError", string.Format("this.src='{0}Resource/images/no_image.png'", ModulePath));
                 // A thumbnail holding an absolute http or https address is used as is; otherwise it is
                 // resolved inside the effect's folder. For example, Name "Slider" and Thumbnails
                 // "thumb.png" give ModulePath + "Effects/Slider/thumb.png", and onError swaps in
                 // no_image.png if it fails to load.
-                if (ST.Thumbnails.IndexOf("http://", StringComparison.CurrentCultureIgnoreCase) >= 0 || ST.Thumbnails.IndexOf("https://", StringComparison.CurrentCultureIgnoreCase) >= 0)
-                    imgPicture.ImageUrl = ST.Thumbnails;
+                if (effect.Thumbnails.IndexOf("http://", StringComparison.CurrentCultureIgnoreCase) >= 0 || effect.Thumbnails.IndexOf("https://", StringComparison.CurrentCultureIgnoreCase) >= 0)
+                    imgPicture.ImageUrl = effect.Thumbnails;
                 else
-                    imgPicture.ImageUrl = string.Format("{0}Effects/{1}/{2}", ModulePath, ST.Name, ST.Thumbnails);
+                    imgPicture.ImageUrl = string.Format("{0}Effects/{1}/{2}", ModulePath, effect.Name, effect.Thumbnails);
 
                 Label labName = e.Row.FindControl("labName") as Label;
                 Label labDescription = e.Row.FindControl("labDescription") as Label;
                 Label labVersion = e.Row.FindControl("labVersion") as Label;
-                labName.Text = ST.Name;
-                labDescription.Text = ST.Description;
-                labVersion.Text = ST.Version;
+                labName.Text = effect.Name;
+                labDescription.Text = effect.Description;
+                labVersion.Text = effect.Version;
 
-                if (!string.IsNullOrEmpty(ST.DemoUrl))
+                if (!string.IsNullOrEmpty(effect.DemoUrl))
                 {
                     Literal LiDemoUrl = e.Row.FindControl("LiDemoUrl") as Literal;
-                    LiDemoUrl.Text = string.Format("<a href=\"{0}\" target=\"_blank\" class=\"btn btn-default btn-sm\"><i class=\"fa clip-link\"></i> {1}</a>", ST.DemoUrl, ViewResourceText("labDemoUrl", "Demo Url"));
+                    LiDemoUrl.Text = string.Format("<a href=\"{0}\" target=\"_blank\" class=\"btn btn-default btn-sm\"><i class=\"fa clip-link\"></i> {1}</a>", effect.DemoUrl, ViewResourceText("labDemoUrl", "Demo Url"));
                 }
                 LinkButton btnApply = e.Row.FindControl("btnApply") as LinkButton;
                 HyperLink hlThemeName = e.Row.FindControl("hlThemeName") as HyperLink;
-                btnApply.CommandArgument = ST.Name;
+                btnApply.CommandArgument = effect.Name;
                 // The row for the currently applied effect gets a disabled stop button and a link
                 // to its theme options. Every other row gets an enabled play button and no theme
                 // link.
-                if (!string.IsNullOrEmpty(Settings_EffectName) && Settings_EffectName == ST.Name)
+                if (!string.IsNullOrEmpty(Settings_EffectName) && Settings_EffectName == effect.Name)
                 {
                     btnApply.Text = string.Format("<i class=\"fa fa-stop\"></i> {1}", ModulePath, DotNetNuke.Services.Localization.Localization.GetString("btnApply_Stop", base.LocalResourceFile));
                     btnApply.Enabled = false;

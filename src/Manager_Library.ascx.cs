@@ -69,24 +69,24 @@ namespace NorteNor.Modules.PhotoAlbums
         /// </summary>
         private void BindDataList()
         {
-            var dt =  new QueryParam();
-            dt.OrderType = OrderType;
+            var qp =  new QueryParam();
+            qp.OrderType = OrderType;
             if (!String.IsNullOrEmpty(Orderfld))
             {
-                dt.Orderfld = Orderfld;
+                qp.Orderfld = Orderfld;
             }
             else
             {
-                dt.Orderfld =  "ID";
+                qp.Orderfld =  "ID";
             }
 
             int totalCount = 0;
-            dt.PageSize = this.ManagerPageSize;
-            dt.PageIndex = PageIndex;
-            dt.Where = BindSearch();
-            List<NorteNor_PhotoAlbums_Photo> news = NorteNor_PhotoAlbums_Photo.FindAll(dt,out totalCount);
-            dt.RecordCount = totalCount;
-            RecordPages = dt.Pages;
+            qp.PageSize = this.ManagerPageSize;
+            qp.PageIndex = PageIndex;
+            qp.Where = BindSearch();
+            List<NorteNor_PhotoAlbums_Photo> photos = NorteNor_PhotoAlbums_Photo.FindAll(qp,out totalCount);
+            qp.RecordCount = totalCount;
+            RecordPages = qp.Pages;
             lblRecordCount.Text = string.Format("{0} {2} / {1} {3}", totalCount, RecordPages, ViewResourceText("Title_Items", "Items"), ViewResourceText("Title_Pages", "Pages"));
             hlFileMateAll.Text = string.Format("{1} ({0})", NorteNor_PhotoAlbums_Photo.FindCountByType(0, (int)EnumAlbumPhotoTypes.All), ViewResourceText("hlFileMateAll", "All"));
             hlFileMateImage.Text = string.Format("{1} ({0})", NorteNor_PhotoAlbums_Photo.FindCountByType(0, (int)EnumAlbumPhotoTypes.Images), ViewResourceText("hlFileMateImage", "Image"));
@@ -94,7 +94,7 @@ namespace NorteNor.Modules.PhotoAlbums
             hlFileMateVideo.Text = string.Format("{1} ({0})", NorteNor_PhotoAlbums_Photo.FindCountByType(0, (int)EnumAlbumPhotoTypes.Video), ViewResourceText("hlFileMateVideo", "Video"));
             hlFileMateDoc.Text = string.Format("{1} ({0})", NorteNor_PhotoAlbums_Photo.FindCountByType(0, (int)EnumFileType.Txt), ViewResourceText("hlFileMateDoc", "Doc"));
 
-            gvCommentList.DataSource = news;
+            gvCommentList.DataSource = photos;
             gvCommentList.DataBind();
             this.BindGridViewEmpty(gvCommentList, new NorteNor_PhotoAlbums_Photo());
         }
@@ -148,23 +148,23 @@ namespace NorteNor.Modules.PhotoAlbums
         /// <returns></returns>
         private List<SearchParam> BindSearch()
         {
-            var ails = new List<SearchParam>();
+            var searchParams = new List<SearchParam>();
 
-            ails.Add( new SearchParam("PortalId", PortalId, SearchType.Equal));
+            searchParams.Add( new SearchParam("PortalId", PortalId, SearchType.Equal));
             if (!IsAdministrator && !IsAdmin)
             {
-                ails.Add(new SearchParam("LastUser", UserId, SearchType.Equal));
+                searchParams.Add(new SearchParam("LastUser", UserId, SearchType.Equal));
             }
             if (FileType >= 0)
             {
-                ails = NorteNor_PhotoAlbums_Photo.ByType(ails, FileType);
+                searchParams = NorteNor_PhotoAlbums_Photo.ByType(searchParams, FileType);
             }
             if (!String.IsNullOrEmpty(Search_Title))
             {
                 txtSearch.Text = HttpUtility.UrlDecode(Search_Title);
-                ails.Add(new SearchParam("Name", HttpUtility.UrlDecode(Search_Title), SearchType.Like));
+                searchParams.Add(new SearchParam("Name", HttpUtility.UrlDecode(Search_Title), SearchType.Like));
             }
-            return ails;
+            return searchParams;
         }
 
         /// <summary>
@@ -225,7 +225,7 @@ namespace NorteNor.Modules.PhotoAlbums
         /// <param name="e"></param>
         protected void gvCommentList_RowCreated(object sender, GridViewRowEventArgs e)
         {
-            int ParentID = 0;
+            int photoId = 0;
             if (e.Row.RowType == DataControlRowType.Header)
             {
                 TableCell tbAll = new TableCell();
@@ -247,10 +247,10 @@ namespace NorteNor.Modules.PhotoAlbums
             }
             else
             {
-                ParentID = Convert.ToInt32(DataBinder.Eval(e.Row.DataItem, "ID"));
+                photoId = Convert.ToInt32(DataBinder.Eval(e.Row.DataItem, "ID"));
                 TableCell tbSingle = new TableCell();
                 tbSingle.Width = Unit.Pixel(5);
-                tbSingle.Text = string.Format("<label> <input name='Checkbox' id='Checkbox' value='{0}' type='checkbox' type-item=\"true\" class=\"input_text\" /></label>", ParentID);
+                tbSingle.Text = string.Format("<label> <input name='Checkbox' id='Checkbox' value='{0}' type='checkbox' type-item=\"true\" class=\"input_text\" /></label>", photoId);
                 e.Row.Cells.AddAt(0, tbSingle); 
             }
 
@@ -402,13 +402,13 @@ namespace NorteNor.Modules.PhotoAlbums
                 {
                     var idss = WebHelper.GetStringParam(Request, "Checkbox", "");
                     string[] ids = idss.Split(',');
-                    int num = 0;
+                    int photoId = 0;
                     mTips.IsPostBack = true;
                     for (int i = 0; i < ids.Length; i++)
                     {
-                        if (int.TryParse(ids[i], out num))
+                        if (int.TryParse(ids[i], out photoId))
                         {
-                            var item = NorteNor_PhotoAlbums_Photo.FindByKeyForEdit(num);
+                            var item = NorteNor_PhotoAlbums_Photo.FindByKeyForEdit(photoId);
                             if (item != null && item.ID > 0 && IsInLibraryScope(item.ID))
                             {
                                 var path = Server.MapPath(GetPhotoPath(item));

@@ -58,14 +58,14 @@ namespace NorteNor.Modules.PhotoAlbums
                 ZipHelper zh = new ZipHelper();
 
                 string msg = string.Empty;
-                System.Web.HttpPostedFile imgChangeHanderlPostData = fuThemeFile.PostedFile;
+                System.Web.HttpPostedFile file = fuThemeFile.PostedFile;
                 string filename = fuThemeFile.FileName.Replace(".zip", "");
 
                 string path = Server.MapPath(string.Format("{0}SkinEffects/{1}/Themes/{2}/", ModulePath, Settings_SkinEffectName, filename));
                 DirectoryInfo dir = new DirectoryInfo(path);
                 if (!dir.Exists) dir.Create();
 
-                zh.UnZipDir(imgChangeHanderlPostData.InputStream, dir.FullName, string.Empty, ref msg);
+                zh.UnZipDir(file.InputStream, dir.FullName, string.Empty, ref msg);
 
                 mTips.LoadMessage("ImportThemeSuccess", EnumTips.Success, this, filename);
                 Response.Redirect(xUrl("Effect_Install"), false);

@@ -88,7 +88,7 @@ namespace NorteNor.Modules.PhotoAlbums
                 {
                     //获取路径
 					HttpPostedFile file = fuThemeFile.PostedFile;
-                    string filepName = fuThemeFile.FileName.Replace(".zip", "");
+                    string packageName = fuThemeFile.FileName.Replace(".zip", "");
                     string fileRoot = Server.MapPath(string.Format("{0}Skins/", ModulePath));
                     //不存在则新建
                     System.IO.DirectoryInfo folder = new System.IO.DirectoryInfo(fileRoot);
@@ -110,7 +110,7 @@ namespace NorteNor.Modules.PhotoAlbums
                             tempFile.Delete();
                     }
 
-                    mTips.LoadMessage("ImportThemeSuccess", EnumTips.Success, this, filepName);
+                    mTips.LoadMessage("ImportThemeSuccess", EnumTips.Success, this, packageName);
                     Response.Redirect(xUrl("Skin_Skins"), false);
 
                 }

@@ -185,11 +185,11 @@ namespace NorteNor.Modules.PhotoAlbums
 		/// wanted "5,7" keeps 5, inserts 7, deletes 3 and returns 2. Links of other types are never
 		/// read, so they are never touched.
 		/// </summary>
-		public static Int32 Update(int ArticleID, string PictureIDs,int FileTye)
+		public static Int32 Update(int AlbumID, string PictureIDs,int FileType)
 		{
-			Int32 flag=0;
+			Int32 changes=0;
 			//读取现有的列表，用于进行比较。
-			List<NorteNor_PhotoAlbums_AlbumPhoto> relationList=FindAllByAlbumID(ArticleID,FileTye);
+			List<NorteNor_PhotoAlbums_AlbumPhoto> relationList=FindAllByAlbumID(AlbumID,FileType);
 
 			//对现有图片集合进行操作
 			if(!String.IsNullOrEmpty(PictureIDs)){
@@ -224,17 +224,17 @@ namespace NorteNor.Modules.PhotoAlbums
 					// A non-numeric id throws here. Any inserts made before it are kept, and no
 					// deletes have run yet.
 					entity.PhotoID=Convert.ToInt32(pictureID);
-					entity.AlbumID=ArticleID;
-					entity.Type=FileTye;
+					entity.AlbumID=AlbumID;
+					entity.Type=FileType;
 					entity.Insert();
 
-					flag++;
+					changes++;
 				}
 				//从数据库中删除已经移除的数据项
 				foreach(NorteNor_PhotoAlbums_AlbumPhoto item in relationList){
 					// Unlike the branch below, deletions here are added to the returned count.
 					item.Delete();
-					flag++;
+					changes++;
 				}
 			}else{
 				//为空则全部删除
@@ -245,7 +245,7 @@ namespace NorteNor.Modules.PhotoAlbums
 				}
 			}
 
-			return flag;
+			return changes;
 		}
 		
 		/// <summary>
@@ -305,8 +305,8 @@ namespace NorteNor.Modules.PhotoAlbums
 			
 			//并且之前的记录也要删除
 			
-			List<NorteNor_PhotoAlbums_AlbumPhoto> path=FindAllByAlbumID(AlbumID,-1);
-			foreach(NorteNor_PhotoAlbums_AlbumPhoto item in path){
+			List<NorteNor_PhotoAlbums_AlbumPhoto> links=FindAllByAlbumID(AlbumID,-1);
+			foreach(NorteNor_PhotoAlbums_AlbumPhoto item in links){
 				// Only deletes that report affected rows are counted.
 				if(item.Delete()>0){
 					count++;
@@ -332,8 +332,8 @@ namespace NorteNor.Modules.PhotoAlbums
 			Int32 TotalCount=0;
 			//并且之前的记录也要删除
 			
-			List<NorteNor_PhotoAlbums_AlbumPhoto> path=FindAll(QPR,out TotalCount);
-			foreach(NorteNor_PhotoAlbums_AlbumPhoto item in path){
+			List<NorteNor_PhotoAlbums_AlbumPhoto> links=FindAll(QPR,out TotalCount);
+			foreach(NorteNor_PhotoAlbums_AlbumPhoto item in links){
 				if(item.Delete()>0){
 					count++;
 				}

@@ -129,8 +129,8 @@ namespace NorteNor.Modules.PhotoAlbums
 		/// </summary>
 		public static Int32 InsertItem(NorteNor_PhotoAlbums_Album DataItem, string Categories)
 		{
-			Int32 flag = 0;
-			if (DataItem == null || DataItem.ID <= 0 || String.IsNullOrEmpty(Categories)) return flag;
+			Int32 changes = 0;
+			if (DataItem == null || DataItem.ID <= 0 || String.IsNullOrEmpty(Categories)) return changes;
 
 			List<NorteNor_PhotoAlbums_Category_Relationships> relationList = FindAllByAlbumID(DataItem.ID);
 
@@ -172,11 +172,11 @@ namespace NorteNor.Modules.PhotoAlbums
 					entity.Insert();
 					relationList.Add(entity);
 
-					flag++;
+					changes++;
 				}
 			}
 
-			return flag;
+			return changes;
 		}
 
 		/// <summary>
@@ -186,7 +186,7 @@ namespace NorteNor.Modules.PhotoAlbums
 		/// </summary>
 		public static Int32 Update(int AlbumID, string CategoryIDs)
 		{
-			Int32 flag = 0;
+			Int32 changes = 0;
 			//读取现有的列表，用于进行比较。
 			List<NorteNor_PhotoAlbums_Category_Relationships> relationList = FindAllByAlbumID(AlbumID);
 
@@ -221,13 +221,13 @@ namespace NorteNor.Modules.PhotoAlbums
 					entity.CategoryID = categoryID;
 					entity.Insert();
 
-					flag++;
+					changes++;
 				}
 				//从数据库中删除已经移除的数据项
 				foreach (NorteNor_PhotoAlbums_Category_Relationships item in relationList)
 				{
 					item.Delete();
-					flag++;
+					changes++;
 				}
 			}
 			else
@@ -239,7 +239,7 @@ namespace NorteNor.Modules.PhotoAlbums
 				}
 			}
 
-			return flag;
+			return changes;
 		}
 
 		#region 取得/设置 字段值

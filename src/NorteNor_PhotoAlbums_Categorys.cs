@@ -99,16 +99,16 @@ namespace NorteNor.Modules.PhotoAlbums
 		/// </summary>
 		public static int MoveChildrenToParent(NorteNor_PhotoAlbums_Categorys DataItem)
 		{
-			Int32 flag = 0;
-			if (DataItem == null || DataItem.ID <= 0) return flag;
+			Int32 changes = 0;
+			if (DataItem == null || DataItem.ID <= 0) return changes;
 
 			foreach (NorteNor_PhotoAlbums_Categorys child in FindAll(_.ParentID, DataItem.ID))
 			{
 				if (child.ModuleId != DataItem.ModuleId) continue;
 				child.ParentID = DataItem.ParentID;
-				if (child.Update() > 0) flag++;
+				if (child.Update() > 0) changes++;
 			}
-			return flag;
+			return changes;
 		}
 
 		/// <summary>
@@ -143,8 +143,8 @@ namespace NorteNor.Modules.PhotoAlbums
 		/// </summary>
 		public static int MoveField(NorteNor_PhotoAlbums_Categorys DataItem, EnumMoveType MoveType, int ModuleId)
 		{
-			Int32 flag = 0;
-			if (DataItem == null || DataItem.ID <= 0) return flag;
+			Int32 changes = 0;
+			if (DataItem == null || DataItem.ID <= 0) return changes;
 
 			Int32 TotalCount = 0;
 
@@ -158,7 +158,7 @@ namespace NorteNor.Modules.PhotoAlbums
 			List<NorteNor_PhotoAlbums_Categorys> siblings = FindAll(QPR, out TotalCount);
 
 			int index = siblings.FindIndex(r => r.ID == DataItem.ID);
-			if (index < 0) return flag;
+			if (index < 0) return changes;
 
 			int[] sorts = new int[siblings.Count];
 			for (int i = 0; i < siblings.Count; i++)
@@ -184,12 +184,12 @@ namespace NorteNor.Modules.PhotoAlbums
 				{
 					siblings[i].Sort = sorts[i];
 					siblings[i].Update();
-					flag++;
+					changes++;
 				}
 			}
 			DataItem.Sort = sorts[index];
 
-			return flag;
+			return changes;
 		}
 
 		#region 取得/设置 字段值

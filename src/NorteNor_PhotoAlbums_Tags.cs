@@ -86,7 +86,7 @@ namespace NorteNor.Modules.PhotoAlbums
 		/// </summary>
 		public static Int32 Update(string TagList, int ModuleId, int PortalId)
 		{
-			Int32 flag = 0;
+			Int32 changes = 0;
 
 			List<String> doneList = new List<String>();
 			foreach (String tag in WebHelper.GetList(TagList))
@@ -105,7 +105,7 @@ namespace NorteNor.Modules.PhotoAlbums
 					entity.ContentText = tag;
 					entity.ModuleId = ModuleId;
 					entity.PortalId = PortalId;
-					if (entity.Insert() > 0) flag++;
+					if (entity.Insert() > 0) changes++;
 				}
 			}
 
@@ -115,10 +115,10 @@ namespace NorteNor.Modules.PhotoAlbums
 				int count = albums.FindAll(a => WebHelper.GetList(a.Tags).Contains(entity.ContentText)).Count;
 				if (entity.QuoteCount == count) continue;
 				entity.QuoteCount = count;
-				if (entity.Update() > 0) flag++;
+				if (entity.Update() > 0) changes++;
 			}
 
-			return flag;
+			return changes;
 		}
 
 		#region 取得/设置 字段值

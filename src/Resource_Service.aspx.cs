@@ -182,15 +182,15 @@ namespace NorteNor.Modules.PhotoAlbums
                 DataItem.CreateTime = DataItem.LastTime = DateTime.Now;
                 DataItem.LastIP = WebHelper.UserHost;
                 DataItem.CreateUser = DataItem.LastUser = UserId;
-                string str = string.Format("{0}NorteNor_PhotoAlbums\\{1}\\{2}\\{3}", PortalSettings.HomeDirectoryMapPath, DataItem.ModuleId, DataItem.AlbumID, DataItem.FileName);
-                FileInfo fi = new FileInfo(str);
-                int num = 1;
+                string savePath = string.Format("{0}NorteNor_PhotoAlbums\\{1}\\{2}\\{3}", PortalSettings.HomeDirectoryMapPath, DataItem.ModuleId, DataItem.AlbumID, DataItem.FileName);
+                FileInfo fi = new FileInfo(savePath);
+                int copyNumber = 1;
                 while (fi.Exists)
                 {
-                    DataItem.FileName = string.Format("{0}_{1}.{2}", DataItem.Name, num, DataItem.FileSuffix);
-                    str = string.Format("{0}NorteNor_PhotoAlbums\\{1}\\{2}\\{3}", PortalSettings.HomeDirectoryMapPath, DataItem.ModuleId, DataItem.AlbumID, DataItem.FileName);
-                    fi = new FileInfo(str);
-                    num++;
+                    DataItem.FileName = string.Format("{0}_{1}.{2}", DataItem.Name, copyNumber, DataItem.FileSuffix);
+                    savePath = string.Format("{0}NorteNor_PhotoAlbums\\{1}\\{2}\\{3}", PortalSettings.HomeDirectoryMapPath, DataItem.ModuleId, DataItem.AlbumID, DataItem.FileName);
+                    fi = new FileInfo(savePath);
+                    copyNumber++;
                 }
                 try
                 {
@@ -198,7 +198,7 @@ namespace NorteNor.Modules.PhotoAlbums
                     {
                         fi.Directory.Create();
                     }
-                    PostedFile.SaveAs(str);
+                    PostedFile.SaveAs(savePath);
                 }
                 catch (Exception ex)
                 {
@@ -1028,12 +1028,12 @@ namespace NorteNor.Modules.PhotoAlbums
                         {
                             foreach (object item in result_sys)
                             {
-                                Dictionary<string, object> oo = item as Dictionary<string, object>;
+                                Dictionary<string, object> sortEntry = item as Dictionary<string, object>;
                                 //解开2个值
-                                if (oo != null && oo.Count == 2)
+                                if (sortEntry != null && sortEntry.Count == 2)
                                 {
                                     int sortValue, idValue;
-                                    if (int.TryParse(Convert.ToString(oo["Sort"]), out sortValue) && int.TryParse(Convert.ToString(oo["ID"]), out idValue))
+                                    if (int.TryParse(Convert.ToString(sortEntry["Sort"]), out sortValue) && int.TryParse(Convert.ToString(sortEntry["ID"]), out idValue))
                                     {
                                         string set = string.Format(" {0} = {1} ", "Sort", sortValue);
                                         string where = string.Format(" {0} = {1} ", "ID", idValue);

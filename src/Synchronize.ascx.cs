@@ -103,9 +103,9 @@ namespace NorteNor.Modules.PhotoAlbums
                 for (int i = 0; i < diFiles.Length && i < 5; i++)
                 {
                     FileInfo fileData = diFiles[i];
-                    string svgUrl = string.Format("{0}NorteNor_PhotoAlbums/SynchronizeFiles/{1}", PortalSettings.HomeDirectory, fileData.Name);
+                    string fileUrl = string.Format("{0}NorteNor_PhotoAlbums/SynchronizeFiles/{1}", PortalSettings.HomeDirectory, fileData.Name);
 
-                    builder.AppendFormat("<li><img src=\"{1}\" style=\"border-width:0px; max-height:40px;max-width:80px;\"/> {0}</li>", fileData.Name, GetPhotoExtension(fileData.Extension.Replace(".", ""), svgUrl)).AppendLine();
+                    builder.AppendFormat("<li><img src=\"{1}\" style=\"border-width:0px; max-height:40px;max-width:80px;\"/> {0}</li>", fileData.Name, GetPhotoExtension(fileData.Extension.Replace(".", ""), fileUrl)).AppendLine();
                 }
                 if (diFiles.Length > 5)
                 {
@@ -238,10 +238,10 @@ namespace NorteNor.Modules.PhotoAlbums
             md.Sort = Convert.ToInt32(Entity<NorteNor_PhotoAlbums_Photo>.FindScalar(qParmSort)) + 2;
 
             //保存到数据库
-            int framCount = md.Insert();
+            int insertResult = md.Insert();
 
             //计数
-            if (framCount > 0)
+            if (insertResult > 0)
             {
                 iSynchronizeFilesCount++;
             }

@@ -370,10 +370,10 @@ namespace NorteNor.Modules.PhotoAlbums
                 btnRemove.CommandArgument= btnMobileRemove.CommandArgument = entity.ID.ToString();
                 btnRemove.Attributes.Add("onClick", "javascript:return confirm('" + Localization.GetString("DeleteItem") + "');");
                 btnMobileRemove.Attributes.Add("onClick", "javascript:return confirm('" + Localization.GetString("DeleteItem") + "');");
-                HyperLink hlGroupName = e.Row.FindControl("hlTagName") as HyperLink;
-                hlGroupName.Text =entity.ContentText;
+                HyperLink hlTagName = e.Row.FindControl("hlTagName") as HyperLink;
+                hlTagName.Text =entity.ContentText;
                 // The tag name links to the URL that TemplateFormat.GoUrl builds for this tag.
-                hlGroupName.NavigateUrl = new TemplateFormat(this).GoUrl(entity);
+                hlTagName.NavigateUrl = new TemplateFormat(this).GoUrl(entity);
 
             }
         }

@@ -1006,11 +1006,11 @@ namespace NorteNor.Modules.PhotoAlbums
 
         public string ViewTagItem(NorteNor_PhotoAlbums_Tags DataItem)
         {
-            long _GuidString = DateTime.Now.Ticks + DataItem.ID;
-            string[] _fonts = new string[] { "#FF0000", "#FFCC00", "#FF9900", "#0099FF", "#999999", "#CC0033", "#336600", "#00CCFF", "#0099CC", "#000099", "#FF99CC", "#646464", "#FFFF33", "#9999FF" };
-            int _fontSize = new Random((int)(_GuidString & 0xffffffffL) | (int)(_GuidString >> 32)).Next(9, 30);
-            int _lenght = new Random((int)(_GuidString & 0xffffffffL) | (int)(_GuidString >> 32)).Next(_fonts.Length - 1);
-            return string.Format("   &nbsp;<a href=\"{0}\" style=\"font-size:{1}px;color:{2};\">{3}</a>", GoUrl(DataItem), _fontSize, _fonts[_lenght], DataItem.ContentText);
+            long _Seed = DateTime.Now.Ticks + DataItem.ID;
+            string[] _Colors = new string[] { "#FF0000", "#FFCC00", "#FF9900", "#0099FF", "#999999", "#CC0033", "#336600", "#00CCFF", "#0099CC", "#000099", "#FF99CC", "#646464", "#FFFF33", "#9999FF" };
+            int _fontSize = new Random((int)(_Seed & 0xffffffffL) | (int)(_Seed >> 32)).Next(9, 30);
+            int _ColorIndex = new Random((int)(_Seed & 0xffffffffL) | (int)(_Seed >> 32)).Next(_Colors.Length - 1);
+            return string.Format("   &nbsp;<a href=\"{0}\" style=\"font-size:{1}px;color:{2};\">{3}</a>", GoUrl(DataItem), _fontSize, _Colors[_ColorIndex], DataItem.ContentText);
         }
         /// <summary>
         /// 格式化输出标签
@@ -2084,22 +2084,22 @@ namespace NorteNor.Modules.PhotoAlbums
         /// <returns></returns>
         public string ConvertFileSize(object oFileSize)
         {
-            string str = "0kb";
-            float num2 = Convert.ToSingle(oFileSize);
-            if ((1f > num2) && (num2 > 0f))
+            string _Value = "0kb";
+            float _Size = Convert.ToSingle(oFileSize);
+            if ((1f > _Size) && (_Size > 0f))
             {
-                str = string.Format("{0}kb", Convert.ToInt32((float)(1024f * num2)));
+                _Value = string.Format("{0}kb", Convert.ToInt32((float)(1024f * _Size)));
             }
-            else if ((1f < num2) && (num2 <= 1024f))
+            else if ((1f < _Size) && (_Size <= 1024f))
             {
-                str = string.Format("{0:N}mb", num2);
+                _Value = string.Format("{0:N}mb", _Size);
             }
-            else if (1024f < num2)
+            else if (1024f < _Size)
             {
-                str = string.Format("{0:N}gb", Convert.ToSingle((float)(num2 / 1024f)));
+                _Value = string.Format("{0:N}gb", Convert.ToSingle((float)(_Size / 1024f)));
             }
 
-            return str;
+            return _Value;
         }
 
         /// <summary>

@@ -127,9 +127,9 @@ namespace NorteNor.Modules.PhotoAlbums.Filter
             if (this.Settings == null)
                 InitSettings();
 
-            AkismetComment ackisment = GetAkismetComment(comment);
+            AkismetComment akismetComment = GetAkismetComment(comment);
 
-            bool return_value = Api.CommentCheck(ackisment);
+            bool return_value = Api.CommentCheck(akismetComment);
             // A spam verdict stops the chain, while a clean comment sets FallThrough so the next
             // filter receives it.
             this.FallThrough = !return_value;
@@ -164,18 +164,18 @@ namespace NorteNor.Modules.PhotoAlbums.Filter
             if (this.Settings == null)
                 InitSettings();
 
-            AkismetComment ackisment = GetAkismetComment(comment);
+            AkismetComment akismetComment = GetAkismetComment(comment);
 
 
             // Status 1 is Approved in EnumCommentStatus and goes back as ham. Every other status,
             // including Pending and Recycle, is submitted as spam.
             if (comment.Status == 1)
             {
-                Api.SubmitHam(ackisment);
+                Api.SubmitHam(akismetComment);
             }
             else
             {
-                Api.SubmitSpam(ackisment);
+                Api.SubmitSpam(akismetComment);
             }
         }
         #endregion
@@ -187,7 +187,7 @@ namespace NorteNor.Modules.PhotoAlbums.Filter
 
             string blog = GetSettingValue(string.Format("PhotoAlbums_FilterServices_SiteURL_{0}", FilterName));
 
-            AkismetComment ackisment = new AkismetComment()
+            AkismetComment akismetComment = new AkismetComment()
             {
                 //网站URL
                 Blog = blog,
@@ -206,9 +206,9 @@ namespace NorteNor.Modules.PhotoAlbums.Filter
             // CommentAuthorUrl stays null when the visitor gave no web site. Permalink, Referrer
             // and UserAgent are never set here.
             if(!string.IsNullOrEmpty(comment.WebSite))
-            ackisment.CommentAuthorUrl = comment.WebSite;
+            akismetComment.CommentAuthorUrl = comment.WebSite;
 
-            return ackisment;
+            return akismetComment;
         }
 
         /// <summary>

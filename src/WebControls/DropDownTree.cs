@@ -58,14 +58,14 @@ namespace NorteNor.Modules.PhotoAlbums.WebControls
         /// <summary>
         /// 为下拉列表绑定类别(推荐)
         /// </summary>
-        /// <param name="ddlGoodsType">下拉列表</param>
+        /// <param name="listControl">下拉列表</param>
         /// <param name="removeID">要排除的CategoryID</param>
         /// <param name="parentID">父级类别ID</param>
         /// <param name="autoDispose">自动回收IDropDownTree资源</param>
         /// <param name="Dt">栏目集合，例如：TreeCategory = CategoryRepository.GetCategoryRepository.GetTreeNodesCategory.ToList();</param>
-        public void BindToDropDownList(ListControl ddlGoodsType, string removeID, string parentID, bool autoDispose, List<NorteNor_PhotoAlbums_Categorys> Dt)
+        public void BindToDropDownList(ListControl listControl, string removeID, string parentID, bool autoDispose, List<NorteNor_PhotoAlbums_Categorys> Dt)
         {
-            if (ddlGoodsType != null)
+            if (listControl != null)
             {
                 ListItem li = null;
                 string PKID = parentID;
@@ -79,32 +79,32 @@ namespace NorteNor.Modules.PhotoAlbums.WebControls
                 while (isTrue)
                 {
                     int i = 1;
-                    Dictionary<string, string> clild = _DropDownTree.GetChildCategory(PKID, Dt);
-                    if (clild != null && clild.Count > 0)
+                    Dictionary<string, string> children = _DropDownTree.GetChildCategory(PKID, Dt);
+                    if (children != null && children.Count > 0)
                     {
                         // Removing the excluded key before the loop keeps it from being listed or
                         // queued, so its whole subtree is left out. It also makes the last-sibling
                         // test below count only the remaining siblings.
-                        if (!string.IsNullOrEmpty(removeID) && clild.ContainsKey(removeID))
-                            clild.Remove(removeID);
-                        foreach (KeyValuePair<string, string> dic in clild)
+                        if (!string.IsNullOrEmpty(removeID) && children.ContainsKey(removeID))
+                            children.Remove(removeID);
+                        foreach (KeyValuePair<string, string> dic in children)
                         {
                             Dictionary<string, string> dic2 = _DropDownTree.GetChildCategory(dic.Key, Dt);
                             if (dic2 != null && dic2.Count > 0)
                             {
                                 // The prefix is queued next to the key so that key's children are
                                 // built from it later.
-                                TitlePreFix = GetPreFix(i == clild.Count, true, lastPreFix);
+                                TitlePreFix = GetPreFix(i == children.Count, true, lastPreFix);
                                 li = new ListItem(TitlePreFix + dic.Value, dic.Key);
                                 queue.Enqueue(dic.Key);
                                 pqueue.Enqueue(TitlePreFix);
                             }
                             else
                             {
-                                TitlePreFix = GetPreFix(i == clild.Count, false, lastPreFix);
+                                TitlePreFix = GetPreFix(i == children.Count, false, lastPreFix);
                                 li = new ListItem(TitlePreFix + dic.Value, dic.Key);
                             }
-                            if (ddlGoodsType.Items.Count != 0)
+                            if (listControl.Items.Count != 0)
                             {
                                 if (string.IsNullOrEmpty(PKID))
                                 {
@@ -119,10 +119,10 @@ namespace NorteNor.Modules.PhotoAlbums.WebControls
                                     // "0", such as CustDropDownList's at index 0, so children go
                                     // to 1, 2, 3. With no item valued "0", IndexOf gives -1 and
                                     // they go to 0, 1, 2.
-                                    parentKeyIndex = ddlGoodsType.Items.IndexOf(ddlGoodsType.Items.FindByValue(PKID)) + i;
+                                    parentKeyIndex = listControl.Items.IndexOf(listControl.Items.FindByValue(PKID)) + i;
                                 }
                             }
-                            ddlGoodsType.Items.Insert(parentKeyIndex, li);
+                            listControl.Items.Insert(parentKeyIndex, li);
                             i++;
                         }
                         if (queue.Count > 0)
@@ -151,34 +151,34 @@ namespace NorteNor.Modules.PhotoAlbums.WebControls
         /// <summary>
         /// 为下拉列表绑定类别([从根级目录开始绑定]推荐)
         /// </summary>
-        /// <param name="ddlGoodsType">下拉列表</param>
+        /// <param name="listControl">下拉列表</param>
         /// <param name="Dt">栏目集合，例如：TreeCategory = CategoryRepository.GetCategoryRepository.GetTreeNodesCategory.ToList();</param>
-        public void BindToDropDownList(ListControl ddlGoodsType, List<NorteNor_PhotoAlbums_Categorys> Dt)
+        public void BindToDropDownList(ListControl listControl, List<NorteNor_PhotoAlbums_Categorys> Dt)
         {
             // Binds the whole tree under parent key "0" and excludes nothing.
-            BindToDropDownList(ddlGoodsType, string.Empty, "0", true, Dt);
+            BindToDropDownList(listControl, string.Empty, "0", true, Dt);
         }
 
         /// <summary>
         /// 为DropDownList绑定类别([从根级目录开始绑定]推荐)
         /// </summary>
-        /// <param name="ddlGoodsType">下拉列表</param>
+        /// <param name="listControl">下拉列表</param>
         /// <param name="Dt">栏目集合，例如：TreeCategory = CategoryRepository.GetCategoryRepository.GetTreeNodesCategory.ToList();</param>
-        public void BindToDropDownList(DropDownList ddlGoodsType, string removeID, List<NorteNor_PhotoAlbums_Categorys> Dt)
+        public void BindToDropDownList(DropDownList listControl, string removeID, List<NorteNor_PhotoAlbums_Categorys> Dt)
         {
-            BindToDropDownList((ListControl)ddlGoodsType, removeID, "0", true, Dt);
+            BindToDropDownList((ListControl)listControl, removeID, "0", true, Dt);
         }
 
         /// <summary>
         /// 为下拉列表绑定类别(推荐)
         /// </summary>
-        /// <param name="ddlGoodsType">下拉列表</param>
+        /// <param name="listControl">下拉列表</param>
         /// <param name="removeID">要排除的CategoryID</param>
         /// <param name="parentID">父级类别ID</param>
         /// <param name="Dt">栏目集合，例如：TreeCategory = CategoryRepository.GetCategoryRepository.GetTreeNodesCategory.ToList();</param>
-        public void BindToDropDownList(ListControl ddlGoodsType, string removeID, string parentID, List<NorteNor_PhotoAlbums_Categorys> Dt)
+        public void BindToDropDownList(ListControl listControl, string removeID, string parentID, List<NorteNor_PhotoAlbums_Categorys> Dt)
         {
-            BindToDropDownList(ddlGoodsType, removeID, parentID, true, Dt);
+            BindToDropDownList(listControl, removeID, parentID, true, Dt);
         }
     }
 }
