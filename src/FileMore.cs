@@ -49,7 +49,7 @@ namespace NorteNor.Modules.PhotoAlbums
                     }
                     else if (PhotoItem.FileSize > 1024)
                     {
-                        str_Result= string.Format("{0:N}mb", Convert.ToSingle(PhotoItem.FileSize) / Convert.ToSingle(1024));
+                        str_Result= string.Format("{0:N}mb", Convert.ToSingle(PhotoItem.FileSize) / 1024);
                     }
                     else
                     {

@@ -160,7 +160,7 @@ namespace NorteNor.Modules.PhotoAlbums
             try
             {
                 int intPortalId = FileSystemUtils.GetFolderPortalId(settings);
-                bool blnSuperUser = Convert.ToBoolean((settings.ActiveTab.ParentId == settings.SuperTabId ? true : false));
+                bool blnSuperUser = settings.ActiveTab.ParentId == settings.SuperTabId;
 
                 DotNetNuke.Entities.Portals.PortalController objPortals = new DotNetNuke.Entities.Portals.PortalController();
 
@@ -188,7 +188,7 @@ namespace NorteNor.Modules.PhotoAlbums
                     {
                         try
                         {
-                            arFolders.Add(theEntry.Name.ToString());
+                            arFolders.Add(theEntry.Name);
                         }
                         catch (Exception exc)//IO error
                         {

@@ -308,16 +308,14 @@ namespace NorteNor.Modules.PhotoAlbums
             qp.Where.Add(new SearchParam("ParentID", ParentID, SearchType.Equal));
             qp.Where.Add(new SearchParam("AlbumID", DataItem.ID, SearchType.Equal));
 
-            List<NorteNor_PhotoAlbums_Comments> comments = Entity<NorteNor_PhotoAlbums_Comments>.FindAll(qp, out RecordCount);
-            return comments;
+            return Entity<NorteNor_PhotoAlbums_Comments>.FindAll(qp, out RecordCount);
         }
 
         public List<NorteNor_PhotoAlbums_Comments> GetComments(int ParentID)
         {
             NorteNor_PhotoAlbums_Album DataItem = AlbumItem;
             int RecordCount = 0;
-            List<NorteNor_PhotoAlbums_Comments> comments = GetCommentsByAlbum(DataItem, ParentID, int.MaxValue,out RecordCount);
-            return comments;
+            return GetCommentsByAlbum(DataItem, ParentID, int.MaxValue,out RecordCount);
         }
         #endregion
 

@@ -105,7 +105,7 @@ namespace NorteNor.Modules.PhotoAlbums
                 }
             }
             int recordcount = 0;
-            int recodeSize = QParams.PageSize = ManagerPageSize;
+            QParams.PageSize = ManagerPageSize;
             QParams.PageIndex = PageIndex;
             QParams.Where = this.BindSearch();
             List<NorteNor_PhotoAlbums_Album> list = NorteNor_PhotoAlbums_Album.FindAll(QParams, out recordcount);
@@ -290,16 +290,12 @@ namespace NorteNor.Modules.PhotoAlbums
                     LinkButton btnSortDown = e.Row.FindControl("lbSortDown") as LinkButton;
                     LinkButton btnMobileSortUp = e.Row.FindControl("lbMobileSortUp") as LinkButton;
                     LinkButton btnMobileSortDown = e.Row.FindControl("lbMobileSortDown") as LinkButton;
-              
-                    LinkButton btnSort = btnSortUp;
-                    LinkButton btnSort2 = btnSortDown;
-                    LinkButton mbtnSort2 = btnMobileSortUp;
 
                     HyperLink hlTitle;//详细文章 
                     string tempV;
-                    mbtnSort2.CommandArgument = tempV = btnMobileSortDown.CommandArgument = item.ID.ToString();
-                    btnSort2.CommandArgument = tempV;
-                    btnSort.CommandArgument = tempV;
+                    btnMobileSortUp.CommandArgument = tempV = btnMobileSortDown.CommandArgument = item.ID.ToString();
+                    btnSortDown.CommandArgument = tempV;
+                    btnSortUp.CommandArgument = tempV;
                
                     btnSortUp.Enabled = btnMobileSortUp.Enabled = !(this.PageIndex == 1 && e.Row.RowIndex == 0);
 
@@ -307,9 +303,8 @@ namespace NorteNor.Modules.PhotoAlbums
 
                     hlTitle = e.Row.FindControl("HLArticleTitle") as HyperLink;
 
-                    LinkButton btnDel = btnRemove;
                     btnMobileRemove.CommandArgument = tempV = item.ID.ToString();
-                    btnDel.CommandArgument = tempV;
+                    btnRemove.CommandArgument = tempV;
 
                     if (item.Status == (int)EnumAlbumStatus.RecycleBin)
                     {//已经处于垃圾箱时
@@ -322,7 +317,7 @@ namespace NorteNor.Modules.PhotoAlbums
                         btnMobileRemove.Attributes.Add("onClick", "javascript:return confirm('" + this.ViewResourceText("DeleteRecycleItem", "Are you sure to move it to recycle bin?") + "');");
                     }
 
-                    btnEdit.NavigateUrl = btnMobileEdit.NavigateUrl = tempV = this.xUrl("ID", item.ID.ToString(), "Album");
+                    btnEdit.NavigateUrl = btnMobileEdit.NavigateUrl = this.xUrl("ID", item.ID.ToString(), "Album");
 
                     hlTitle.Text = HttpUtility.HtmlEncode(item.Title);
                     hlTitle.NavigateUrl = CommonFriendlyUrls.ArticleFriendlyUrl(item, this);
@@ -369,7 +364,7 @@ namespace NorteNor.Modules.PhotoAlbums
                 {
                     mTips.IsPostBack = true;
 
-                    NorteNor_PhotoAlbums_Album aObj = (NorteNor_PhotoAlbums_Album)NorteNor_PhotoAlbums_Album.FindByKeyForEdit(btn.CommandArgument);
+                    NorteNor_PhotoAlbums_Album aObj = NorteNor_PhotoAlbums_Album.FindByKeyForEdit(btn.CommandArgument);
                     if (aObj != null && aObj.ID > 0 && CanManageAlbum(aObj))
                     {
                         if (aObj.Status == (int)EnumAlbumStatus.RecycleBin)
@@ -448,7 +443,7 @@ namespace NorteNor.Modules.PhotoAlbums
                         if (int.TryParse(valid[i], out _tempID))
                         {
 
-                            NorteNor_PhotoAlbums_Album aObj = (NorteNor_PhotoAlbums_Album)NorteNor_PhotoAlbums_Album.FindByKeyForEdit(_tempID);
+                            NorteNor_PhotoAlbums_Album aObj = NorteNor_PhotoAlbums_Album.FindByKeyForEdit(_tempID);
                             if (aObj != null && aObj.ID > 0 && CanManageAlbum(aObj))
                             {
                                 //是直接删除
@@ -495,7 +490,7 @@ namespace NorteNor.Modules.PhotoAlbums
             LinkButton btn = (LinkButton)sender;
             if (btn != null)
             {
-                NorteNor_PhotoAlbums_Album aObj = (NorteNor_PhotoAlbums_Album)NorteNor_PhotoAlbums_Album.FindByKeyForEdit(btn.CommandArgument);
+                NorteNor_PhotoAlbums_Album aObj = NorteNor_PhotoAlbums_Album.FindByKeyForEdit(btn.CommandArgument);
                 mTips.IsPostBack = true;
                 if (btn.ToolTip == "down")
                 {

@@ -273,11 +273,9 @@ namespace NorteNor.Modules.PhotoAlbums
 			int maxSort = 0;
 			
 
-			string orderfld ="Sort";
-
 			QueryParam QPR=new QueryParam();
  
-			QPR.Orderfld =orderfld;
+			QPR.Orderfld =_.Sort;
 			// A single row is requested, ordered by Sort with OrderType 1 where FindAllByAlbumID
 			// uses 0, and FindScalar gives its value.
 			QPR.OrderType=1;

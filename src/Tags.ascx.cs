@@ -424,8 +424,7 @@ namespace NorteNor.Modules.PhotoAlbums
                     {
                         // Entries that are not integers are skipped, including the single empty
                         // entry left when nothing is checked.
-                        bool pass = int.TryParse(str_Ids[i], out id);
-                        if (pass)
+                        if (int.TryParse(str_Ids[i], out id))
                         {
 
                             NorteNor_PhotoAlbums_Tags tag = NorteNor_PhotoAlbums_Tags.FindByKeyForEdit(id);

@@ -651,7 +651,7 @@ namespace NorteNor.Modules.PhotoAlbums
         /// <returns></returns>
         public string GoSitemapUrl()
         {
-            return string.Format("{0}Resource_Service.aspx?ModuleId={1}&Token={2}&TabId={3}&UserId={4}", ((DotNetNuke.Entities.Modules.PortalModuleBase)baseModule).ModulePath, baseModule.Settings_ModuleID, "Sitemap", baseModule.Settings_TabID, ((DotNetNuke.Entities.Modules.PortalModuleBase)baseModule).UserId);
+            return string.Format("{0}Resource_Service.aspx?ModuleId={1}&Token={2}&TabId={3}&UserId={4}", baseModule.ModulePath, baseModule.Settings_ModuleID, "Sitemap", baseModule.Settings_TabID, baseModule.UserId);
         }
 
     
@@ -663,7 +663,7 @@ namespace NorteNor.Modules.PhotoAlbums
         public string  GoRssUrl(string Search_Text, string Search_Tag, int Search_CategoryID, string Search_Calendar, string Search_Archive)
         {
 
-            return string.Format("{0}Resource_Service.aspx?ModuleId={1}&Token={2}&TabId={3}&Tag={4}&Category={5}&Calendar={6}&Archive={7}&Search={8}&PortalId={9}&UserId={10}", ((DotNetNuke.Entities.Modules.PortalModuleBase)baseModule).ModulePath, baseModule.Settings_ModuleID, "rss", ((DotNetNuke.Entities.Modules.PortalModuleBase)baseModule).TabId, HttpUtility.UrlEncode(Search_Tag), Search_CategoryID, HttpUtility.UrlEncode(Search_Calendar), HttpUtility.UrlEncode(Search_Archive), HttpUtility.UrlEncode(Search_Text), ((DotNetNuke.Entities.Modules.PortalModuleBase)baseModule).PortalId, ((DotNetNuke.Entities.Modules.PortalModuleBase)baseModule).UserId);
+            return string.Format("{0}Resource_Service.aspx?ModuleId={1}&Token={2}&TabId={3}&Tag={4}&Category={5}&Calendar={6}&Archive={7}&Search={8}&PortalId={9}&UserId={10}", baseModule.ModulePath, baseModule.Settings_ModuleID, "rss", baseModule.TabId, HttpUtility.UrlEncode(Search_Tag), Search_CategoryID, HttpUtility.UrlEncode(Search_Calendar), HttpUtility.UrlEncode(Search_Archive), HttpUtility.UrlEncode(Search_Text), baseModule.PortalId, baseModule.UserId);
         }
 
         /// <summary>
@@ -1210,7 +1210,7 @@ namespace NorteNor.Modules.PhotoAlbums
         /// <returns></returns>
         public string ViewPicture(NorteNor_PhotoAlbums_Album DataItem)
         {
-            string _Pic = string.Format("{0}Resource/images/DefaultAlbum.png", ((DotNetNuke.Entities.Modules.PortalModuleBase)baseModule).ModulePath);
+            string _Pic = string.Format("{0}Resource/images/DefaultAlbum.png", baseModule.ModulePath);
             if (DataItem != null && DataItem.ID > 0 && DataItem.AdditionalPicture > 0)
             {
 
@@ -1235,7 +1235,7 @@ namespace NorteNor.Modules.PhotoAlbums
         /// <returns></returns>
         public string ViewPicture(NorteNor_PhotoAlbums_Photo DataItem)
         {
-            string _Pic = string.Format("{0}Resource/images/DefaultPhoto.png", ((DotNetNuke.Entities.Modules.PortalModuleBase)baseModule).ModulePath);
+            string _Pic = string.Format("{0}Resource/images/DefaultPhoto.png", baseModule.ModulePath);
             if (DataItem != null && DataItem.ID > 0)
             {
                 _Pic = string.Format("{0}NorteNor_PhotoAlbums/{1}/{2}/{3}", PhotoAlbums_PortalSettings.HomeDirectory, DataItem.ModuleId, DataItem.AlbumID, DataItem.FileName);
@@ -1537,7 +1537,7 @@ namespace NorteNor.Modules.PhotoAlbums
         /// <returns></returns>
         public string ViewUser(int UserID, string FieldName, string DefaultValue)
         {
-            DotNetNuke.Entities.Users.UserInfo User = DotNetNuke.Entities.Users.UserController.GetUser(((DotNetNuke.Entities.Modules.PortalModuleBase)baseModule).PortalId, UserID, false);
+            DotNetNuke.Entities.Users.UserInfo User = DotNetNuke.Entities.Users.UserController.GetUser(baseModule.PortalId, UserID, false);
             return ViewUser(User, FieldName, DefaultValue);
         }
 
@@ -1600,7 +1600,7 @@ namespace NorteNor.Modules.PhotoAlbums
         {
             if (UserID > 0)
             {
-                return ViewUserPic(DotNetNuke.Entities.Users.UserController.GetUser(((DotNetNuke.Entities.Modules.PortalModuleBase)baseModule).PortalId, UserID, false));
+                return ViewUserPic(DotNetNuke.Entities.Users.UserController.GetUser(baseModule.PortalId, UserID, false));
             }
             else
                 return ViewUserPic(new DotNetNuke.Entities.Users.UserInfo());
@@ -1613,7 +1613,7 @@ namespace NorteNor.Modules.PhotoAlbums
         public string ViewUserPic(DotNetNuke.Entities.Users.UserInfo uInfo)
         {
             //默认图片
-            string _Pic = string.Format("{0}Resource/images/no_user.png", ((DotNetNuke.Entities.Modules.PortalModuleBase)baseModule).ModulePath);
+            string _Pic = string.Format("{0}Resource/images/no_user.png", baseModule.ModulePath);
             if (_Pic.ToLower().IndexOf("http://") < 0)
             {
                 _Pic = string.Format("http://{0}{1}", WebHelper.GetHomeUrl(), _Pic);
@@ -1634,7 +1634,7 @@ namespace NorteNor.Modules.PhotoAlbums
         public string ViewUserPic(NorteNor_PhotoAlbums_Comments Comment)
         {
             //默认图片
-            string _Pic = string.Format("{0}Resource/images/no_user.png", ((DotNetNuke.Entities.Modules.PortalModuleBase)baseModule).ModulePath);
+            string _Pic = string.Format("{0}Resource/images/no_user.png", baseModule.ModulePath);
             if (_Pic.ToLower().IndexOf("http://") < 0)
             {
                 _Pic = string.Format("http://{0}{1}", WebHelper.GetHomeUrl(), _Pic);
@@ -1656,7 +1656,7 @@ namespace NorteNor.Modules.PhotoAlbums
         public string ViewUserPic(string EmailAddress)
         {
             //默认图片
-            string _Pic = string.Format("{0}Resource/images/no_user.png", ((DotNetNuke.Entities.Modules.PortalModuleBase)baseModule).ModulePath);
+            string _Pic = string.Format("{0}Resource/images/no_user.png", baseModule.ModulePath);
             if (_Pic.ToLower().IndexOf("http://") < 0)
             {
                 _Pic = string.Format("http://{0}{1}", WebHelper.GetHomeUrl(), _Pic);
@@ -1713,7 +1713,7 @@ namespace NorteNor.Modules.PhotoAlbums
         /// <returns></returns>
         public string ViewAuthorPic(int AuthorID)
         {
-            DotNetNuke.Entities.Users.UserInfo AuthorInfo = DotNetNuke.Entities.Users.UserController.GetUser(((DotNetNuke.Entities.Modules.PortalModuleBase)baseModule).PortalId, AuthorID, false);
+            DotNetNuke.Entities.Users.UserInfo AuthorInfo = DotNetNuke.Entities.Users.UserController.GetUser(baseModule.PortalId, AuthorID, false);
 
             return ViewAuthorPic(AuthorInfo);
         }
@@ -1725,7 +1725,7 @@ namespace NorteNor.Modules.PhotoAlbums
         /// <returns></returns>
         public string ViewAuthorPic(DotNetNuke.Entities.Users.UserInfo AuthorInfo)
         {
-            string _Pic = string.Format("{0}Resource/images/no_user.png", ((DotNetNuke.Entities.Modules.PortalModuleBase)baseModule).ModulePath);
+            string _Pic = string.Format("{0}Resource/images/no_user.png", baseModule.ModulePath);
             if (AuthorInfo != null && AuthorInfo.UserID > 0)
             {
                 _Pic = AuthorInfo.Profile.GetPropertyValue("Photo");
@@ -1788,7 +1788,7 @@ namespace NorteNor.Modules.PhotoAlbums
         /// <returns></returns>
         public string ViewAuthorBiography(int AuthorID)
         {
-            DotNetNuke.Entities.Users.UserInfo AuthorInfo = DotNetNuke.Entities.Users.UserController.GetUser(((DotNetNuke.Entities.Modules.PortalModuleBase)baseModule).PortalId, AuthorID, false);
+            DotNetNuke.Entities.Users.UserInfo AuthorInfo = DotNetNuke.Entities.Users.UserController.GetUser(baseModule.PortalId, AuthorID, false);
 
             return ViewAuthorBiography(AuthorInfo);
         }
@@ -1819,7 +1819,7 @@ namespace NorteNor.Modules.PhotoAlbums
             string _AddThisValue = string.Empty;
             if (DataItem != null && DataItem.ID > 0)
             {
-                _AddThisValue = _AddThisSharingTool.ViewSharingTool(DataItem, ((DotNetNuke.Entities.Modules.PortalModuleBase)baseModule).TabId, this);
+                _AddThisValue = _AddThisSharingTool.ViewSharingTool(DataItem, baseModule.TabId, this);
             }
             return _AddThisValue;
         }
@@ -1847,8 +1847,8 @@ namespace NorteNor.Modules.PhotoAlbums
         public object ViewXmlSetting(string Name, Object DefaultValue)
         {
             string _Key = baseModule.SettingsFormat(baseModule.Settings_EffectName, Name);
-            return (((DotNetNuke.Entities.Modules.PortalModuleBase)baseModule).Settings[_Key] != null)
-                ? ConvertTo.FormatValue(((DotNetNuke.Entities.Modules.PortalModuleBase)baseModule).Settings[_Key].ToString(), DefaultValue.GetType()) : DefaultValue;
+            return (baseModule.Settings[_Key] != null)
+                ? ConvertTo.FormatValue(baseModule.Settings[_Key].ToString(), DefaultValue.GetType()) : DefaultValue;
         }
 
         /// <summary>
@@ -1872,8 +1872,8 @@ namespace NorteNor.Modules.PhotoAlbums
         public object ViewEffectSetting(string Name, Object DefaultValue)
         {
             string _Key = baseModule.SettingsFormat(baseModule.Settings_EffectName, Name);
-            return (((DotNetNuke.Entities.Modules.PortalModuleBase)baseModule).Settings[_Key] != null)
-                ? ConvertTo.FormatValue(((DotNetNuke.Entities.Modules.PortalModuleBase)baseModule).Settings[_Key].ToString(), DefaultValue.GetType()) : DefaultValue;
+            return (baseModule.Settings[_Key] != null)
+                ? ConvertTo.FormatValue(baseModule.Settings[_Key].ToString(), DefaultValue.GetType()) : DefaultValue;
         }
 
         /// <summary>
@@ -1898,8 +1898,8 @@ namespace NorteNor.Modules.PhotoAlbums
         public object ViewSkinEffectSetting(string Name, Object DefaultValue)
         {
             string _Key = baseModule.SettingsFormat(baseModule.Settings_SkinEffectName, Name);
-            return (((DotNetNuke.Entities.Modules.PortalModuleBase)baseModule).Settings[_Key] != null)
-                ? ConvertTo.FormatValue(((DotNetNuke.Entities.Modules.PortalModuleBase)baseModule).Settings[_Key].ToString(),
+            return (baseModule.Settings[_Key] != null)
+                ? ConvertTo.FormatValue(baseModule.Settings[_Key].ToString(),
                             DefaultValue.GetType()) : DefaultValue;
         }
 
@@ -1923,8 +1923,8 @@ namespace NorteNor.Modules.PhotoAlbums
         public object ViewSkinSetting(string Name, Object DefaultValue)
         {
             string _Key = baseModule.SettingsFormat(baseModule.Settings_SkinName, Name);
-            return (((DotNetNuke.Entities.Modules.PortalModuleBase)baseModule).Settings[_Key] != null)
-                ? ConvertTo.FormatValue(((DotNetNuke.Entities.Modules.PortalModuleBase)baseModule).Settings[_Key].ToString(),
+            return (baseModule.Settings[_Key] != null)
+                ? ConvertTo.FormatValue(baseModule.Settings[_Key].ToString(),
                                 DefaultValue.GetType()) : DefaultValue;
         }
 
@@ -1937,8 +1937,7 @@ namespace NorteNor.Modules.PhotoAlbums
         /// <returns></returns>
         public T ViewSkinSettingT<T>(string Name, Object DefaultValue)
         {
-            object _Value = ViewSkinSetting(Name, DefaultValue);
-            return (T)Convert.ChangeType(_Value, typeof(T));
+            return (T)Convert.ChangeType(ViewSkinSetting(Name, DefaultValue), typeof(T));
 
         }
 
@@ -2088,7 +2087,7 @@ namespace NorteNor.Modules.PhotoAlbums
             float _Size = Convert.ToSingle(oFileSize);
             if ((1f > _Size) && (_Size > 0f))
             {
-                _Value = string.Format("{0}kb", Convert.ToInt32((float)(1024f * _Size)));
+                _Value = string.Format("{0}kb", Convert.ToInt32(1024f * _Size));
             }
             else if ((1f < _Size) && (_Size <= 1024f))
             {
@@ -2096,7 +2095,7 @@ namespace NorteNor.Modules.PhotoAlbums
             }
             else if (1024f < _Size)
             {
-                _Value = string.Format("{0:N}gb", Convert.ToSingle((float)(_Size / 1024f)));
+                _Value = string.Format("{0:N}gb", _Size / 1024f);
             }
 
             return _Value;
@@ -2168,7 +2167,7 @@ namespace NorteNor.Modules.PhotoAlbums
             {
                 if (string.IsNullOrEmpty(_EffectThemePath))
                 {
-                    _EffectThemePath = string.Format("{0}Effects/{1}/", ((DotNetNuke.Entities.Modules.PortalModuleBase)baseModule).ModulePath, baseModule.Settings_EffectName);
+                    _EffectThemePath = string.Format("{0}Effects/{1}/", baseModule.ModulePath, baseModule.Settings_EffectName);
                 }
                 return _EffectThemePath;
             }
@@ -2184,7 +2183,7 @@ namespace NorteNor.Modules.PhotoAlbums
             {
                 if (string.IsNullOrEmpty(_SkinThemePath))
                 {
-                    _SkinThemePath = string.Format("{0}Skins/{1}/", ((DotNetNuke.Entities.Modules.PortalModuleBase)baseModule).ModulePath, baseModule.Settings_SkinName);
+                    _SkinThemePath = string.Format("{0}Skins/{1}/", baseModule.ModulePath, baseModule.Settings_SkinName);
                 }
                 return _SkinThemePath;
             }
@@ -2201,7 +2200,7 @@ namespace NorteNor.Modules.PhotoAlbums
         public string ViewLanguage(string Title, string DefaultValue)
         {
             //自定义脚本的多语言
-            string _CustomizeLocalResourceFile = string.Format("{0}App_LocalResources/{1}.ascx.resx", ((DotNetNuke.Entities.Modules.PortalModuleBase)baseModule).ModulePath, baseModule.Settings_SkinName);
+            string _CustomizeLocalResourceFile = string.Format("{0}App_LocalResources/{1}.ascx.resx", baseModule.ModulePath, baseModule.Settings_SkinName);
             return ViewResourceText(Title, DefaultValue, "Text", _CustomizeLocalResourceFile);
         }
 
@@ -2213,7 +2212,7 @@ namespace NorteNor.Modules.PhotoAlbums
         /// <returns></returns>
         public string ViewResourceText(string Title, string DefaultValue)
         {
-            return ViewResourceText(Title, DefaultValue, "Text", ((DotNetNuke.Entities.Modules.PortalModuleBase)baseModule).LocalResourceFile);
+            return ViewResourceText(Title, DefaultValue, "Text", baseModule.LocalResourceFile);
         }
 
         /// <summary>

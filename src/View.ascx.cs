@@ -77,10 +77,10 @@ namespace NorteNor.Modules.PhotoAlbums
 
             ////为模板页变量赋值  
             context.Put("Module", bpm);
-            context.Put("ModuleConfiguration", ((PortalModuleBase)bpm).ModuleConfiguration);
-            context.Put("UserInfo", ((PortalModuleBase)bpm).UserInfo);
-            context.Put("Portal", ((DotNetNuke.Framework.UserControlBase)bpm).PortalSettings);
-            context.Put("Host", ((DotNetNuke.Framework.UserControlBase)bpm).PortalSettings.HostSettings);
+            context.Put("ModuleConfiguration", bpm.ModuleConfiguration);
+            context.Put("UserInfo", bpm.UserInfo);
+            context.Put("Portal", bpm.PortalSettings);
+            context.Put("Host", bpm.PortalSettings.HostSettings);
             System.IO.StringWriter writer = new System.IO.StringWriter();
             lock (this)
             {

@@ -224,8 +224,7 @@ namespace NorteNor.Modules.PhotoAlbums
                 qp.Orderfld = string.Format("{0} desc,{1}", NorteNor_PhotoAlbums_Album._.Sort, NorteNor_PhotoAlbums_Album._.ID);
             //分类
             qp = CreateQueryByCategories(qp, ChooseCategories);
-            var DataList = NorteNor_PhotoAlbums_Album.FindAll(qp, out RecordCount);
-            context.Add("DataList", DataList);
+            context.Add("DataList", NorteNor_PhotoAlbums_Album.FindAll(qp, out RecordCount));
             if (RecordCount > qp.PageSize)
             {
                 context.Add("Pager", new Pager(qp.PageIndex, qp.PageSize, ModuleId, RecordCount, false).CreateHtml());
@@ -328,8 +327,7 @@ namespace NorteNor.Modules.PhotoAlbums
             context.Add("start_month", Search_Calendar.Month);
             context.Add("start_day", Search_Calendar.Day);
 
-            var dataList = NorteNor_PhotoAlbums_Album.FindCalendars(Settings_ModuleID);
-            context.Add("DataList", dataList);
+            context.Add("DataList", NorteNor_PhotoAlbums_Album.FindCalendars(Settings_ModuleID));
             liContent.Text = HttpUtility.HtmlDecode(ViewTemplate(XmlDB, "Effect.html", context, tf));
         }
         #endregion

@@ -96,7 +96,7 @@ namespace NorteNor.Modules.PhotoAlbums
                     {
                         lblMessages.ForeColor = System.Drawing.Color.Red;
                     }
-                    lblMessages.Text = HttpUtility.HtmlEncode(Request.QueryString["Message"].ToString());
+                    lblMessages.Text = HttpUtility.HtmlEncode(Request.QueryString["Message"]);
                     lblMessages.Visible = true;
                 }
                 else

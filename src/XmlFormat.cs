@@ -158,7 +158,7 @@ namespace NorteNor.Modules.PhotoAlbums
             {
                 // The type must carry XmlEntityAttributes; its xPath is evaluated from the
                 // document root, and each matched node stands for one entity.
-                XmlEntityAttributes attribute = XmlEntityAttributes.GetCustomAttribute(t) as XmlEntityAttributes;
+                XmlEntityAttributes attribute = XmlEntityAttributes.GetCustomAttribute(t);
                 return _xmlDoc.SelectNodes(attribute.xPath);
             }
             return null; 

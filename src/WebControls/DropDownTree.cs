@@ -166,7 +166,7 @@ namespace NorteNor.Modules.PhotoAlbums.WebControls
         /// <param name="Dt">栏目集合，例如：TreeCategory = CategoryRepository.GetCategoryRepository.GetTreeNodesCategory.ToList();</param>
         public void BindToDropDownList(DropDownList listControl, string removeID, List<NorteNor_PhotoAlbums_Categorys> Dt)
         {
-            BindToDropDownList((ListControl)listControl, removeID, "0", true, Dt);
+            BindToDropDownList(listControl, removeID, "0", true, Dt);
         }
 
         /// <summary>
