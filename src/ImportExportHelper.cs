@@ -194,7 +194,7 @@ namespace NorteNor.Modules.PhotoAlbums
         {
             string res = string.Empty;
             QueryParam qp = new QueryParam();
-            qp.OrderType = 0;
+            qp.OrderType = (int)EnumOrderType.Asc;
             int recordCount = 0;
             qp.Where.Add(new SearchParam("ModuleId", ModuleID, SearchType.Equal));
             List<NorteNor_PhotoAlbums_Album> AlbumList = NorteNor_PhotoAlbums_Album.FindAll(qp, out recordCount);

@@ -301,10 +301,10 @@ namespace NorteNor.Modules.PhotoAlbums
         {
             QueryParam qp = new QueryParam();
             qp.Orderfld = string.Format("{0} asc ,{1}", "LevelID", "ID");
-            qp.OrderType = 1;
+            qp.OrderType = (int)EnumOrderType.Desc;
             qp.PageSize = PageSize;
             qp.PageIndex = PageIndex;
-            qp.Where.Add(new SearchParam("Status", 1, SearchType.Equal));
+            qp.Where.Add(new SearchParam("Status", (int)EnumCommentStatus.Approved, SearchType.Equal));
             qp.Where.Add(new SearchParam("ParentID", ParentID, SearchType.Equal));
             qp.Where.Add(new SearchParam("AlbumID", DataItem.ID, SearchType.Equal));
 
@@ -433,11 +433,11 @@ namespace NorteNor.Modules.PhotoAlbums
 
             if (!IsAdministrator)
             {
-                if (AlbumItem.ViewStatus == 0)
+                if (AlbumItem.ViewStatus == (int)EnumAlbumsDisplay.Public)
                 {
                     Result = true;
                 }
-                else if (AlbumItem.ViewStatus == 2)
+                else if (AlbumItem.ViewStatus == (int)EnumAlbumsDisplay.Only_you)
                 {
                     if (UserId > 0 && AlbumItem.CreateUser == UserId)
                     {
@@ -461,7 +461,7 @@ namespace NorteNor.Modules.PhotoAlbums
             qp.PageIndex = 1;
             qp.PageSize = 1;
             qp.Where.Add(new SearchParam("ModuleId", ModuleId, SearchType.Equal));
-            qp.Where.Add(new SearchParam("Status", 1, SearchType.Equal));
+            qp.Where.Add(new SearchParam("Status", (int)EnumAlbumStatus.Published, SearchType.Equal));
             qp.Where.Add(new SearchParam("PublishTime", DateTime.Now, SearchType.LtEqual));
             qp.Where.Add(new SearchParam("EndTime", DateTime.Now, SearchType.GtEqual));
             if (UserId > 0)
@@ -469,9 +469,9 @@ namespace NorteNor.Modules.PhotoAlbums
                 if (!IsAdministrator)
                 {
                     qp.WhereSql.Append(" ( ");
-                    qp.WhereSql.Append(new SearchParam("ViewStatus", 0, SearchType.Equal).ToSql()).Append(" OR ");
+                    qp.WhereSql.Append(new SearchParam("ViewStatus", (int)EnumAlbumsDisplay.Public, SearchType.Equal).ToSql()).Append(" OR ");
                     qp.WhereSql.Append(" ( ");
-                    qp.WhereSql.Append(new SearchParam("ViewStatus", 0, SearchType.Ne).ToSql()).Append("AND ");
+                    qp.WhereSql.Append(new SearchParam("ViewStatus", (int)EnumAlbumsDisplay.Public, SearchType.Ne).ToSql()).Append("AND ");
                     qp.WhereSql.Append(new SearchParam("CreateUser", UserId, SearchType.Equal).ToSql());
                     qp.WhereSql.Append(" ) ");
                     qp.WhereSql.Append(" ) ");
@@ -479,17 +479,17 @@ namespace NorteNor.Modules.PhotoAlbums
             }
             else
             {
-                qp.Where.Add(new SearchParam("ViewStatus", 0, SearchType.Equal));
+                qp.Where.Add(new SearchParam("ViewStatus", (int)EnumAlbumsDisplay.Public, SearchType.Equal));
             }
             NorteNor_PhotoAlbums_Album ArticleItem = new NorteNor_PhotoAlbums_Album();
             if (Direction.ToLower() == "next")
             {
-                qp.OrderType = 1;
+                qp.OrderType = (int)EnumOrderType.Desc;
                 qp.Where.Add(new SearchParam("ID", DataItem.ID, SearchType.Lt));
             }
             else
             {
-                qp.OrderType = 0;
+                qp.OrderType = (int)EnumOrderType.Asc;
                 qp.Where.Add(new SearchParam("ID", DataItem.ID, SearchType.Gt));
             }
             int RecordCount = 0;
@@ -657,11 +657,11 @@ namespace NorteNor.Modules.PhotoAlbums
                                         if (Filter.Check(Comment))
                                         {
                                             FilterItem.SpamCount += 1;
-                                            Comment.Status = 2;
+                                            Comment.Status = (int)EnumCommentStatus.Spam;
                                         }
                                         else
                                         {
-                                            Comment.Status = 1;
+                                            Comment.Status = (int)EnumCommentStatus.Approved;
                                         }
                                         //保存数据库
                                         Comment.Update();

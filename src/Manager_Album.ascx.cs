@@ -574,7 +574,7 @@ namespace NorteNor.Modules.PhotoAlbums
         {
             QueryParam qParam = new QueryParam();
             qParam.Orderfld = "Sort";
-            qParam.OrderType = 1;
+            qParam.OrderType = (int)EnumOrderType.Desc;
             qParam.Where.Add(new SearchParam("ParentID", ParentID, SearchType.Equal));
             qParam.Where.Add(new SearchParam("ModuleId", ModuleId, SearchType.Equal));
             int outRows = 0;

@@ -34,7 +34,7 @@ namespace NorteNor.Modules.PhotoAlbums
         public int ArticleStatus = WebHelper.GetIntParam(HttpContext.Current.Request, "Status", (int)EnumAlbumStatus.Published);
         public string Search_Title = WebHelper.GetStringParam(HttpContext.Current.Request, "SearchText", "");
         public string Orderfld = WebHelper.GetStringParam(HttpContext.Current.Request, "sort_f", "");
-        public int OrderType = WebHelper.GetIntParam(HttpContext.Current.Request, "sort_t", 1);
+        public int OrderType = WebHelper.GetIntParam(HttpContext.Current.Request, "sort_t", (int)EnumOrderType.Desc);
          
         /// <summary>
         /// 获得当前页URL

@@ -47,7 +47,7 @@ namespace NorteNor.Modules.PhotoAlbums
         {
             get
             {
-                return NorteNor_PhotoAlbums_Album.FindAllByModuleID(ModuleId, 1);
+                return NorteNor_PhotoAlbums_Album.FindAllByModuleID(ModuleId, (int)EnumAlbumStatus.Published);
             }
         }
         private void BindDataToPage()

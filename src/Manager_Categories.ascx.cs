@@ -36,7 +36,7 @@ namespace NorteNor.Modules.PhotoAlbums
         public int ArticleStatus = WebHelper.GetIntParam(HttpContext.Current.Request, "Status", -1);
         public string Search_Title = WebHelper.GetStringParam(HttpContext.Current.Request, "SearchText", "");
         public string Orderfld = WebHelper.GetStringParam(HttpContext.Current.Request, "sort_f", "Sort");
-        public int OrderType = WebHelper.GetIntParam(HttpContext.Current.Request, "sort_t", 0);
+        public int OrderType = WebHelper.GetIntParam(HttpContext.Current.Request, "sort_t", (int)EnumOrderType.Asc);
         
         private MessageTips mTips = new MessageTips();
 
@@ -58,7 +58,7 @@ namespace NorteNor.Modules.PhotoAlbums
                 {
                     urlParam.Add(string.Format("sort_f={0}", Orderfld));
                 }
-                if (OrderType == 1)
+                if (OrderType == (int)EnumOrderType.Desc)
                 {
                     urlParam.Add(string.Format("sort_t={0}", OrderType));
                 }
@@ -343,7 +343,7 @@ namespace NorteNor.Modules.PhotoAlbums
                         if (fld == Orderfld)
                         {
                             LinkButton btnSort = (LinkButton)cell.Controls[0];
-                            btnSort.Text += string.Format("<i class=\"fa {0}{1}\"></i>", Orderfld == "Title" ? "fa-sort-alpha-" : "fa-sort-amount-", OrderType == 0 ? "asc" : "desc");
+                            btnSort.Text += string.Format("<i class=\"fa {0}{1}\"></i>", Orderfld == "Title" ? "fa-sort-alpha-" : "fa-sort-amount-", OrderType == (int)EnumOrderType.Asc ? "asc" : "desc");
                         }
                     }
                 }
@@ -395,13 +395,13 @@ namespace NorteNor.Modules.PhotoAlbums
 
             if (Orderfld == e.SortExpression)
             {
-                if (OrderType == 0)
+                if (OrderType == (int)EnumOrderType.Asc)
                 {
-                    OrderType = 1;
+                    OrderType = (int)EnumOrderType.Desc;
                 }
                 else
                 {
-                    OrderType = 0;
+                    OrderType = (int)EnumOrderType.Asc;
                 }
             }
             Orderfld = e.SortExpression;

@@ -32,7 +32,7 @@ namespace NorteNor.Modules.PhotoAlbums
                 {
                     listParams.Add(String.Format("sort_f={0}", Orderfld));
                 }
-                if (OrderType == 0)
+                if (OrderType == (int)EnumOrderType.Asc)
                 {
                     listParams.Add(String.Format("sort_t={0}", OrderType));
                 }
@@ -49,10 +49,10 @@ namespace NorteNor.Modules.PhotoAlbums
 
         private MessageTips mTips = new MessageTips();
         public int PageIndex = WebHelper.GetIntParam(System.Web.HttpContext.Current.Request, "PageIndex", 1);
-        public int CommentStatus = WebHelper.GetIntParam(System.Web.HttpContext.Current.Request, "Status", 1);
+        public int CommentStatus = WebHelper.GetIntParam(System.Web.HttpContext.Current.Request, "Status", (int)EnumCommentStatus.Approved);
         public string Search_Title = WebHelper.GetStringParam(System.Web.HttpContext.Current.Request, "SearchText", "");
         public string Orderfld = WebHelper.GetStringParam(System.Web.HttpContext.Current.Request, "sort_f", "");
-        public int OrderType = WebHelper.GetIntParam(System.Web.HttpContext.Current.Request, "sort_t", 1);
+        public int OrderType = WebHelper.GetIntParam(System.Web.HttpContext.Current.Request, "sort_t", (int)EnumOrderType.Desc);
 
 
         #region private
@@ -191,7 +191,7 @@ namespace NorteNor.Modules.PhotoAlbums
                            LinkButton lb = ((LinkButton)cell.Controls[0]);
                            lb.Text += String.Format("<i class=\"fa {0}{1}\"></i>",
                                 Orderfld == "Title" ? "fa-sort-alpha-" : "fa-sort-amount-", 
-                                OrderType == 0 ? "asc" : "desc"
+                                OrderType == (int)EnumOrderType.Asc ? "asc" : "desc"
                             );
                         }
                     }
@@ -247,13 +247,13 @@ namespace NorteNor.Modules.PhotoAlbums
 
             if (Orderfld == e.SortExpression)
             {
-                if (OrderType == 0)
+                if (OrderType == (int)EnumOrderType.Asc)
                 {
-                    OrderType = 1;
+                    OrderType = (int)EnumOrderType.Desc;
                 }
                 else
                 {
-                    OrderType = 0;
+                    OrderType = (int)EnumOrderType.Asc;
                 }
             }
             Orderfld = e.SortExpression;

@@ -53,7 +53,7 @@ namespace NorteNor.Modules.PhotoAlbums
             }
             else if( dlType == (int)EnumDataListType.Photo ) {
 
-                WebHelper.BindList < NorteNor_PhotoAlbums_Album > ( this.lboxChooseAlbum, NorteNor_PhotoAlbums_Album.FindAllByModuleID( this.Settings_ModuleID, 1 ), "Title", "ID" );
+                WebHelper.BindList < NorteNor_PhotoAlbums_Album > ( this.lboxChooseAlbum, NorteNor_PhotoAlbums_Album.FindAllByModuleID( this.Settings_ModuleID, (int)EnumAlbumStatus.Published ), "Title", "ID" );
 
                 WebHelper.BindItem( this.lboxChooseAlbum, "All Albums", "" );
                 

@@ -38,7 +38,7 @@ namespace NorteNor.Modules.PhotoAlbums
         public int FileType = WebHelper.GetIntParam(System.Web.HttpContext.Current.Request, "type", -1);
         public string Search_Title = WebHelper.GetStringParam(System.Web.HttpContext.Current.Request, "SearchText", "");
         public string Orderfld = WebHelper.GetStringParam(System.Web.HttpContext.Current.Request, "sort_f", "");
-        public int OrderType = WebHelper.GetIntParam(System.Web.HttpContext.Current.Request, "sort_t", 1);
+        public int OrderType = WebHelper.GetIntParam(System.Web.HttpContext.Current.Request, "sort_t", (int)EnumOrderType.Desc);
 
         public string CurrentUrl
         {
@@ -53,7 +53,7 @@ namespace NorteNor.Modules.PhotoAlbums
                 {
                     param.Add(string.Format("sort_f={0}",Orderfld));
                 }
-                if (OrderType == 0)
+                if (OrderType == (int)EnumOrderType.Asc)
                 {
                     param.Add(string.Format("sort_t={0}",OrderType));
                 }
@@ -175,7 +175,7 @@ namespace NorteNor.Modules.PhotoAlbums
         private bool IsInLibraryScope(int photoId)
         {
             var qp = new QueryParam();
-            qp.OrderType = 1;
+            qp.OrderType = (int)EnumOrderType.Desc;
             qp.Orderfld = "ID";
             qp.PageSize = 1;
             qp.PageIndex = 1;
@@ -240,7 +240,7 @@ namespace NorteNor.Modules.PhotoAlbums
                         if (command_argument == Orderfld)
                         {
                             LinkButton link_btn = (LinkButton)tc.Controls[0];
-                            link_btn.Text += string.Format("<i class=\"fa {0}{1}\"></i>", Orderfld == "Title" ? "fa-sort-alpha-" : "fa-sort-amount-", OrderType == 0 ? "asc" : "desc");
+                            link_btn.Text += string.Format("<i class=\"fa {0}{1}\"></i>", Orderfld == "Title" ? "fa-sort-alpha-" : "fa-sort-amount-", OrderType == (int)EnumOrderType.Asc ? "asc" : "desc");
                         }
                     }
                 }
@@ -317,13 +317,13 @@ namespace NorteNor.Modules.PhotoAlbums
         {
             if (Orderfld == e.SortExpression)
             {
-                if (OrderType == 0)
+                if (OrderType == (int)EnumOrderType.Asc)
                 {
-                    OrderType = 1;
+                    OrderType = (int)EnumOrderType.Desc;
                 }
                 else
                 {
-                    OrderType = 0;
+                    OrderType = (int)EnumOrderType.Asc;
                 }
             }
             Orderfld = e.SortExpression;

@@ -207,7 +207,7 @@ namespace NorteNor.Modules.PhotoAlbums
         public void BindFilterList()
         {
             QueryParam qp = new QueryParam();
-            qp.OrderType = 0;
+            qp.OrderType = (int)EnumOrderType.Asc;
             qp.Where.Add(new SearchParam("ModuleId", ModuleId, SearchType.Equal));
             int count = 0;
             var filters = NorteNor_PhotoAlbums_FilterServices.FindAll(qp, out count);

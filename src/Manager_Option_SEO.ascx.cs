@@ -66,8 +66,8 @@ namespace NorteNor.Modules.PhotoAlbums
         /// </summary>
         private void BindDataItem()
         {
-            WebHelper.SelectedListByValue(rblFriendlyUrl, (Settings["PhotoAlbums_FriendlyUrl"] == null || string.IsNullOrEmpty(Settings["PhotoAlbums_FriendlyUrl"].ToString())) ? 1 : Convert.ToInt32(Settings["PhotoAlbums_FriendlyUrl"]));
-            WebHelper.SelectedListByValue(rblSeoTitle, (Settings["PhotoAlbums_SeoTitle"] == null || string.IsNullOrEmpty(Settings["PhotoAlbums_SeoTitle"].ToString())) ? 1 : Convert.ToInt32(Settings["PhotoAlbums_SeoTitle"]));
+            WebHelper.SelectedListByValue(rblFriendlyUrl, (Settings["PhotoAlbums_FriendlyUrl"] == null || string.IsNullOrEmpty(Settings["PhotoAlbums_FriendlyUrl"].ToString())) ? (int)EnumYesNo.Yes : Convert.ToInt32(Settings["PhotoAlbums_FriendlyUrl"]));
+            WebHelper.SelectedListByValue(rblSeoTitle, (Settings["PhotoAlbums_SeoTitle"] == null || string.IsNullOrEmpty(Settings["PhotoAlbums_SeoTitle"].ToString())) ? (int)EnumYesNo.Yes : Convert.ToInt32(Settings["PhotoAlbums_SeoTitle"]));
             txtUrlParameterName.Text = (Settings["PhotoAlbums_Seo_UrlParameterName"] == null || string.IsNullOrEmpty(Settings["PhotoAlbums_Seo_UrlParameterName"].ToString())) ? "ID" : Convert.ToString(Settings["PhotoAlbums_Seo_UrlParameterName"]);
         }
 

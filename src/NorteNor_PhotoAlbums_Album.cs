@@ -120,7 +120,7 @@ namespace NorteNor.Modules.PhotoAlbums
 			Int32 TotalCount = 0;
 			QueryParam QPR = new QueryParam();
 			QPR.Orderfld = String.Format("{0} desc,{1}", _.Sort, _.ID);
-			QPR.OrderType = 1;
+			QPR.OrderType = (int)EnumOrderType.Desc;
 			QPR.Where.Add(new SearchParam(_.ModuleId, ModuleId, SearchType.Equal));
 			if (Status >= 0)
 			{
@@ -147,7 +147,7 @@ namespace NorteNor.Modules.PhotoAlbums
 				QPR.Where.Add(new SearchParam(_.ID, DataItem.ID, SearchType.Ne));
 				QPR.Where.Add(new SearchParam(_.Tags, tag, SearchType.Like));
 				QPR.Orderfld = _.ID;
-				QPR.OrderType = 1;
+				QPR.OrderType = (int)EnumOrderType.Desc;
 				QPR.PageSize = Top;
 				list.AddRange(FindAll(QPR, out TotalCount).FindAll(a => !list.Exists(b => b.ID == a.ID)));
 			}
@@ -163,7 +163,7 @@ namespace NorteNor.Modules.PhotoAlbums
 			Int32 TotalCount = 0;
 			QueryParam QPR = PublishedQuery(ModuleId);
 			QPR.Orderfld = " newid() ";
-			QPR.OrderType = 0;
+			QPR.OrderType = (int)EnumOrderType.Asc;
 			QPR.PageSize = Top;
 			return FindAll(QPR, out TotalCount);
 		}
@@ -177,7 +177,7 @@ namespace NorteNor.Modules.PhotoAlbums
 			QueryParam QPR = PublishedQuery(ModuleId);
 			QPR.Where.Add(new SearchParam(_.CreateUser, AuthorID, SearchType.Equal));
 			QPR.Orderfld = String.Format("{0} desc,{1}", _.PublishTime, _.ID);
-			QPR.OrderType = 1;
+			QPR.OrderType = (int)EnumOrderType.Desc;
 			NorteNor_PhotoAlbums_Album entity = Find(QPR);
 			if (entity == null)
 			{
@@ -195,7 +195,7 @@ namespace NorteNor.Modules.PhotoAlbums
 			Int32 TotalCount = 0;
 			QueryParam QPR = PublishedQuery(ModuleId);
 			QPR.Orderfld = _.PublishTime;
-			QPR.OrderType = 1;
+			QPR.OrderType = (int)EnumOrderType.Desc;
 			return FindAll(QPR, out TotalCount);
 		}
 
@@ -228,7 +228,7 @@ namespace NorteNor.Modules.PhotoAlbums
 			QueryParam QPR = new QueryParam();
 			QPR.ReturnFields = _.Sort;
 			QPR.Orderfld = _.Sort;
-			QPR.OrderType = 1;
+			QPR.OrderType = (int)EnumOrderType.Desc;
 			QPR.PageSize = 1;
 			QPR.Where.Add(new SearchParam(_.ModuleId, ModuleId, SearchType.Equal));
 
@@ -266,7 +266,7 @@ namespace NorteNor.Modules.PhotoAlbums
 			QPR.WhereSql.Append(new SearchParam(_.ID, DataItem.ID, up ? SearchType.Gt : SearchType.Lt).ToSql());
 			QPR.WhereSql.Append(" ) ) ");
 			QPR.Orderfld = up ? String.Format("{0},{1}", _.Sort, _.ID) : String.Format("{0} desc,{1}", _.Sort, _.ID);
-			QPR.OrderType = up ? 0 : 1;
+			QPR.OrderType = up ? (int)EnumOrderType.Asc : (int)EnumOrderType.Desc;
 
 			NorteNor_PhotoAlbums_Album neighbour = Find(QPR);
 			if (neighbour == null || neighbour.ID <= 0) return false;

@@ -157,7 +157,7 @@ namespace NorteNor.Modules.PhotoAlbums
 			// Results come back ordered by Sort with OrderType 0, and the total count is
 			// discarded.
 			QPR.Orderfld =_.Sort;
-			QPR.OrderType=0;
+			QPR.OrderType=(int)EnumOrderType.Asc;
  
 			QPR.Where.Add(new SearchParam(_.AlbumID, AlbumID, SearchType.Equal));
 			// A negative FileType turns off the type filter, so -1 returns every link of the
@@ -278,7 +278,7 @@ namespace NorteNor.Modules.PhotoAlbums
 			QPR.Orderfld =_.Sort;
 			// A single row is requested, ordered by Sort with OrderType 1 where FindAllByAlbumID
 			// uses 0, and FindScalar gives its value.
-			QPR.OrderType=1;
+			QPR.OrderType=(int)EnumOrderType.Desc;
 			QPR.PageSize=1;
  
 
@@ -322,7 +322,7 @@ namespace NorteNor.Modules.PhotoAlbums
 			QueryParam QPR=new QueryParam();
  
 			QPR.Orderfld =_.Sort;
-			QPR.OrderType=0;
+			QPR.OrderType=(int)EnumOrderType.Asc;
  
 			// Every album's link to this item is loaded and deleted; the Sort ordering does not
 			// change the result.

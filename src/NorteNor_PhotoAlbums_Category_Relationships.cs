@@ -42,7 +42,7 @@ namespace NorteNor.Modules.PhotoAlbums
 			QueryParam QPR = new QueryParam();
 
 			QPR.Orderfld = _.ID;
-			QPR.OrderType = 0;
+			QPR.OrderType = (int)EnumOrderType.Asc;
 
 			QPR.Where.Add(new SearchParam(_.AlbumID, AlbumID, SearchType.Equal));
 			return FindAll(QPR, out TotalCount);
@@ -82,7 +82,7 @@ namespace NorteNor.Modules.PhotoAlbums
 			QueryParam QPR = new QueryParam();
 
 			QPR.Orderfld = _.ID;
-			QPR.OrderType = 0;
+			QPR.OrderType = (int)EnumOrderType.Asc;
 
 			QPR.Where.Add(new SearchParam(_.CategoryID, String.Join(",", ids.ToArray()), SearchType.In));
 			return JoinAlbumIDs(FindAll(QPR, out TotalCount));

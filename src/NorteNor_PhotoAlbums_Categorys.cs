@@ -72,7 +72,7 @@ namespace NorteNor.Modules.PhotoAlbums
 			QueryParam QPR = new QueryParam();
 
 			QPR.Orderfld = _.Sort;
-			QPR.OrderType = 0;
+			QPR.OrderType = (int)EnumOrderType.Asc;
 
 			QPR.Where.Add(new SearchParam(_.ModuleId, ModuleId, SearchType.Equal));
 			return FindAll(QPR, out TotalCount);
@@ -122,7 +122,7 @@ namespace NorteNor.Modules.PhotoAlbums
 
 			QPR.ReturnFields = _.Sort;
 			QPR.Orderfld = _.Sort;
-			QPR.OrderType = 1;
+			QPR.OrderType = (int)EnumOrderType.Desc;
 			QPR.PageSize = 1;
 
 			QPR.Where.Add(new SearchParam(_.ModuleId, ModuleId, SearchType.Equal));
@@ -151,7 +151,7 @@ namespace NorteNor.Modules.PhotoAlbums
 			QueryParam QPR = new QueryParam();
 
 			QPR.Orderfld = String.Format("{0},{1}", _.Sort, _.ID);
-			QPR.OrderType = 0;
+			QPR.OrderType = (int)EnumOrderType.Asc;
 
 			QPR.Where.Add(new SearchParam(_.ModuleId, ModuleId, SearchType.Equal));
 			QPR.Where.Add(new SearchParam(_.ParentID, DataItem.ParentID, SearchType.Equal));

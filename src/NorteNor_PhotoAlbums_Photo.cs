@@ -132,7 +132,7 @@ namespace NorteNor.Modules.PhotoAlbums
 			Int32 TotalCount = 0;
 			QueryParam QPR = new QueryParam();
 			QPR.Orderfld = String.Format("{0} desc,{1}", NorteNor_PhotoAlbums_Album._.Sort, NorteNor_PhotoAlbums_Album._.ID);
-			QPR.OrderType = 1;
+			QPR.OrderType = (int)EnumOrderType.Desc;
 			QPR.Where.Add(new SearchParam(NorteNor_PhotoAlbums_Album._.ModuleId, ModuleId, SearchType.Equal));
 			QPR.Where.Add(new SearchParam(NorteNor_PhotoAlbums_Album._.Status, (int)EnumAlbumStatus.Published, SearchType.Equal));
 			if (ids.Count > 0)

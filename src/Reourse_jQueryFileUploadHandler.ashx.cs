@@ -211,7 +211,7 @@ namespace NorteNor.Modules.PhotoAlbums
             }
             pPhoto.Name = pPhoto.FileName.Remove(pPhoto.FileName.LastIndexOf("."));
             pPhoto.FileSuffix = Path.GetExtension(pPhoto.FileName).Replace(".", "");
-            pPhoto.Status = 1;
+            pPhoto.Status = (int)Photo_Status.Normal;
             
             try
             {
@@ -250,7 +250,7 @@ namespace NorteNor.Modules.PhotoAlbums
 
             QueryParam param1 = new QueryParam();
             param1.ReturnFields = param1.Orderfld = "Sort";
-            param1.OrderType = 1;
+            param1.OrderType = (int)EnumOrderType.Desc;
             param1.Where.Add(new SearchParam("ModuleId", pPhoto.ModuleId, SearchType.Equal));
             param1.Where.Add(new SearchParam("AlbumID", pPhoto.AlbumID, SearchType.Equal));
             pPhoto.Sort = Convert.ToInt32(NorteNor_PhotoAlbums_Photo.FindScalar(param1)) + 2;
@@ -292,7 +292,7 @@ namespace NorteNor.Modules.PhotoAlbums
                     continue;
                 }
                 pPhoto.Name = pPhoto.FileName.Remove(pPhoto.FileName.LastIndexOf("."));
-                pPhoto.Status = 1;
+                pPhoto.Status = (int)Photo_Status.Normal;
 
                 try
                 {
@@ -330,7 +330,7 @@ namespace NorteNor.Modules.PhotoAlbums
                 
                 QueryParam param1 = new QueryParam();
                 param1.ReturnFields = param1.Orderfld = "Sort";
-                param1.OrderType = 1;
+                param1.OrderType = (int)EnumOrderType.Desc;
                 param1.Where.Add(new SearchParam("ModuleId", pPhoto.ModuleId, SearchType.Equal));
                 param1.Where.Add(new SearchParam("AlbumID", pPhoto.AlbumID, SearchType.Equal));
                 pPhoto.Sort = Convert.ToInt32(NorteNor_PhotoAlbums_Photo.FindScalar(param1)) + 2;

@@ -32,7 +32,7 @@ namespace NorteNor.Modules.PhotoAlbums
     public int AlbumID = WebHelper.GetIntParam(HttpContext.Current.Request, "AlbumID", 0);
     //排序字段及方法
     public string Orderfld = WebHelper.GetStringParam(HttpContext.Current.Request, "sort_f", "");
-    public int OrderType = WebHelper.GetIntParam(HttpContext.Current.Request, "sort_t", 1);
+    public int OrderType = WebHelper.GetIntParam(HttpContext.Current.Request, "sort_t", (int)EnumOrderType.Desc);
 
     public int RecordPages { get; set; }
 
@@ -43,7 +43,7 @@ namespace NorteNor.Modules.PhotoAlbums
         List<string> searchList = new List<string>();
         if (ArticleStatus >= 0) { searchList.Add(string.Format("Status={0}", ArticleStatus)); }
         if (!string.IsNullOrEmpty(Orderfld)) { searchList.Add(string.Format("sort_f={0}", Orderfld)); }
-        if(OrderType==0){searchList.Add(string.Format("sort_t={0}", OrderType));}
+        if(OrderType==(int)EnumOrderType.Asc){searchList.Add(string.Format("sort_t={0}", OrderType));}
         if (!string.IsNullOrEmpty(Search_Title)) { searchList.Add(string.Format("SearchText={0}", System.Web.HttpUtility.UrlEncode(Search_Title))); }
 
         StringBuilder sb = new StringBuilder();
@@ -150,7 +150,7 @@ namespace NorteNor.Modules.PhotoAlbums
               if (str == Orderfld)
               {
                 LinkButton btn = (LinkButton)item.Controls[0];
-                btn.Text += string.Format("<i class=\"fa {0}{1}\"></i>", Orderfld == "Title" ? "fa-sort-alpha-" : "fa-sort-amount-", OrderType == 0 ? "asc" : "desc");
+                btn.Text += string.Format("<i class=\"fa {0}{1}\"></i>", Orderfld == "Title" ? "fa-sort-alpha-" : "fa-sort-amount-", OrderType == (int)EnumOrderType.Asc ? "asc" : "desc");
               }
             }
           }
@@ -211,13 +211,13 @@ namespace NorteNor.Modules.PhotoAlbums
     {
       if (Orderfld == e.SortExpression)
       {
-        if (OrderType == 0)
+        if (OrderType == (int)EnumOrderType.Asc)
         {
-          OrderType = 1;
+          OrderType = (int)EnumOrderType.Desc;
         }
         else
         {
-          OrderType = 0;
+          OrderType = (int)EnumOrderType.Asc;
         }
       }
       Orderfld = e.SortExpression;

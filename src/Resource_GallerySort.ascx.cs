@@ -25,7 +25,7 @@ namespace NorteNor.Modules.PhotoAlbums
     {
       get
       {
-        return NorteNor_PhotoAlbums_AlbumPhoto.FindAllByAlbumID(AlbumID,0);
+        return NorteNor_PhotoAlbums_AlbumPhoto.FindAllByAlbumID(AlbumID, (int)EnumAlbumFileType.Image);
       }
     }
     #region 页面 GridView BindDataList()

@@ -206,7 +206,7 @@ namespace NorteNor.Modules.PhotoAlbums
                 }
                 QueryParam qp = new QueryParam();
                 qp.ReturnFields = qp.Orderfld = "Sort";
-                qp.OrderType = 1;
+                qp.OrderType = (int)EnumOrderType.Desc;
                 qp.Where.Add(new SearchParam("ModuleId", DataItem.ModuleId, SearchType.Equal));
                 qp.Where.Add(new SearchParam("AlbumID", DataItem.AlbumID, SearchType.Equal));
                 DataItem.Sort = Convert.ToInt32(NorteNor_PhotoAlbums_Photo.FindScalar(qp)) + 2;
@@ -371,7 +371,7 @@ namespace NorteNor.Modules.PhotoAlbums
             }
             QueryParam qp = new QueryParam();
             qp.Orderfld = "ID";
-            qp.OrderType = 1;
+            qp.OrderType = (int)EnumOrderType.Desc;
             qp.PageSize = this.FeedSize;
             qp.Where = BindSearch();
             int Count = 0;
@@ -592,15 +592,15 @@ namespace NorteNor.Modules.PhotoAlbums
             if (seq >= 0)
             {
                 queryParam.OrderType = (int)Ordering.DESC;
-                if (seq == 1)
+                if (seq == (int)EnumAlbumSequence.Latest)
                 {
                     queryParam.Orderfld = "ID";
                 }
-                else if (seq == 2)
+                else if (seq == (int)EnumAlbumSequence.Hottest_Comments)
                 {
                     queryParam.Orderfld = string.Format("{0} desc,{1}", "CommentCount", "ID");
                 }
-                else if (seq == 3)
+                else if (seq == (int)EnumAlbumSequence.Hottest_View)
                 {
                     queryParam.Orderfld = string.Format("{0} desc,{1}", "ViewCount", "ID");
                 }
@@ -955,7 +955,7 @@ namespace NorteNor.Modules.PhotoAlbums
                 int Count = 0;
                 QueryParam qp = new QueryParam();
                 qp.Orderfld = "Sort";
-                qp.OrderType = 0;
+                qp.OrderType = (int)EnumOrderType.Asc;
                 qp.PageIndex = WebHelper.GetIntParam(Request, "PageIndex", 1);
                 qp.PageSize = WebHelper.GetIntParam(Request, "PageSize", int.MaxValue);
 

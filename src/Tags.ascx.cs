@@ -57,7 +57,7 @@ namespace NorteNor.Modules.PhotoAlbums
                     m_paras.Add(string.Format("sort_f={0}", Orderfld));
                 }
                 //排序方式
-                if (OrderType == 0)
+                if (OrderType == (int)EnumOrderType.Asc)
                 {
                     m_paras.Add(string.Format("sort_t={0}", OrderType));
                 }
@@ -130,7 +130,7 @@ namespace NorteNor.Modules.PhotoAlbums
         //排序字段
         public string Orderfld = WebHelper.GetStringParam(HttpContext.Current.Request, "sort_f", "");
         //排序方式0升序1降序
-        public int OrderType = WebHelper.GetIntParam(HttpContext.Current.Request, "sort_t", 1);
+        public int OrderType = WebHelper.GetIntParam(HttpContext.Current.Request, "sort_t", (int)EnumOrderType.Desc);
 
 
         /// <summary>
@@ -333,7 +333,7 @@ namespace NorteNor.Modules.PhotoAlbums
                         if (orderby == Orderfld)
                         {                    
                             LinkButton lb = (LinkButton)tc.Controls[0];
-                            lb.Text += string.Format("<i class=\"fa {0}{1}\"></i>", Orderfld=="Title"?"fa-sort-alpha-":"fa-sort-amount-", OrderType == 0 ? "asc" : "desc");
+                            lb.Text += string.Format("<i class=\"fa {0}{1}\"></i>", Orderfld=="Title"?"fa-sort-alpha-":"fa-sort-amount-", OrderType == (int)EnumOrderType.Asc ? "asc" : "desc");
                         }
                     }
 
@@ -389,13 +389,13 @@ namespace NorteNor.Modules.PhotoAlbums
             if (Orderfld == e.SortExpression)
             {
                 //排序相同状态，则不如相反排序
-                if (OrderType == 0)
+                if (OrderType == (int)EnumOrderType.Asc)
                 {
-                    OrderType = 1;
+                    OrderType = (int)EnumOrderType.Desc;
                 }
                 else
                 {
-                    OrderType = 0;
+                    OrderType = (int)EnumOrderType.Asc;
                 }
             }
             Orderfld = e.SortExpression;

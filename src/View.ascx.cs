@@ -175,7 +175,7 @@ namespace NorteNor.Modules.PhotoAlbums
         {
             get
             {
-                return (PhotoAlbums_Settings["PhotoAlbums_SharingTool"] != null && !string.IsNullOrEmpty(PhotoAlbums_Settings["PhotoAlbums_SharingTool"].ToString())) ? Convert.ToInt32(PhotoAlbums_Settings["PhotoAlbums_SharingTool"]) : 1;
+                return (PhotoAlbums_Settings["PhotoAlbums_SharingTool"] != null && !string.IsNullOrEmpty(PhotoAlbums_Settings["PhotoAlbums_SharingTool"].ToString())) ? Convert.ToInt32(PhotoAlbums_Settings["PhotoAlbums_SharingTool"]) : (int)EnumSharingTool.fb_tw_p1_sc;
             }
         }
 
@@ -185,23 +185,23 @@ namespace NorteNor.Modules.PhotoAlbums
         {
             string result = string.Empty;
             string SharingParameter = ViewSharingParameter(DataItem, TabId,xf);
-            if (SharingTool == 1)
+            if (SharingTool == (int)EnumSharingTool.fb_tw_p1_sc)
             {
                 result = ViewDIV_fb_tw_p1_sc(SharingParameter);
             }
-            else if (SharingTool == 2)
+            else if (SharingTool == (int)EnumSharingTool.large_toolbox)
             {
                 result = ViewDIV_large_toolbox(SharingParameter);
             }
-            else if (SharingTool == 3)
+            else if (SharingTool == (int)EnumSharingTool.small_toolbox)
             {
                 result = ViewDIV_small_toolbox(SharingParameter);
             }
-            else if (SharingTool == 4)
+            else if (SharingTool == (int)EnumSharingTool.button)
             {
                 result = ViewDIV_button(SharingParameter);
             }
-            else if (SharingTool == 0)
+            else if (SharingTool == (int)EnumSharingTool.CustomButton)
             {
                 result = ViewDIV_CustomButton(SharingParameter);
             }

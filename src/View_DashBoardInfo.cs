@@ -135,28 +135,28 @@ namespace NorteNor.Modules.PhotoAlbums
             qp.Where.Add(new SearchParam("ModuleId", Settings_ModuleID, SearchType.Equal));
 
             //值类别
-            if (DataListType == 1)
+            if (DataListType == (int)EnumDataListType.Photo)
             {
                 context.Add("PhotoList", NorteNor_PhotoAlbums_Photo.GetPhotosByAlbum(ChooseAlbums, Settings_ModuleID));
                 context.Add("DisplayPhoto", true);
             }
-            else if (DataListType == 0)
+            else if (DataListType == (int)EnumDataListType.Album)
             {
-                qp.Where.Add(new SearchParam("Status", 1, SearchType.Equal));
+                qp.Where.Add(new SearchParam("Status", (int)EnumAlbumStatus.Published, SearchType.Equal));
                 qp.Where.Add(new SearchParam("PublishTime", DateTime.Now, SearchType.LtEqual));
                 qp.Where.Add(new SearchParam("EndTime", DateTime.Now, SearchType.GtEqual));
                 qp.Where.Add(Convert.ToInt32(Settings["PhotoAlbums_DashBoard_AlbumsDisplay"]) == (int)EnumAlbumsDisplay.Only_you ? new SearchParam("CreateUser", UserId, SearchType.Equal) : new SearchParam("ViewStatus", (int)EnumAlbumsDisplay.Public, SearchType.Equal));
-                qp.OrderType = 1;
+                qp.OrderType = (int)EnumOrderType.Desc;
                 //排序
-                if (AlbumSequence == 1)
+                if (AlbumSequence == (int)EnumAlbumSequence.Latest)
                 {
                     qp.Orderfld = "ID";
                 }
-                else if (AlbumSequence == 2)
+                else if (AlbumSequence == (int)EnumAlbumSequence.Hottest_Comments)
                 {
                     qp.Orderfld = string.Format("{0} desc,{1}", NorteNor_PhotoAlbums_Album._.CommentCount, NorteNor_PhotoAlbums_Album._.ID);
                 }
-                else if (AlbumSequence == 3)
+                else if (AlbumSequence == (int)EnumAlbumSequence.Hottest_View)
                 {
                     qp.Orderfld = string.Format("{0} desc,{1}", NorteNor_PhotoAlbums_Album._.ViewCount, NorteNor_PhotoAlbums_Album._.ID);
                 }
@@ -196,27 +196,27 @@ namespace NorteNor.Modules.PhotoAlbums
             int RecordCount = 0;
             var qp = new QueryParam();
 
-            qp.OrderType = 1;
+            qp.OrderType = (int)EnumOrderType.Desc;
 
             qp.PageIndex = PageIndex;
 
             qp.PageSize = DisplaySize;
 
             qp.Where.Add(new SearchParam("ModuleId", Settings_ModuleID, SearchType.Equal));
-            qp.Where.Add(new SearchParam("Status", 1, SearchType.Equal));
+            qp.Where.Add(new SearchParam("Status", (int)EnumAlbumStatus.Published, SearchType.Equal));
             qp.Where.Add(new SearchParam("PublishTime", DateTime.Now, SearchType.LtEqual));
             qp.Where.Add(new SearchParam("EndTime", DateTime.Now, SearchType.GtEqual));
 
             //排序
-            if (AlbumSequence == 1)
+            if (AlbumSequence == (int)EnumAlbumSequence.Latest)
             {
                 qp.Orderfld = "ID";
             }
-            else if (AlbumSequence == 2)
+            else if (AlbumSequence == (int)EnumAlbumSequence.Hottest_Comments)
             {
                 qp.Orderfld = string.Format("{0} desc,{1}", NorteNor_PhotoAlbums_Album._.CommentCount, NorteNor_PhotoAlbums_Album._.ID);
             }
-            else if (AlbumSequence == 3)
+            else if (AlbumSequence == (int)EnumAlbumSequence.Hottest_View)
             {
                 qp.Orderfld = string.Format("{0} desc,{1}", NorteNor_PhotoAlbums_Album._.ViewCount, NorteNor_PhotoAlbums_Album._.ID);
             }
@@ -253,7 +253,7 @@ namespace NorteNor.Modules.PhotoAlbums
             int RecordCount = 0;
             var qp = new QueryParam();
             qp.Orderfld = "Sort";
-            qp.OrderType = 1;
+            qp.OrderType = (int)EnumOrderType.Desc;
             qp.PageSize = 999;
             qp.Where.Add(new SearchParam("ModuleId", Settings_ModuleID, SearchType.Equal));
             context.Add("DataList", NorteNor_PhotoAlbums_Categorys.FindAll(qp, out RecordCount));
@@ -280,7 +280,7 @@ namespace NorteNor.Modules.PhotoAlbums
                 qp.Where.Add(new SearchParam("PublishTime", DateTime.ParseExact(string.Format("{0}/{1}/{2}", am.Month, 1, am.Year), strDate, System.Globalization.CultureInfo.CreateSpecificCulture("en-US"), System.Globalization.DateTimeStyles.AllowWhiteSpaces), SearchType.GtEqual));
                 qp.Where.Add(new SearchParam("PublishTime", DateTime.ParseExact(string.Format("{0}/{1}/{2}", xdate.AddMonths(1).Month, 1, xdate.AddMonths(1).Year), strDate, System.Globalization.CultureInfo.CreateSpecificCulture("en-US"), System.Globalization.DateTimeStyles.AllowWhiteSpaces), SearchType.LtEqual));
                 qp.Where.Add(new SearchParam("ModuleId", Settings_ModuleID, SearchType.Equal));
-                qp.Where.Add(new SearchParam("Status", 1, SearchType.Equal));
+                qp.Where.Add(new SearchParam("Status", (int)EnumAlbumStatus.Published, SearchType.Equal));
                 am.QuoteCount = NorteNor_PhotoAlbums_Album.FindCount(qp);
                 if (am.QuoteCount > 0)
                 {

@@ -70,32 +70,32 @@ namespace NorteNor.Modules.PhotoAlbums
             tf.PhContent = PhContent;
             var qp = new QueryParam();
 
-            if (Sortby == 2)
+            if (Sortby == (int)Photo_Albums_Sort.ALPHASC)
             {
                 qp.Orderfld = String.Format("{0} asc,{1}", NorteNor_PhotoAlbums_Album._.Title, NorteNor_PhotoAlbums_Album._.ID);
             }
-            else if (Sortby == 3)
+            else if (Sortby == (int)Photo_Albums_Sort.ALPHDESC)
             {
                 qp.Orderfld = String.Format("{0} desc,{1}", NorteNor_PhotoAlbums_Album._.Title, NorteNor_PhotoAlbums_Album._.ID);
             }
-            else if (Sortby == 4)
+            else if (Sortby == (int)Photo_Albums_Sort.PUBLISHASC)
             {
                 qp.Orderfld = String.Format("{0} asc,{1}", NorteNor_PhotoAlbums_Album._.PublishTime, NorteNor_PhotoAlbums_Album._.ID);
             }
-            else if (Sortby == 5)
+            else if (Sortby == (int)Photo_Albums_Sort.PUBLISHDESC)
             {
                 qp.Orderfld = String.Format("{0} desc,{1}", NorteNor_PhotoAlbums_Album._.PublishTime, NorteNor_PhotoAlbums_Album._.ID);
             }
-            else if (Sortby == 1)
+            else if (Sortby == (int)Photo_Albums_Sort.SORT)
             {
                 qp.Orderfld = string.Format("{0} desc,{1}", NorteNor_PhotoAlbums_Album._.Sort, NorteNor_PhotoAlbums_Album._.ID);
-                qp.OrderType = 1;
+                qp.OrderType = (int)EnumOrderType.Desc;
 
             }
             else
             {
                 qp.Orderfld = NorteNor_PhotoAlbums_Album._.ID;
-                qp.OrderType = 1;
+                qp.OrderType = (int)EnumOrderType.Desc;
             }
             qp.PageIndex = PageIndex;
             qp.PageSize = PageSize;
@@ -108,9 +108,9 @@ namespace NorteNor.Modules.PhotoAlbums
                 if (!IsAdministrator)
                 {
                     qp.WhereSql.Append(" ( ");
-                    qp.WhereSql.Append(new SearchParam("ViewStatus", 0, SearchType.Equal).ToSql()).Append(" OR ");
+                    qp.WhereSql.Append(new SearchParam("ViewStatus", (int)EnumAlbumsDisplay.Public, SearchType.Equal).ToSql()).Append(" OR ");
                     qp.WhereSql.Append(" ( ");
-                    qp.WhereSql.Append(new SearchParam("ViewStatus", 0, SearchType.Ne).ToSql()).Append("AND ");
+                    qp.WhereSql.Append(new SearchParam("ViewStatus", (int)EnumAlbumsDisplay.Public, SearchType.Ne).ToSql()).Append("AND ");
                     qp.WhereSql.Append(new SearchParam("CreateUser", UserId, SearchType.Equal).ToSql());
                     qp.WhereSql.Append(" ) ");
                     qp.WhereSql.Append(" ) ");
@@ -118,7 +118,7 @@ namespace NorteNor.Modules.PhotoAlbums
             }
             else
             {
-                qp.Where.Add(new SearchParam("ViewStatus", 0, SearchType.Equal));
+                qp.Where.Add(new SearchParam("ViewStatus", (int)EnumAlbumsDisplay.Public, SearchType.Equal));
             }
             int TotalSize = 0;
 
@@ -153,7 +153,7 @@ namespace NorteNor.Modules.PhotoAlbums
         {
             var sps = new List<SearchParam>();
             sps.Add(new SearchParam("ModuleId", ModuleId, SearchType.Equal));
-            sps.Add(new SearchParam("Status", 1, SearchType.Equal));
+            sps.Add(new SearchParam("Status", (int)EnumAlbumStatus.Published, SearchType.Equal));
             sps.Add(new SearchParam("PublishTime", DateTime.Now, SearchType.LtEqual));
             sps.Add(new SearchParam("EndTime", DateTime.Now, SearchType.GtEqual));
             //搜索标题

@@ -48,7 +48,7 @@ namespace NorteNor.Modules.PhotoAlbums
             o.ModuleID = ModuleID;
 
             QueryParam param = new QueryParam();
-            param.OrderType = 0;
+            param.OrderType = (int)EnumOrderType.Asc;
 
             int total = 0;
             param.Where.Add(new SearchParam("ModuleId", ModuleID, SearchType.Equal));

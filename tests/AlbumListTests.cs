@@ -12,10 +12,10 @@ namespace NorteNor.Modules.PhotoAlbums.Tests
         {
             string word = "w" + Guid.NewGuid().ToString("N").Substring(0, 8);
             Host.Album(word + " seaside", a => a.Tags = "beach,sun");
-            Host.Album(word + " draft", a => a.Status = 0);
+            Host.Album(word + " draft", a => a.Status = (int)EnumAlbumStatus.Draft);
             Host.Album(word + " later", a => a.PublishTime = DateTime.Now.AddDays(2));
             Host.Album(word + " ended", a => a.EndTime = DateTime.Now.AddDays(-1));
-            Host.Album(word + " private", a => { a.ViewStatus = 2; a.CreateUser = 2; });
+            Host.Album(word + " private", a => { a.ViewStatus = (int)EnumAlbumsDisplay.Only_you; a.CreateUser = 2; });
 
             string page = Host.Get("Default.aspx?tabid=2&Search=" + word, "");
             Assert.Contains(word + " seaside", page);

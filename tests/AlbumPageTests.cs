@@ -41,7 +41,7 @@ namespace NorteNor.Modules.PhotoAlbums.Tests
             NorteNor_PhotoAlbums_Album older = Host.Album("older album", a => a.Tags = tag + "a");
             Host.Album("related album", a => a.Tags = "sea," + tag + "b");
             NorteNor_PhotoAlbums_Album album = Host.Album("shown album", a => a.Tags = tag + "a, " + tag + "b");
-            NorteNor_PhotoAlbums_Album hidden = Host.Album("hidden album", a => a.ViewStatus = 2);
+            NorteNor_PhotoAlbums_Album hidden = Host.Album("hidden album", a => a.ViewStatus = (int)EnumAlbumsDisplay.Only_you);
 
             string page = Host.Get("Default.aspx?tabid=2&ID=" + album.ID, "");
             Assert.Contains("shown album", page);
@@ -77,7 +77,7 @@ namespace NorteNor.Modules.PhotoAlbums.Tests
         {
             NorteNor_PhotoAlbums_Album album = Host.Album("commented album");
             NorteNor_PhotoAlbums_Comments first = Comment(album, "Ann", "Waiting comment");
-            Assert.Equal(0, first.Status);
+            Assert.Equal((int)EnumCommentStatus.Pending, first.Status);
             Assert.Equal(first.ID, first.LevelID);
             Assert.DoesNotContain("Waiting comment", Host.Get("Default.aspx?tabid=2&ID=" + album.ID, ""));
 
@@ -107,7 +107,7 @@ namespace NorteNor.Modules.PhotoAlbums.Tests
                 Settings.UpdateModuleSetting(1, "PhotoAlbums_EnabledComment", "0");
                 Assert.Equal(marked.ID, Comment(album, "Kim", "comments off").ID);
                 Settings.UpdateModuleSetting(1, "PhotoAlbums_EnabledComment", "1");
-                album.ViewStatus = 2;
+                album.ViewStatus = (int)EnumAlbumsDisplay.Only_you;
                 album.Update();
                 Assert.Equal(marked.ID, Comment(album, "Kim", "hidden album").ID);
             }
@@ -138,8 +138,8 @@ namespace NorteNor.Modules.PhotoAlbums.Tests
             {
                 NorteNor_PhotoAlbums_Comments ham = Comment(album, "Fay", "Nice light in these");
                 NorteNor_PhotoAlbums_Comments spam = Comment(album, "Gus", "cheap viagra here");
-                Assert.Equal(1, ham.Status);
-                Assert.Equal(2, spam.Status);
+                Assert.Equal((int)EnumCommentStatus.Approved, ham.Status);
+                Assert.Equal((int)EnumCommentStatus.Spam, spam.Status);
                 NorteNor_PhotoAlbums_FilterServices counted = NorteNor_PhotoAlbums_FilterServices.FindByID(filter.ID);
                 Assert.Equal(new[] { 2, 1, 0 }, new[] { counted.CheckCount, counted.SpamCount, counted.ErrorCount });
 
@@ -153,7 +153,7 @@ namespace NorteNor.Modules.PhotoAlbums.Tests
                 // the mails' bodies (base64) carry the commenter's text encoded
                 Assert.Contains("Agreed &lt;b&gt;so&lt;/b&gt;", string.Join("\n", Directory.GetFiles(mail, "*.eml").Select(f => System.Text.Encoding.UTF8.GetString(Convert.FromBase64String(File.ReadAllText(f).Split(new[] { "\r\n\r\n" }, 2, StringSplitOptions.None)[1])))));
                 Host.Post("DesktopModules/NorteNor_PhotoAlbums/Index_Manager.aspx?PortalId=0&TabId=2&ModuleId=1&Token=Comments", "admin", new Dictionary<string, string> { { "Checkbox", ham.ID.ToString() }, { "Comments$ddlStatus", "2" }, { "Comments$btnApply", "Apply" } });
-                Assert.Equal(2, Comment(album, "Ivo", "Nice light in these").Status);
+                Assert.Equal((int)EnumCommentStatus.Spam, Comment(album, "Ivo", "Nice light in these").Status);
             }
             finally
             {

@@ -76,7 +76,7 @@ namespace NorteNor.Modules.PhotoAlbums.Tests
             Assert.Contains("Index_Manager.aspx?" + Gallery.Replace("&", "&amp;"), Host.Get("Default.aspx?tabid=2", "admin"));
             string title = "made " + Guid.NewGuid().ToString("N").Substring(0, 8);
             NorteNor_PhotoAlbums_Album album = Publish(Gallery, "admin", title);
-            Assert.Equal(1, album.Status);
+            Assert.Equal((int)EnumAlbumStatus.Published, album.Status);
 
             Assert.Contains("\"name\":\"first.jpg\"", Upload(album.ID, "first.jpg", 800, 600));
             Upload(album.ID, "second.jpg", 600, 900);
@@ -186,7 +186,7 @@ namespace NorteNor.Modules.PhotoAlbums.Tests
             Host.Post(editor + other.ID, "user", new Dictionary<string, string> { { "__VIEWSTATE", viewState }, { "Album$txtTitle", "taken" }, { "Album$cmdPublish", "Publish" } });
             Assert.Equal(other.Title, NorteNor_PhotoAlbums_Album.FindByID(other.ID).Title);
             Host.Post(editor + other.ID, "user", new Dictionary<string, string> { { "__VIEWSTATE", viewState }, { "Album$cmdDelete", "Delete" } });
-            Assert.Equal(1, NorteNor_PhotoAlbums_Album.FindByID(other.ID).Status);
+            Assert.Equal((int)EnumAlbumStatus.Published, NorteNor_PhotoAlbums_Album.FindByID(other.ID).Status);
             Host.Submit(editor + album.ID, "user", new Dictionary<string, string> { { "Album$hfAlbumAuthor", "1" }, { "Album$cmdPublish", "Publish" } });
             Assert.Equal(2, NorteNor_PhotoAlbums_Album.FindByID(album.ID).CreateUser);
         }
@@ -217,7 +217,7 @@ namespace NorteNor.Modules.PhotoAlbums.Tests
             NorteNor_PhotoAlbums_Album first = Publish(Gallery, "admin", "moved a " + Guid.NewGuid().ToString("N").Substring(0, 8));
             NorteNor_PhotoAlbums_Album second = Publish(Gallery, "admin", "moved b " + Guid.NewGuid().ToString("N").Substring(0, 8));
             string draft = Guid.NewGuid().ToString("N").Substring(0, 8);
-            Host.Album("draft <b>" + draft + "</b>", a => a.Status = 0);
+            Host.Album("draft <b>" + draft + "</b>", a => a.Status = (int)EnumAlbumStatus.Draft);
             Assert.Equal(new[] { before[0] + 3, before[1] + 2, before[2] + 1 }, counts());
             Assert.Contains(">draft &lt;b&gt;" + draft + "&lt;/b&gt;</a>", Host.Get(list + "&Status=0", "admin"));
 

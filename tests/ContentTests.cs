@@ -66,20 +66,20 @@ namespace NorteNor.Modules.PhotoAlbums.Tests
         public void ACommentIsApprovedThenMarkedSpam()
         {
             NorteNor_PhotoAlbums_Album album = Host.Album(Unique("moderated"));
-            NorteNor_PhotoAlbums_Comments comment = new NorteNor_PhotoAlbums_Comments { ModuleId = 1, PortalId = 0, AlbumID = album.ID, Title = album.Title, ContentText = "please approve", UserName = "Ivy", Email = "ivy@localhost", Status = 0, CreateTime = DateTime.Now };
+            NorteNor_PhotoAlbums_Comments comment = new NorteNor_PhotoAlbums_Comments { ModuleId = 1, PortalId = 0, AlbumID = album.ID, Title = album.Title, ContentText = "please approve", UserName = "Ivy", Email = "ivy@localhost", Status = (int)EnumCommentStatus.Pending, CreateTime = DateTime.Now };
             comment.Insert();
             // the registered user, who may edit gallery 2, changes no comment on another user's album there
             NorteNor_PhotoAlbums_Album others = Host.Album(Unique("others"), a => a.ModuleId = 2);
-            NorteNor_PhotoAlbums_Comments foreign = new NorteNor_PhotoAlbums_Comments { ModuleId = 2, PortalId = 0, AlbumID = others.ID, Title = others.Title, ContentText = "not his", UserName = "Ivy", Email = "ivy@localhost", Status = 0, CreateTime = DateTime.Now };
+            NorteNor_PhotoAlbums_Comments foreign = new NorteNor_PhotoAlbums_Comments { ModuleId = 2, PortalId = 0, AlbumID = others.ID, Title = others.Title, ContentText = "not his", UserName = "Ivy", Email = "ivy@localhost", Status = (int)EnumCommentStatus.Pending, CreateTime = DateTime.Now };
             foreign.Insert();
             Host.Post(Manager.Replace("TabId=2&ModuleId=1", "TabId=3&ModuleId=2") + "Comments", "user", new Dictionary<string, string> { { "Checkbox", foreign.ID.ToString() }, { "Comments$ddlStatus", "1" }, { "Comments$btnApply", "Apply" } });
-            Assert.Equal(0, NorteNor_PhotoAlbums_Comments.FindByID(foreign.ID).Status);
+            Assert.Equal((int)EnumCommentStatus.Pending, NorteNor_PhotoAlbums_Comments.FindByID(foreign.ID).Status);
 
             Host.Post(Manager + "Comments", "admin", new Dictionary<string, string> { { "Checkbox", comment.ID.ToString() }, { "Comments$ddlStatus", "1" }, { "Comments$btnApply", "Apply" } });
-            Assert.Equal(1, NorteNor_PhotoAlbums_Comments.FindByID(comment.ID).Status);
+            Assert.Equal((int)EnumCommentStatus.Approved, NorteNor_PhotoAlbums_Comments.FindByID(comment.ID).Status);
             Assert.Contains("please approve", Host.Get("Default.aspx?tabid=2&ID=" + album.ID, ""));
             Host.Post(Manager + "Comments", "admin", new Dictionary<string, string> { { "Checkbox", comment.ID.ToString() }, { "Comments$ddlStatus", "2" }, { "Comments$btnApply", "Apply" } });
-            Assert.Equal(2, NorteNor_PhotoAlbums_Comments.FindByID(comment.ID).Status);
+            Assert.Equal((int)EnumCommentStatus.Spam, NorteNor_PhotoAlbums_Comments.FindByID(comment.ID).Status);
             Assert.DoesNotContain("please approve", Host.Get("Default.aspx?tabid=2&ID=" + album.ID, ""));
         }
 
@@ -88,7 +88,7 @@ namespace NorteNor.Modules.PhotoAlbums.Tests
         {
             NorteNor_PhotoAlbums_Album album = Host.Album(Unique("discussed"));
             string word = Unique("word");
-            NorteNor_PhotoAlbums_Comments comment = new NorteNor_PhotoAlbums_Comments { ModuleId = 1, PortalId = 0, AlbumID = album.ID, Title = "<b>" + album.Title, ContentText = "<b>" + word, UserName = "<b>Ivy", Email = "ivy@localhost", Status = 0, CreateTime = DateTime.Now };
+            NorteNor_PhotoAlbums_Comments comment = new NorteNor_PhotoAlbums_Comments { ModuleId = 1, PortalId = 0, AlbumID = album.ID, Title = "<b>" + album.Title, ContentText = "<b>" + word, UserName = "<b>Ivy", Email = "ivy@localhost", Status = (int)EnumCommentStatus.Pending, CreateTime = DateTime.Now };
             comment.Insert();
             string list = Host.Get(Manager + "Comments&Status=-1&SearchText=" + word, "admin");
             Assert.Contains("&lt;b&gt;" + album.Title + "</a>", list);

@@ -102,7 +102,7 @@ namespace NorteNor.Modules.PhotoAlbums.Tests
             int album = Album("a", "b", "c", "d", "e");
             QueryParam qp = Query(album, null);
             qp.Orderfld = "Sort";
-            qp.OrderType = 1;
+            qp.OrderType = (int)EnumOrderType.Desc;
             qp.PageSize = 2;
             qp.PageIndex = 2;
             int count;
@@ -115,7 +115,7 @@ namespace NorteNor.Modules.PhotoAlbums.Tests
             Assert.Empty(NorteNor_PhotoAlbums_AlbumPhoto.FindAll(qp, out count));
             qp.PageIndex = 0;
             qp.Orderfld = "Title desc,PhotoID";
-            qp.OrderType = 0;
+            qp.OrderType = (int)EnumOrderType.Asc;
             Assert.Equal(new[] { 5, 4 }, Photos(qp));
             qp.Orderfld = "Sort; drop table x";
             Assert.Equal(new[] { 1, 2 }, Photos(qp));

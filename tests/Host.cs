@@ -46,7 +46,7 @@ namespace NorteNor.Modules.PhotoAlbums.Tests
             Request(1, 1);
             NorteNor_PhotoAlbums_Album album = new NorteNor_PhotoAlbums_Album
             {
-                ModuleId = 1, PortalId = 0, Title = title, Tags = "", Status = 1, ViewStatus = 0, CreateUser = 1,
+                ModuleId = 1, PortalId = 0, Title = title, Tags = "", Status = (int)EnumAlbumStatus.Published, ViewStatus = (int)EnumAlbumsDisplay.Public, CreateUser = 1,
                 PublishTime = DateTime.Now.AddDays(-1), EndTime = DateTime.Now.AddYears(1), CreateTime = DateTime.Now
             };
             if (change != null) change(album);

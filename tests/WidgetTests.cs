@@ -47,7 +47,7 @@ namespace NorteNor.Modules.PhotoAlbums.Tests
         {
             string word = "d" + Guid.NewGuid().ToString("N").Substring(0, 8);
             NorteNor_PhotoAlbums_Album album = Host.Album(word + " album", a => { a.Tags = word + "tag"; a.PublishTime = DateTime.Today.AddHours(1); a.PhotoCount = 3; });
-            Host.Album(word + " hidden", a => a.ViewStatus = 2);
+            Host.Album(word + " hidden", a => a.ViewStatus = (int)EnumAlbumsDisplay.Only_you);
             NorteNor_PhotoAlbums_Tags.Update(album);
             NorteNor_PhotoAlbums_Categorys category = new NorteNor_PhotoAlbums_Categorys { ModuleId = 1, PortalId = 0, Name = word + " category", Sort = 99 };
             category.Insert();

@@ -169,7 +169,7 @@ namespace NorteNor.Modules.PhotoAlbums.Filter
 
             // Status 1 is Approved in EnumCommentStatus and goes back as ham. Every other status,
             // including Pending and Recycle, is submitted as spam.
-            if (comment.Status == 1)
+            if (comment.Status == (int)EnumCommentStatus.Approved)
             {
                 Api.SubmitHam(akismetComment);
             }
