@@ -1,1 +1,1 @@
-<%@ WebHandler Language="C#" CodeBehind="Reourse_jQueryFileUploadHandler.ashx.cs" Class="NorteNor.Modules.PhotoAlbums.Resource_jQueryFileUploadHandler" %>
+<%@ WebHandler Language="C#" CodeBehind="Resource_jQueryFileUploadHandler.ashx.cs" Class="NorteNor.Modules.PhotoAlbums.Resource_jQueryFileUploadHandler" %>
